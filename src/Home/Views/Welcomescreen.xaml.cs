@@ -7,7 +7,6 @@ using VelroMex.Localservices;
 using VelroMex.Localservices.Interfaces;
 using VelroMex.Localservices.Models;
 using VelroMex.Localservices.Views;
-using VelroMex.Messages;
 using VelroMex.Signin.Interfaces;
 using VelroMex.Signin.Models;
 using VelroMex.Signin.Views;

@@ -1,45 +1,45 @@
-using VelroMex.Localservices.Models;
-using VelroMex.Messages;
 using System.Threading.Tasks;
 using Refit;
+using VelroMex.Localservices.Models;
 
 namespace VelroMex.Localservices.Interfaces
 {
     /// <summary>
-    /// Refit endpoints for lead detail, notes and call recordings; every argument travels as a URL
-    /// path segment, so each call is a GET relative to the base URL given to RestService.For.
+    /// The same route rules apply: each {name} must match a parameter, and values bind by name.
     /// </summary>
     public interface IResponseDetails
     {
-        [Get("/{adid}/{respid}/{resptype}/{salesguserid}")]
-        Task<ResponseDetails> getResponsedata(string adid, string respid, string resptype,string salesguserid);
 
-        [Get("/{adid}/{respid}/{resptype}")]
+        /// <summary>
+        /// This has the same name as ILead.getResponsedata but calls responsedetail and takes
+        /// salesguserid.
+        /// </summary>
+        [Get("/LS_Biz.aspx?type=responsedetail&adid={adid}&respid={respid}&resptype={resptype}&salesguserid={salesguserid}")]
+        Task<ResponseDetails> getResponsedata(string adid, string respid,string resptype, string salesguserid);
+
+        [Get("/LS_Biz.aspx?type=communicationhistory&adid={adid}&respid={respid}&resptype={resptype}")]
         Task<CommunicationHistory> Resphistory(string adid, string respid, string resptype);
 
-        [Get("/{adid}/{respid}/{resptype}")]
-        Task<GetNotes> getnewnotes(string adid, string respid, int resptype);
+        /// <summary>
+        /// resptype is an int here but a string in Resphistory. Both are sent as query text.
+        /// </summary>
+        [Get("/LS_Biz.aspx?type=getnotes&adid={adid}&respid={respid}&resptype={resptype}")]
+        Task<GetNotes> getnewnotes(string adid, string respid,int resptype);
+
+        [Get("/LS_Biz.aspx?type=Addnewnotes&adid={adid}&respid={respid}&resptype={resptype}&notestitle={notestitle}&notesdesc={notesdesc}&notedate={notedate}&notestime={notestime}&isreminder={isreminder}")]
+        Task<RESULT_INFO> addnewnotes(string adid, string respid,int resptype, string notestitle, string notesdesc, string notedate, string notestime, int isreminder);
+
+        [Get("/LS_Biz.aspx?type=getcallrecordings&adid={adid}&guserid={guserid}&pageno={pageno}&fromdate={fromdate}&todate={todate}&days={days}")]
+        Task<CallRecoding> getcallrecordings(string adid, string guserid, int pageno,string fromdate, string todate, string days);
 
         /// <summary>
-        /// Note title, description, date and time are path segments, so a value containing a slash
-        /// would add segments and no longer match the route.
+        /// guserid is the first argument here and adid the second.
         /// </summary>
-        [Get("/{adid}/{respid}/{resptype}/{notestitle}/{notesdesc}/{notedate}/{notestime}/{isreminder}")]
-        Task<RESULT_INFO> addnewnotes(string adid, string respid, int resptype, string notestitle, string notesdesc, string notedate, string notestime, int isreminder);
+        [Get("/LS_Biz.aspx?type=getcallhistoryrecordings&guserid={guserid}&adid={adid}&contentid={contentid}")]
+        Task<CallHistory> getcallhistoryrecordings(string guserid,string adid,string contentid);
 
-
-        /// <summary>
-        /// Call recordings are paged by pageno and filtered by the from/to dates and the days
-        /// value.
-        /// </summary>
-        [Get("/{adid}/{guserid}/{pageno}/{fromdate}/{todate}/{days}")]
-        Task<CallRecoding> getcallrecordings(string adid, string guserid, int pageno, string fromdate, string todate, string days);
-
-
-        [Get("/{guserid}/{adid}/{contentid}")]
-        Task<CallHistory> getcallhistoryrecordings(string guserid, string adid, string contentid);
-
-        [Get("/{adid}/{contentid}")]
+        [Get("/LS_Biz.aspx?type=getresponsecall&adid={adid}&contentid={contentid}")]
         Task<CallHistory> getresponsecall(string adid,string contentid);
+
     }
 }

@@ -367,7 +367,7 @@ namespace VelroMex.Localservices.ViewModels
 
         public async void gotocallhistory(CallRecording_DATA data)
         {
-            await GetCurrentPage().Navigation.PushAsync(new CallHistory(data, ADID, data.contentid.ToString(),RESPTYPE));
+            await GetCurrentPage().Navigation.PushAsync(new Views.CallHistory(data, ADID, data.contentid.ToString(),RESPTYPE));
         }
         /// <summary>
         /// CallerMemberName fills in the name of the calling member when no name is given. The

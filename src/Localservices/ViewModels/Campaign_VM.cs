@@ -5,7 +5,6 @@ using System.ComponentModel;
 using Refit;
 using VelroMex.Localservices.Interfaces;
 using VelroMex.Localservices.Models;
-using VelroMex.Localservices.Templates;
 using Xamarin.Forms;
 using Acr.UserDialogs;
 using System.Runtime.CompilerServices;

@@ -1463,7 +1463,7 @@ namespace VelroMex.Localservices.ViewModels
 
                     string deviceId = Commonsettings.UserDeviceId;
 
-                    var makecalltouser = RestService.For<ILead>("https://smb.example");
+                    var makecalltouser = RestService.For<ILead>(Commonsettings.CallAPI);
 
 
                     var mobileos = Commonsettings.UserMobileOS;
@@ -1472,7 +1472,7 @@ namespace VelroMex.Localservices.ViewModels
 
                     string twilionum = twilionumdata.pin;
 
-                    string countrycode = twilionumdata.countrycode;
+                    var countrycode = twilionumdata.countrycode;
 
                     _Dialog.HideLoading();
 

@@ -380,7 +380,7 @@ namespace VelroMex.Localservices.ViewModels
                     // the executives again. The stack must hold at least two pages at this point.
                     page.Navigation.RemovePage(page.Navigation.NavigationStack[page.Navigation.NavigationStack.Count - 1]);
                     page.Navigation.RemovePage(page.Navigation.NavigationStack[page.Navigation.NavigationStack.Count - 1]);
-                    await page.Navigation.PushAsync(new Executivelist());
+                    await page.Navigation.PushAsync(new VelroMex.Localservices.Views.Executivelist());
                 }
                 else if(adduser.resultinformation=="already exists/invalid")
                 {

@@ -5,7 +5,6 @@ using VelroMex.Helpers;
 using VelroMex.Localservices.Interfaces;
 using VelroMex.Localservices.Models;
 using VelroMex.Localservices.Views;
-using VelroMex.Models;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -632,7 +631,7 @@ namespace VelroMex.Localservices.ViewModels
         }
         public async void Recirecttohomepage()
         {
-           await GetCurrentPage().Navigation.PushAsync(new Home(""));
+           await GetCurrentPage().Navigation.PushAsync(new Localservices.Views.Home(""));
         }
         public async void Clicktoredirectresppage()
         {
@@ -966,7 +965,7 @@ namespace VelroMex.Localservices.ViewModels
                 {
                     _Dialog.ShowLoading();
                     string UniqueDeviceID = Commonsettings.UserDeviceId;
-                    RESP_CALL_DATA twilionumdata = await RestService.For<ILead>("https://smb.example").gettwilionumber(AR.adid, AR.contentid, AR.postedvia, UniqueDeviceID);
+                    RESP_CALL_DATA twilionumdata = await RestService.For<ILead>(Commonsettings.CallAPI).gettwilionumber(AR.adid, AR.contentid, AR.postedvia, UniqueDeviceID);
                     var pinnum = twilionumdata.pin;
                     var countrycode = twilionumdata.countrycode;
                     _Dialog.HideLoading();
@@ -983,7 +982,7 @@ namespace VelroMex.Localservices.ViewModels
                         }
                         // The call is logged after the dial attempt, even when the device cannot
                         // place calls.
-                        RESP_CALL_AUDIT_OBJ_DATA objAudit = await RestService.For<ILead>(Commonsettings.ServicesAPI).SaveCallhistory(AR.adid, AR.contentid, AR.resptype);
+                        var objAudit = await RestService.For<ILead>(Commonsettings.ServicesAPI).SaveCallhistory(AR.adid, AR.contentid, AR.resptype);
                     }
 
                 }
@@ -994,7 +993,7 @@ namespace VelroMex.Localservices.ViewModels
                     {
                         phoneCallTask.MakePhoneCall(AR.mobileno);
                     }
-                    RESP_CALL_AUDIT_OBJ_DATA objAudit = await RestService.For<ILead>(Commonsettings.ServicesAPI).SaveCallhistory(AR.adid, AR.contentid, AR.resptype);
+                    var objAudit = await RestService.For<ILead>(Commonsettings.ServicesAPI).SaveCallhistory(AR.adid, AR.contentid, AR.resptype);
                 }
             }
             catch (Exception ex)
@@ -1279,7 +1278,7 @@ namespace VelroMex.Localservices.ViewModels
                 {
                     bookmarkval = 1;
                 }
-                AD_SAVE_OBJ objResp_save = await RestService.For<ILead>(Commonsettings.ServicesAPI).SaveandremoveBizfavorite(Commonsettings.Adid, AD.contentid, bookmarkval, Commonsettings._ls_resptype, AD.resptype);
+                var objResp_save = await RestService.For<ILead>(Commonsettings.ServicesAPI).SaveandremoveBizfavorite(Commonsettings.Adid, AD.contentid, bookmarkval, Commonsettings._ls_resptype, AD.resptype);
                 // The row's icon and status flip only when the service returns at least one row.
                 if (objResp_save.ROW_DATA.Count > 0)
                 {

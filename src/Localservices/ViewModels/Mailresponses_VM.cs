@@ -306,7 +306,7 @@ namespace VelroMex.Localservices.ViewModels
         }
         public async void Opensearch()
         {
-            await GetCurrentPage().Navigation.PushModalAsync(new Search(postinfo));
+            await GetCurrentPage().Navigation.PushModalAsync(new Views.Search(postinfo));
         }
 
         public bool IsBusy

@@ -39,7 +39,7 @@ namespace VelroMex.Localservices.ViewModels
         public string _selcity = "";
         private string _resptext = "";
         private string _servicetext = "";
-        public List<Search> response { get; set; }
+        public List<Models.Search> response { get; set; }
         public List<Datefilters> daysdata { get; set; }
         public Command Tapselecttags { get; set; }
         public Command Tapopentags { get; set; }
@@ -105,14 +105,14 @@ namespace VelroMex.Localservices.ViewModels
         /// The ids are not in display order. The chosen id is sent as a string in the flag field,
         /// so Call back sends "7".
         /// </summary>
-        public List<Search> responsestatus = new List<Search>()
+        public List<Models.Search> responsestatus = new List<Models.Search>()
         {
-            new Search(){responsestatus="Job done",responsestatusid=1},
-            new Search() {responsestatus="Not converted",responsestatusid=8 },
-            new Search() {responsestatus="Call back",responsestatusid=7 },
-            new Search() {responsestatus="Quote sent",responsestatusid=3 },
-            new Search() {responsestatus="Call attempted",responsestatusid=4 },
-            new Search() {responsestatus="Lead yet to respond",responsestatusid=9},
+            new Models.Search(){responsestatus="Job done",responsestatusid=1},
+            new Models.Search() {responsestatus="Not converted",responsestatusid=8 },
+            new Models.Search() {responsestatus="Call back",responsestatusid=7 },
+            new Models.Search() {responsestatus="Quote sent",responsestatusid=3 },
+            new Models.Search() {responsestatus="Call attempted",responsestatusid=4 },
+            new Models.Search() {responsestatus="Lead yet to respond",responsestatusid=9},
         };
         /// <summary>
         /// tagid and respstatus are static, so they are shared by every instance. A value chosen on
@@ -139,7 +139,7 @@ namespace VelroMex.Localservices.ViewModels
                 response = responsestatus;
                 Getleaftags();
                 Tapselecttags = new Command<leaftags>(selecttags);
-                Tapselectrespstatus = new Command<Search>(Selectrespstatus);
+                Tapselectrespstatus = new Command<Models.Search>(Selectrespstatus);
                 Tapopentags = new Command(Opentags);
                 Tapopenrespstatus = new Command(Openrespstatus);
                 ContentViewTap = new Command(Closecontentview);
@@ -465,7 +465,7 @@ namespace VelroMex.Localservices.ViewModels
             tagid = tagt.contentid;
             contentviewvisible = false;
         }
-        public void Selectrespstatus(Search srch)
+        public void Selectrespstatus(Models.Search srch)
         {
             resptext = srch.responsestatus;
             respstatus = srch.responsestatusid.ToString();

@@ -2,7 +2,6 @@ using System;
 using VelroMex.Localservices.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
-using VelroMex.Resources;
 namespace VelroMex.Localservices.Views
 {
     public partial class Jobdetail : ContentPage

@@ -1,7 +1,5 @@
 using Rg.Plugins.Popup.Extensions;
-using VelroMex.API;
 using VelroMex.Helpers;
-using VelroMex.Interfaces;
 using VelroMex.Localservices.Views;
 using VelroMex.Localservices.ViewModels;
 using System.Linq;

@@ -1,6 +1,5 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using VelroMex.Localservices.WebApi;
 using VelroMex.Localservices.ViewModels;
 using Acr.UserDialogs;
 

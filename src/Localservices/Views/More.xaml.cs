@@ -1,7 +1,6 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using VelroMex.Localservices.ViewModels;
-using VelroMex.Localservices.Services;
 
 namespace VelroMex.Localservices.Views
 { 

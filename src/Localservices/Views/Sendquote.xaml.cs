@@ -1,7 +1,6 @@
 using System;
 using Plugin.Messaging;
 using VelroMex.Localservices.ViewModels;
-using VelroMex.Globals;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

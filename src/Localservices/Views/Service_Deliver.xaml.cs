@@ -6,7 +6,6 @@ using Rg.Plugins.Popup.Pages;
 using VelroMex.Helpers;
 using VelroMex.Localservices.Interfaces;
 using VelroMex.Localservices.Models;
-using VelroMex.Localservices.Models.Reponses;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

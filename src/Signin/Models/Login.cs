@@ -37,4 +37,29 @@ namespace VelroMex.Signin.Models
     {
         public List< signupdetails> ROW_PRC_ADD_USER_INFO { get; set; }
     }
+    public class Logindetails
+    {
+        public string resultinformation { get; set; }
+        public string useremail { get; set; }
+        public string username { get; set; }
+        public string mobileno { get; set; }
+        public string countrycode { get; set; }
+        public string pid { get; set; }
+        public string guserid { get; set; }
+        public string execemail { get; set; }
+        public string mobileverified { get; set; }
+    }
+    public class signup
+    {
+        public string mobileno { get; set; }
+        public string countrycode { get; set; }
+        public string email { get; set; }
+        public string deviceid { get; set; }
+        public string otp { get; set; }
+    }
+    public class signupdetails
+    {
+        public string resultinformation { get; set; }
+        public string otp { get; set; }
+    }
 }

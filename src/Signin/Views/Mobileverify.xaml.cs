@@ -4,7 +4,6 @@ using VelroMex.Signin.ViewModels;
 using VelroMex.Signin.Models;
 using Acr.UserDialogs;
 using VelroMex.Helpers;
-using VelroMex.Models;
 using Plugin.Connectivity;
 
 namespace VelroMex.Signin.Views
