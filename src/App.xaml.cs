@@ -74,7 +74,7 @@ namespace VelroMex
                     // Only "0" and "1" open a detail page; any other type, including an empty one,
                     // opens the request list.
                     if (resptype == "0")
-                        Current.Navigation.PushAsync(new Jobdetail(adid, respid));
+                        Current.Navigation.PushAsync(new Localservices.Views.Jobdetail(adid, respid));
                     else if (resptype == "1")
                         Current.Navigation.PushAsync(new ResponseDetail(adid, respid, "-1", "1"));
                     else

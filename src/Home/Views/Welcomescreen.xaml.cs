@@ -55,7 +55,7 @@ namespace VelroMex.Home.Views
                 // resptype "0" opens the job, "1" the lead; any other value opens the jobs list.
                 if (App.resptype == "0")
                 {
-                    Application.Current.MainPage = new NavigationPage(new Jobdetail(App.adid,App.respid));
+                    Application.Current.MainPage = new NavigationPage(new Localservices.Views.Jobdetail(App.adid,App.respid));
                 }
                 else if(App.resptype == "1")
                 {
