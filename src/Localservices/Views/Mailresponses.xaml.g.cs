@@ -8,7 +8,6 @@ namespace VelroMex.Localservices.Views {
     /// Mailresponses
     /// </summary>
     [global::Xamarin.Forms.Xaml.XamlFilePathAttribute("D:\\Lanlerix2019\\VelroMex\\VelroMex\\VelroMex\\Localservices\\Views\\Mailresponses.xaml")]
-    [global::Xamarin.Forms.Xaml.XamlCompilationAttribute(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
     public partial class Mailresponses : global::Xamarin.Forms.ContentPage {
         
         private void __InitComponentRuntime() {

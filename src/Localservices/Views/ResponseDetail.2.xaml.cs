@@ -16,5 +16,17 @@ namespace VelroMex.Localservices.Views
         {
             InitializeComponent();
         }
+
+        /// <summary>
+        /// Opens one response. bookmarked is not used: the favourite state comes with the
+        /// response detail itself.
+        /// </summary>
+        public ResponseDetail(string adid, string respid, string bookmarked, string resptype) : this()
+        {
+            newnoteslist.ItemTemplate = new DataTemplate(new ci().LoadDataTemplate);
+            listdatahistory.ItemTemplate = new DataTemplate(new cj { parentValues = new object[] { this } }.LoadDataTemplate);
+            listcallhistory.ItemTemplate = CreateResponseItemTemplate();
+            BindingContext = new ViewModels.ResponseDetail_VM(adid, respid, resptype);
+        }
     }
 }

@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace VelroMex.Localservices.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ResponseDetail : ContentPage
     {
         /// <summary>

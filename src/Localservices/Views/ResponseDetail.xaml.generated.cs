@@ -7,6 +7,8 @@ namespace VelroMex.Localservices.Views
 	{
 		private sealed partial class cj
 		{
+			internal object[] parentValues;
+
 			/// <summary>
 			/// Builds one history row: a left-aligned bubble and a right-aligned bubble are both
 			/// created, and the row's "stack1visible" and "stack2visible" values decide which one
