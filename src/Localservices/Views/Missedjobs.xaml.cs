@@ -4,10 +4,13 @@ using System.Runtime.CompilerServices;
 using Acr.UserDialogs;
 using Plugin.Connectivity;
 using VelroMex.Helpers;
+using VelroMex.Localservices.Models;
 using VelroMex.Localservices.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Extended;
 using Xamarin.Forms.Xaml;
+using Rg.Plugins.Popup.Services;
+using Newtonsoft.Json;
 
 namespace VelroMex.Localservices.Views
 {
@@ -23,12 +26,59 @@ namespace VelroMex.Localservices.Views
             InitializeComponent();
             // Hides the navigation bar when this page is pushed inside a NavigationPage.
             NavigationPage.SetHasNavigationBar(this, false);
+            Title = "Missed Jobs";
+            // "2" picks the missed leads list.
+            BindingContext =new NewLeads_VM("2");
+            listdata.ItemTemplate = CreateMissedJobTemplate();
         }
 
         [Obsolete]
         protected override async void OnAppearing()
         {
             base.OnAppearing();
+        }
+        public async void Clickjobs(object sender, EventArgs e)
+        {
+            await Navigation.PushAsync(new Jobs());
+        }
+        public async void Clickinprogress(object sender, EventArgs e)
+        {
+            Filtersinfo fi = new Filtersinfo();
+            // The in-progress filter spans every response from 01/01/2014 to today; todate uses
+            // MM/dd/yyyy to match fromdate.
+            fi.fromdate = "01/01/2014";
+            fi.todate = DateTime.Now.ToString("MM/dd/yyyy");
+            // Passing "-1" for bookmarked keeps it from narrowing the list to saved or unsaved
+            // items.
+            fi.bookmarked = "-1";
+            fi.pageno = "1";
+            fi.adid = Commonsettings.Adid;
+            fi.guserid = Commonsettings.Userguserid;
+            await Navigation.PushAsync(new Mailresponses(fi));
+        }
+        public async void Redirecttohome(object sender, EventArgs e)
+        {
+            await Navigation.PushAsync(new Home(""));
+        }
+        public async void Clickedfavoritepage(object sender, EventArgs e)
+        {
+            await Navigation.PushAsync(new Saved());
+        }
+        public async void Taponprofile(object sender, EventArgs e)
+        {
+            await Navigation.PushAsync(new LS_Profile());
+        }
+        public async void Taponmore(object sender, EventArgs e)
+        {
+            await Navigation.PushAsync(new More());
+        }
+
+        private void Listdata_ItemSelected(object sender, SelectedItemChangedEventArgs e)
+        {
+            // Clearing the selection stops the tapped row from staying highlighted. Setting
+            // SelectedItem to null raises ItemSelected again with a null item, so this handler
+            // must stay free of work that needs a lead.
+            listdata.SelectedItem = null;
         }
         #endregion
 
