@@ -77,8 +77,9 @@ namespace VelroMex.Phone
         }
 
         /// <summary>
-        /// Runs the loop until it is idle: no work queued, no HTTP request open, for quietMs
-        /// milliseconds (at most maxMs in all). Timers further away than quietMs are not waited for.
+        /// Runs the loop until it is idle: no work queued, no HTTP request open and no pool work
+        /// waiting, for quietMs milliseconds (at most maxMs in all). Timers further away than
+        /// quietMs are not waited for.
         /// </summary>
         public void RunUntilIdle(int quietMs = 250, int maxMs = 20000)
         {
