@@ -8,28 +8,10 @@ using Microsoft.AspNetCore.Http;
 
 namespace VelroMex.Server
 {
-    static class Routes
+    static partial class Routes
     {
-        const string User = "/LanlerixApi/Api/LanlerixUser";
-
         public static void Map(WebApplication app, BackendServer server)
         {
-            // ISignin (base Commonsettings.LoginAPI)
-            app.MapGet(User + "/NRIEmaillockingStatus", (string username, string deviceid, string devicename) =>
-            {
-                var data = server.Data;
-                lock (data)
-                {
-                    if (data.FindUser(username) == null)
-                        return Results.Json(new { resultinformation = "invalid user" });
-                    var device = data.devices.Find(d => string.Equals(d.username, username, StringComparison.OrdinalIgnoreCase) && d.deviceid == deviceid);
-                    if (device == null)
-                        data.devices.Add(device = new Device { username = username, deviceid = deviceid });
-                    device.devicename = devicename;
-                    return Results.Json(new { resultinformation = "success" });
-                }
-            });
-
             // IHome, ILead, IResponseDetails (base Commonsettings.ServicesAPI): /LS_Biz.aspx?type=X
             var bizGet = new Dictionary<string, Func<IQueryCollection, IResult>>(StringComparer.Ordinal)
             {
@@ -37,6 +19,15 @@ namespace VelroMex.Server
             var bizPost = new Dictionary<string, Func<HttpRequest, IResult>>(StringComparer.Ordinal)
             {
             };
+            MapSignin(app, server);
+            MapHome(app, server, bizGet, bizPost);
+            MapJobs(app, server, bizGet, bizPost);
+            MapLeads(app, server, bizGet, bizPost);
+            MapResponses(app, server, bizGet, bizPost);
+            MapSearch(app, server, bizGet, bizPost);
+            MapAccount(app, server, bizGet, bizPost);
+            MapFeedback(app, server, bizGet, bizPost);
+
             app.MapGet("/LS_Biz.aspx", (HttpRequest request) =>
                 bizGet.TryGetValue(request.Query["type"].ToString(), out var handle) ? handle(request.Query) : Results.NotFound());
             app.MapPost("/LS_Biz.aspx", (HttpRequest request) =>

@@ -42,11 +42,12 @@ namespace VelroMex.Server
         public string devicename { get; set; }
     }
 
-    public class Store
+    public partial class Store
     {
         public List<User> users { get; set; } = new List<User>();
         public List<Listing> listings { get; set; } = new List<Listing>();
         public List<Device> devices { get; set; } = new List<Device>();
+        public List<Lead> leads { get; set; } = new List<Lead>();
 
         public static string DefaultSeedFile => Path.Combine(Path.GetDirectoryName(typeof(Store).Assembly.Location), "seed.json");
 
@@ -58,5 +59,37 @@ namespace VelroMex.Server
 
         public User FindUser(string email) =>
             users.FirstOrDefault(u => string.Equals(u.useremail, email, System.StringComparison.OrdinalIgnoreCase));
+    }
+
+    /// <summary>
+    /// A customer's response (lead) on one of a user's listings; each area's file adds the fields
+    /// its endpoints need (partial). The endpoints write it out in each reply model's own types.
+    /// </summary>
+    public partial class Lead
+    {
+        public int contentid { get; set; }
+        public string adid { get; set; }
+        public int resptype { get; set; }
+        public string responsetype { get; set; }
+        public string contactname { get; set; }
+        public string email { get; set; }
+        public string mobileno { get; set; }
+        public string countrycode { get; set; }
+        public string city { get; set; }
+        public string statecode { get; set; }
+        public string primarytag { get; set; }
+        public string title { get; set; }
+        public string shortdesc { get; set; }
+        public System.DateTime crdate { get; set; }
+        public string responseread { get; set; }
+        public int bookmarkstatus { get; set; }
+        public int callattempted { get; set; }
+        public int replytorespflag { get; set; }
+        public int completedflag { get; set; }
+        public int feedbackdelivered { get; set; }
+        public int servicedelivered { get; set; }
+        public int adshourflag { get; set; }
+        public int iscallconnect { get; set; }
+        public string feedback { get; set; }
     }
 }
