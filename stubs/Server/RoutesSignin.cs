@@ -15,6 +15,78 @@ namespace VelroMex.Server
         static void MapSignin(WebApplication app, BackendServer server)
         {
             // ISignin (base Commonsettings.LoginAPI)
+            app.MapPost(User + "/UserLogin", (SigninRequest login) =>
+            {
+                var data = server.Data;
+                lock (data)
+                {
+                    var user = data.users.FirstOrDefault(u => string.Equals(u.useremail, login.useremail, StringComparison.OrdinalIgnoreCase)
+                        || (!string.IsNullOrEmpty(u.mobileno) && u.mobileno == login.useremail));
+                    if (user == null)
+                        return Results.Json(new { resultinformation = "This email or mobile number is not registered" });
+                    if (user.password != login.password)
+                        return Results.Json(new { resultinformation = "Invalid password" });
+                    return Results.Json(new
+                    {
+                        resultinformation = "success",
+                        user.useremail,
+                        user.username,
+                        mobileno = user.mobileno ?? "",
+                        countrycode = user.countrycode ?? "",
+                        user.pid,
+                        user.guserid,
+                        execemail = user.execemail ?? "",
+                        user.mobileverified,
+                    });
+                }
+            });
+
+            app.MapGet(User + "/GetPasswordFromEmail", (string emailid) =>
+            {
+                var data = server.Data;
+                lock (data)
+                    return Results.Json(new { output = data.FindUser(emailid) == null ? "This email is not registered" : "Your password has been sent to " + emailid });
+            });
+
+            // LoginSendOtp sends a new code to a number, ResendOtp another one; VerifyOtp checks it and
+            // keeps the number as the user's verified one.
+            app.MapGet(Business + "/LoginSendOtp", (string mobileno, string countrycode, string deviceid, string email) =>
+            {
+                var data = server.Data;
+                lock (data)
+                {
+                    if (string.IsNullOrEmpty(mobileno) || mobileno.Length < 10 || !mobileno.All(char.IsDigit))
+                        return Results.Json(new { resultinformation = "Please enter a valid mobile number", otp = "" });
+                    return Results.Json(new { resultinformation = "success", otp = data.NewCode(countrycode + mobileno) });
+                }
+            });
+
+            app.MapGet(Business + "/ResendOtp", (string mobileno, string countrycode) =>
+            {
+                var data = server.Data;
+                lock (data)
+                    return Results.Json(new { resultinformation = "success", otp = data.NewCode(countrycode + mobileno) });
+            });
+
+            app.MapPost(Business + "/VerifyOtp", (SignupRequest verify) =>
+            {
+                var data = server.Data;
+                lock (data)
+                {
+                    if (!data.codes.TryGetValue(verify.countrycode + verify.mobileno, out var code) || code != verify.otp)
+                        return Results.Json(new { resultinformation = "The code is not valid", otp = "" });
+                    data.codes.Remove(verify.countrycode + verify.mobileno);
+                    var user = data.FindUser(verify.email);
+                    if (user != null)
+                    {
+                        user.mobileno = verify.mobileno;
+                        user.countrycode = verify.countrycode;
+                        user.mobileverified = "1";
+                    }
+                    return Results.Json(new { resultinformation = "success", otp = "" });
+                }
+            });
+
             app.MapGet(User + "/NRIEmaillockingStatus", (string username, string deviceid, string devicename) =>
             {
                 var data = server.Data;
@@ -29,6 +101,38 @@ namespace VelroMex.Server
                     return Results.Json(new { resultinformation = "success" });
                 }
             });
+        }
+    }
+
+    public class SigninRequest
+    {
+        public string useremail { get; set; }
+        public string password { get; set; }
+        public string deviceid { get; set; }
+        public string devicename { get; set; }
+    }
+
+    public class SignupRequest
+    {
+        public string mobileno { get; set; }
+        public string countrycode { get; set; }
+        public string email { get; set; }
+        public string deviceid { get; set; }
+        public string otp { get; set; }
+    }
+
+    public partial class Store
+    {
+        /// <summary>The last code sent to each number (country code + number).</summary>
+        public Dictionary<string, string> codes { get; set; } = new Dictionary<string, string>();
+        readonly Random random = new Random();
+
+        /// <summary>Makes a new code for the number and "sends" it: no SMS goes out, the text is printed.</summary>
+        public string NewCode(string number)
+        {
+            codes[number] = random.Next(1000, 10000).ToString();
+            Console.WriteLine("[sms] " + number + ": your code is " + codes[number]);
+            return codes[number];
         }
     }
 }
