@@ -1,5 +1,7 @@
 using Acr.UserDialogs;
+using Refit;
 using VelroMex.Helpers;
+using VelroMex.Localservices.Interfaces;
 using VelroMex.Localservices.Models;
 using System;
 using System.Collections.Generic;
@@ -12,8 +14,9 @@ using Xamarin.Forms.Extended;
 namespace VelroMex.Localservices.ViewModels
 {
     /// <summary>
-    /// View model for the lead lists of the Jobs page (type "0": new jobs, and the leads waiting
-    /// for a response) and of the Missedjobs page (type "2").
+    /// View model for the lead lists of the Jobs page (type "0": the listing's open jobs, a page at
+    /// a time, and above them the jobs it took on) and of the Missedjobs page (type "2": the jobs
+    /// it let expire).
     /// </summary>
     public class NewLeads_VM : INotifyPropertyChanged
     {
@@ -30,6 +33,16 @@ namespace VelroMex.Localservices.ViewModels
         /// The lead whose "Not interested" button opened the reason list.
         /// </summary>
         Newleads notintrestedlead;
+
+        /// <summary>
+        /// The reasons offered for "Not interested"; the chosen text is what the server stores.
+        /// </summary>
+        public List<Notintrested_Param> reasons = new List<Notintrested_Param> {
+                    new Notintrested_Param{notintrtext="Not my type of work",notintrid =1},
+                    new Notintrested_Param{notintrtext="Too far from my area",notintrid =2},
+                    new Notintrested_Param{notintrtext="Too busy right now",notintrid =3},
+                    new Notintrested_Param{notintrtext="Budget too low",notintrid =4},
+                    new Notintrested_Param{notintrtext="Other",notintrid =5}};
 
         public InfiniteScrollCollection<Newleads> Responsedata { get; set; }
         public List<Notintrested_Param> notintrested { get; set; }
@@ -49,8 +62,261 @@ namespace VelroMex.Localservices.ViewModels
             TapSelectnotintrested = new Command<Notintrested_Param>(Selectnotintrested);
             ContentViewTap = new Command(Closecontentview);
             PopupContentTap = new Command(showcontentview);
-            Responsedata = new InfiniteScrollCollection<Newleads>();
-            notintrested = new List<Notintrested_Param>();
+            notintrested = reasons;
+            // As on Mailresponses, the first page is filled by Getnewjobs, and OnLoadMore only
+            // appends later pages while fewer rows are held than the total the first row reports.
+            // The missed list comes in one reply, so its total always equals its count.
+            Responsedata = new InfiniteScrollCollection<Newleads>
+            {
+                OnLoadMore = async () =>
+                {
+                    List<Newleads> items = new List<Newleads>();
+                    if (Convert.ToInt32(Responsedata.First().totalrecs) != Responsedata.Count)
+                    {
+                        try
+                        {
+                            int jj = Responsedata.Last().pageno;
+                            jj = jj + 1;
+                            IsBusy = true;
+                            var feedback = await RestService.For<ILead>(Commonsettings.ServicesAPI).Getnewjobs(Commonsettings.Adid, jj.ToString(), "0");
+                            foreach (Newleads item in feedback.ROW_DATA)
+                            {
+                                Bindrowdata(item);
+                            }
+                            items = feedback.ROW_DATA; IsBusy = false;
+                        }
+                        catch (Exception ex)
+                        {
+                        }
+                    }
+                    return items;
+                }
+            };
+            if (leadstype == "2")
+            {
+                Getmissedjobs();
+            }
+            else
+            {
+                Getnewjobs();
+            }
+        }
+
+        /// <summary>
+        /// Loads the first page of the listing's open jobs, then the jobs it took on, and shows them
+        /// by finding the named list and layouts on the current page, so the page must be on top of
+        /// the stack when the reply comes.
+        /// </summary>
+        public async void Getnewjobs()
+        {
+            try
+            {
+                _Dialog.ShowLoading();
+                var feedback = await RestService.For<ILead>(Commonsettings.ServicesAPI).Getnewjobs(Commonsettings.Adid, "1", "0");
+                Bindlist(feedback);
+                var taken = await RestService.For<ILead>(Commonsettings.ServicesAPI).Getnewjobs(Commonsettings.Adid, "1", "1");
+                foreach (Newleads item in taken.ROW_DATA)
+                {
+                    Bindrowdata(item);
+                }
+                Respleadsdata = taken.ROW_DATA;
+                _Dialog.HideLoading();
+            }
+            catch (Exception ex)
+            {
+                _Dialog.HideLoading();
+            }
+        }
+
+        /// <summary>
+        /// Loads the jobs the listing missed; only the listing's owner (Userguserid) gets them.
+        /// </summary>
+        public async void Getmissedjobs()
+        {
+            try
+            {
+                _Dialog.ShowLoading();
+                var feedback = await RestService.For<ILead>(Commonsettings.ServicesAPI).Getrespleads(Commonsettings.Adid, Commonsettings.Userguserid);
+                Bindlist(feedback);
+                _Dialog.HideLoading();
+            }
+            catch (Exception ex)
+            {
+                _Dialog.HideLoading();
+            }
+        }
+
+        /// <summary>
+        /// Fills listdata from the first page, or shows the empty-state block when there are no rows
+        /// or the first row reports a total of 0.
+        /// </summary>
+        void Bindlist(Newleadslist feedback)
+        {
+            var page = GetCurrentPage();
+            var lstview = page.FindByName<ListView>("listdata");
+            var Nolistblk = page.FindByName<StackLayout>("Nolistblk");
+            var list = page.FindByName<StackLayout>("stacklist");
+            if (feedback.ROW_DATA.Count > 0 && feedback.ROW_DATA.First().totalrecs != 0)
+            {
+                foreach (Newleads item in feedback.ROW_DATA)
+                {
+                    Bindrowdata(item);
+                }
+                // The items source is detached before the collection is refilled and set again,
+                // so the list view picks up the new contents.
+                lstview.ItemsSource = null;
+                if (Responsedata.Count > 0)
+                {
+                    Responsedata.Clear();
+                }
+                Responsedata?.AddRange(feedback.ROW_DATA);
+                lstview.ItemsSource = Responsedata;
+                list.IsVisible = true;
+                Nolistblk.IsVisible = false;
+            }
+            else
+            {
+                list.IsVisible = false;
+                Nolistblk.IsVisible = true;
+            }
+        }
+
+        /// <summary>
+        /// Derives the row's shown fields as Mailresponses_VM does: the address, the tag rows, a
+        /// budget tag split on its colon (so a budget tag needs one), up to four tag3 chips, the
+        /// best time to call from the extra details, and the status label and colour.
+        /// </summary>
+        void Bindrowdata(Newleads item)
+        {
+            item.address = item.city;
+            if (item.city != "" && item.city != null)
+            {
+                item.iscity = true;
+            }
+            else
+            {
+                item.iscity = false;
+            }
+            if (item.tag != "" && item.tag != null)
+            {
+                item.istag = true;
+            }
+            else
+            {
+                item.istag = false;
+            }
+            item.postedago = "Request received " + item.postedago;
+            if (item.tag1 != null && item.tag1 != "")
+            {
+                item.istag1 = true;
+            }
+            else
+            {
+                item.istag1 = false;
+            }
+            if (item.tag2 != null && item.tag2 != "")
+            {
+                if (item.tag2.Contains("budget"))
+                {
+                    string[] abc = item.tag2.Split(':');
+                    item.budgettext = abc[0];
+                    item.budgetprice = abc[1];
+                    item.istag2budget = true;
+                    item.istag2 = false;
+                }
+                else
+                {
+                    item.istag2budget = false;
+                    item.istag2 = true;
+                }
+            }
+            else
+            {
+                item.istag2 = false;
+            }
+            if (item.tag3 != null && item.tag3 != "")
+            {
+                string[] words = System.Text.RegularExpressions.Regex.Split(item.tag3, "::");
+                item.tag3one = words[0];
+                item.tag3onevisible = true;
+                item.tag3twovisible = words.Length >= 2;
+                item.tag3threevisible = words.Length >= 3;
+                item.tag3fourvisible = words.Length >= 4;
+                if (words.Length >= 2) item.tag3two = words[1];
+                if (words.Length >= 3) item.tag3three = words[2];
+                if (words.Length >= 4) item.tag3four = words[3];
+                item.istag3 = true;
+            }
+            else
+            {
+                item.istag3 = false;
+            }
+            if (item.primeadddetails != "" && item.primeadddetails != null)
+            {
+                string[] adddetai = System.Text.RegularExpressions.Regex.Split(item.primeadddetails, "::");
+                foreach (string words in adddetai)
+                {
+                    if (words.Contains("Mode of contact"))
+                    {
+                        item.modeofcontact = words;
+                    }
+                    if ((item.tag3 == null || item.tag3 == "") && words.Contains("Best time to reach this user"))
+                    {
+                        item.tag3one = words;
+                        item.tag3onevisible = true;
+                        item.tag3twovisible = false;
+                        item.tag3threevisible = false;
+                        item.tag3fourvisible = false;
+                        item.istag3 = true;
+                    }
+                }
+            }
+            if (item.completedflag == 1 || item.feedbackdelivered == 1 || item.callattempted == 1 || item.replytorespflag == 1 || item.responsetype == "50")
+            {
+                if (item.completedflag == 1)
+                {
+                    item.leadstatus = "Job done";
+                    item.leadstatusimg = "TotalLeads.png";
+                    item.leadstatuscolour = "#23c6c8";
+                }
+                else if (item.feedback != "")
+                {
+                    if (item.feedback.Contains("I was asked to call later"))
+                    {
+                        item.leadstatus = "Call back";
+                    }
+                    else
+                    {
+                        item.leadstatus = "Not converted";
+                    }
+                    item.leadstatusimg = "NotOpenIcon.png";
+                    item.leadstatuscolour = "#23c6c8";
+                }
+                else if (item.replytorespflag == 1)
+                {
+                    item.leadstatus = "Quote sent";
+                    item.leadstatusimg = "EmailResponse.png";
+                    item.leadstatuscolour = "#ed5565";
+                }
+                else if (item.callattempted == 1 || item.responsetype == "50")
+                {
+                    item.leadstatus = "Attempted";
+                    item.leadstatusimg = "AttemptedIcon.png";
+                    item.leadstatuscolour = "#23c6c8";
+                }
+                else if (item.adshourflag == 1)
+                {
+                    item.leadstatus = "New";
+                    item.leadstatusimg = "HotIcon.png";
+                    item.leadstatuscolour = "#ac6a03";
+                }
+            }
+            else if (item.callattempted == 0 && item.replytorespflag == 0)
+            {
+                item.leadstatus = "Lead yet to respond";
+                item.leadstatusimg = "NotOpenIcon.png";
+                item.leadstatuscolour = "#f8ac59";
+            }
         }
 
         /// <summary>
@@ -108,12 +374,37 @@ namespace VelroMex.Localservices.ViewModels
         }
 
         /// <summary>
-        /// A picked reason closes the popup. The reason is not sent yet: the request for the
-        /// remembered lead comes with this view model's server calls.
+        /// A picked reason closes the popup and is sent for the remembered lead; once the server
+        /// has it, the lead leaves the list and the rest report a total one lower, so paging does
+        /// not ask for the row that went. When the last one goes, the empty-state block shows.
         /// </summary>
-        public void Selectnotintrested(Notintrested_Param param)
+        public async void Selectnotintrested(Notintrested_Param param)
         {
             contentviewvisible = false;
+            try
+            {
+                _Dialog.ShowLoading();
+                var result = await RestService.For<ILead>(Commonsettings.ServicesAPI).Addnotintrested(notintrestedlead.offeradid, notintrestedlead.wantedadid, param.notintrtext);
+                if (result.resultinformation == "inserted successfully")
+                {
+                    Responsedata.Remove(notintrestedlead);
+                    foreach (Newleads item in Responsedata)
+                    {
+                        item.totalrecs = item.totalrecs - 1;
+                    }
+                    if (Responsedata.Count == 0)
+                    {
+                        var page = GetCurrentPage();
+                        page.FindByName<StackLayout>("stacklist").IsVisible = false;
+                        page.FindByName<StackLayout>("Nolistblk").IsVisible = true;
+                    }
+                }
+                _Dialog.HideLoading();
+            }
+            catch (Exception ex)
+            {
+                _Dialog.HideLoading();
+            }
         }
 
         public void Closecontentview()
