@@ -11,6 +11,7 @@ namespace VelroMex.Helpers
         public static string ServicesAPI = "http://127.0.0.1:5000";
         public static string LoginAPI = "http://127.0.0.1:5000";
         public static string CallAPI = "https://smb.example";
+        public static string AndroidStoreURL = "https://play.google.com/store/apps/details?id=com.lanlerix.nribusiness&hl=en";
 
         public static string UserEmail { get => Get(nameof(UserEmail)); set => Set(nameof(UserEmail), value); }
         public static string UserPid { get => Get(nameof(UserPid)); set => Set(nameof(UserPid), value); }

@@ -23,6 +23,7 @@ namespace VelroMex.Phone
             Commonsettings.ServicesAPI = Url;
             Commonsettings.LoginAPI = Url;
             Commonsettings.CallAPI = Url;
+            Commonsettings.AndroidStoreURL = Url + "/store/apps/details";
 
             var platform = HeadlessPlatform.Start();
             Run(platform, () => platform.Launch(() => new App()));

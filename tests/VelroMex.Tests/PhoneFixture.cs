@@ -35,6 +35,7 @@ namespace VelroMex.Tests
             Commonsettings.ServicesAPI = Url;
             Commonsettings.LoginAPI = Url;
             Commonsettings.CallAPI = Url;
+            Commonsettings.AndroidStoreURL = Url + "/store/apps/details";
 
             Platform = HeadlessPlatform.Start();
         }

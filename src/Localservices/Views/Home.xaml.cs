@@ -123,7 +123,7 @@ namespace VelroMex.Localservices.Views
         public async void GetAndroidStoreAppVersion()
         {
             string pdata = "";
-            string url = "https://play.google.com/store/apps/details?id=com.lanlerix.nribusiness&hl=en";
+            string url = Commonsettings.AndroidStoreURL;
             try
             {
                 using (HttpRequestMessage request = new HttpRequestMessage(System.Net.Http.HttpMethod.Get, url))
