@@ -14,9 +14,9 @@ namespace VelroMex.Localservices.Views
         public static readonly BindableProperty CheckmarkImageSourceProperty = BindableProperty.Create("CheckmarkImageSource", typeof(string), typeof(CheckBox), string.Empty);
         public static readonly BindableProperty IsCheckedProperty = BindableProperty.Create("IsChecked", typeof(bool), typeof(CheckBox), false, BindingMode.TwoWay, propertyChanged: checkedPropertyChanged);
         public static readonly BindableProperty TitleProperty = BindableProperty.Create("Title", typeof(string), typeof(CheckBox), string.Empty);
-        public static readonly BindableProperty ValueProperty = BindableProperty.Create("Title", typeof(string), typeof(CheckBox), string.Empty);
+        public static readonly BindableProperty ValueProperty = BindableProperty.Create("Value", typeof(string), typeof(CheckBox), string.Empty);
         public static readonly BindableProperty LabelStyleProperty = BindableProperty.Create("LabelStyle", typeof(Style), typeof(CheckBox), null);
-        public static readonly BindableProperty CheckedChangedCommandProperty = BindableProperty.Create("Command", typeof(Command), typeof(CheckBox), null);
+        public static readonly BindableProperty CheckedChangedCommandProperty = BindableProperty.Create("CheckedChangedCommand", typeof(Command), typeof(CheckBox), null);
 
         public string BorderImageSource
         {

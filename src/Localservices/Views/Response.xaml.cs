@@ -485,7 +485,7 @@ namespace VelroMex.Localservices.Views
                 };
                 favoriteImage.SetBinding(Image.SourceProperty, "Isfavoriteimg");
                 var favoriteTap = new TapGestureRecognizer();
-                // The command lives on the page's ResponseVM, not on the row item, so the binding
+                // The command lives on the page's Lead_VM, not on the row item, so the binding
                 // reaches it through the list's BindingContext; the row item is passed separately
                 // as the parameter.
                 favoriteTap.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("BindingContext.Favoritecommand", source: listdata));
