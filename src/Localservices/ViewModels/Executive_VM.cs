@@ -35,10 +35,11 @@ namespace VelroMex.Localservices.ViewModels
         public Command Taptodeleteexecutive { get; set; }
 
         /// <summary>
-        /// These static fields are shared across all Executive_VM instances.
+        /// These static fields are shared across all Executive_VM instances. Checkedtext starts
+        /// empty: unticking a box that an edit ticked splits it before any tick has added to it.
         /// </summary>
         public static string Checkedvalues;
-        public static string Checkedtext;
+        public static string Checkedtext = "";
 
 
         /* Views Onchange Notification*/

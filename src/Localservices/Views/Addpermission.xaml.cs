@@ -90,22 +90,23 @@ namespace VelroMex.Localservices.Views
                         // Role ids arrive comma-separated, e.g. "3,7". The match below compares
                         // exact strings, so " 7" with a space would not tick role 7.
                         sepratorids = roleids.Split(',');
-                        foreach (string item1 in sepratorids)
+                        // One box per permission, ticked when any of the ids names it.
+                        foreach (var item in data.ROW_DATA)
                         {
-                            foreach (var item in data.ROW_DATA)
+
+                            CheckBox checkbox = new CheckBox
                             {
+                                Title = item.comments,
+                                Value = item.roleid.ToString(),
+                                BorderImageSource = "CheckBoxUnChecked.png",
+                                CheckedBackgroundImageSource = "CheckBoxUnChecked.png",
+                                CheckmarkImageSource = "CheckBoxChecked.png"
 
-                                CheckBox checkbox = new CheckBox
-                                {
-                                    Title = item.comments,
-                                    Value = item.roleid.ToString(),
-                                    BorderImageSource = "CheckBoxUnChecked.png",
-                                    CheckedBackgroundImageSource = "CheckBoxUnChecked.png",
-                                    CheckmarkImageSource = "CheckBoxChecked.png"
-
-                                };
-                                layoutinnercheckbox.Children.Add(checkbox);
-                                layoutinnercheckbox.Children.Add(checkbox);
+                            };
+                            layoutinnercheckbox.Children.Add(checkbox);
+                            layoutinnercheckbox.Children.Add(checkbox);
+                            foreach (string item1 in sepratorids)
+                            {
                                 if (item.roleid.ToString() == item1)
                                 {
                                     checkbox.IsChecked = true;
@@ -559,6 +560,10 @@ namespace VelroMex.Localservices.Views
             ((INameScope)nameScope).RegisterName("bizlistdata", bizlistdata);
             ((INameScope)nameScope).RegisterName("contentlayout", contentlayout);
             ((INameScope)nameScope).RegisterName("listdata", listdata);
+            ((INameScope)nameScope).RegisterName("txtemail", txtemail);
+            ((INameScope)nameScope).RegisterName("lblph", lblph);
+            // The name entry has no x:Name of its own; registered so the text host can type in it.
+            ((INameScope)nameScope).RegisterName("txtname", nameEntry);
             Content = root;
         }
 

@@ -1,0 +1,263 @@
+// Tests of the account area on the phone stand-in: the More menu, executives and their rights,
+// campaigns, the profile and logging out.
+using System.Linq;
+using Acr.UserDialogs;
+using VelroMex.Helpers;
+using VelroMex.Localservices.ViewModels;
+using VelroMex.Localservices.Views;
+using VelroMex.Phone;
+using VelroMex.Signin.Views;
+using Xamarin.Forms;
+using Xunit;
+
+namespace VelroMex.Tests
+{
+    [Collection("phone")]
+    public class AccountTests
+    {
+        readonly PhoneFixture phone;
+
+        public AccountTests(PhoneFixture phone)
+        {
+            this.phone = phone;
+            phone.Reset();
+            Executive_VM.Checkedvalues = null;
+            Executive_VM.Checkedtext = "";
+        }
+
+        void SignIn()
+        {
+            Commonsettings.UserEmail = "dana@example.com";
+            Commonsettings.UserName = "Dana Reyes";
+            Commonsettings.UserPid = "101";
+            Start();
+        }
+
+        App Start()
+        {
+            var app = phone.StartApp();
+            // Welcomescreen routes after a short delay (StartTimer), which a cold start can outlast.
+            for (int i = 0; i < 20 && phone.Page is VelroMex.Home.Views.Welcomescreen; i++) phone.Pump();
+            return app;
+        }
+
+        void Tap(string text) => Done(Screen.Tap(text));
+        void Type(string field, string value) => Done(Screen.Type(field, value));
+        void Row(string list, int n, string text = null) => Done(Screen.Row(list, n, text));
+        void Done(string problem) { if (problem != null) Assert.Fail(problem + "\n" + Shown); phone.Pump(); }
+        void Back() { Screen.Back(); phone.Pump(); }
+
+        static int RowCount(string list) => Screen.Rows(Screen.Page.FindByName<ListView>(list)).Count;
+
+        static string Shown => Screen.Render();
+
+        System.Collections.Generic.List<Server.Executive> Executives(string bizemail) =>
+            phone.Server.Data.executives.Where(e => e.bizemail == bizemail).ToList();
+
+        void OpenExecutives()
+        {
+            SignIn();
+            Tap("More");
+            Tap("Executives management");
+            Assert.IsType<Executivelist>(phone.Page);
+        }
+
+        void FillNewExecutive(string name, string email, string mobile)
+        {
+            Tap("Add Executive");
+            Assert.Equal("Add New Executives", phone.Page.Title);
+            Type("txtname", name);
+            Type("txtemail", email);
+            Type("lblph", mobile);
+        }
+
+        [Fact]
+        public void More_opens_each_entry()
+        {
+            SignIn();
+            Tap("More");
+            Assert.IsType<More>(phone.Page);
+            Tap("Executives management");
+            Assert.IsType<Executivelist>(phone.Page);
+            Back();
+            Tap("Campaign Management");
+            Assert.IsType<Campaign>(phone.Page);
+            Back();
+            Tap("Profile");
+            Assert.IsType<LS_Profile>(phone.Page);
+            Tap("More");
+            Tap("Home");
+            Assert.IsType<VelroMex.Localservices.Views.Home>(phone.Page);
+        }
+
+        [Fact]
+        public void Executives_are_listed_and_one_is_added_with_a_role_and_two_rights()
+        {
+            OpenExecutives();
+            Assert.Contains("1. Luis Ortega | Manager | luis.ortega@example.com | 5125550111 | Delete", Shown);
+            Assert.Contains("2. Grace Kim | Executive", Shown);
+
+            FillNewExecutive("Ana Diaz", "ana.diaz@example.com", "5125550199");
+            Assert.Contains("Reyes Plumbing and Drains", Shown);
+            Tap("Role");
+            Row("listdata", 2);
+            Tap("Leads and responses");
+            Tap("Campaigns");
+            Tap("Submit");
+
+            Assert.IsType<Executivelist>(phone.Page);
+            Assert.Equal(new[] { typeof(VelroMex.Localservices.Views.Home), typeof(More), typeof(Executivelist) },
+                phone.Page.Navigation.NavigationStack.Select(p => p.GetType()));
+            Assert.Contains("3. Ana Diaz | Manager | ana.diaz@example.com | 5125550199 | Delete", Shown);
+            var added = Executives("dana@example.com").Last();
+            Assert.Equal(("Manager", "3,7"), (added.designation, added.roleid));
+        }
+
+        [Fact]
+        public void Adding_refuses_an_empty_name_or_email_a_fourth_executive_and_a_taken_email()
+        {
+            OpenExecutives();
+            FillNewExecutive("", "ana.diaz@example.com", "5125550199");
+            Tap("Jobs");
+            UserDialogs.Instance.TakeLog();
+            Tap("Submit");
+            Assert.Equal(new[] { "[toast] Please enter a valid username" }, UserDialogs.Instance.TakeLog());
+            Type("txtname", "Ana Diaz");
+            Type("txtemail", "");
+            Tap("Submit");
+            Assert.Equal(new[] { "[toast] Please enter your email" }, UserDialogs.Instance.TakeLog());
+            Assert.Equal(2, Executives("dana@example.com").Count);
+
+            // Another business's executive: refused although this business has room.
+            Type("txtemail", "nia.okafor@example.com");
+            Tap("Submit");
+            Assert.Equal("You can add 3 executives only (OK)", UserDialogs.Instance.ConfirmText);
+            UserDialogs.Instance.Answer(true);
+            phone.Pump();
+
+            // A new e-mail once the business has three executives.
+            phone.Server.Data.executives.Add(new Server.Executive { userpermissionid = "9", bizemail = "dana@example.com", loginname = "Third", emailid = "third@example.com" });
+            Type("txtemail", "ana.diaz@example.com");
+            Tap("Submit");
+            Assert.Equal("You can add 3 executives only (OK)", UserDialogs.Instance.ConfirmText);
+            UserDialogs.Instance.Answer(true);
+            phone.Pump();
+            Assert.IsType<Addpermission>(phone.Page);
+            Assert.Equal(3, Executives("dana@example.com").Count);
+            Assert.DoesNotContain(phone.Server.Data.executives, e => e.emailid == "ana.diaz@example.com");
+        }
+
+        [Fact]
+        public void An_executive_is_edited()
+        {
+            OpenExecutives();
+            Row("listdata", 1, "Luis Ortega");
+            Assert.Equal("Executive Management", phone.Page.Title);
+            var boxes = Descendants(phone.Page).OfType<VelroMex.Localservices.Views.CheckBox>().ToList();
+            Assert.Equal(new[] { "Leads and responses", "Campaigns" }, boxes.Where(b => b.IsChecked).Select(b => b.Title));
+            Assert.Equal(4, boxes.Count);
+            Assert.Contains("[entry txtemail] luis.ortega@example.com", Shown);
+            Assert.False(((Entry)phone.Page.FindByName("txtemail")).IsEnabled);
+
+            Type("lblph", "5125550177");
+            Tap("Campaigns");
+            Tap("Submit");
+
+            Assert.IsType<Executivelist>(phone.Page);
+            Assert.Contains("1. Luis Ortega | Manager | luis.ortega@example.com | 5125550177 | Delete", Shown);
+            Assert.Equal("3", Executives("dana@example.com")[0].roleid);
+            Assert.Equal(2, Executives("dana@example.com").Count);
+        }
+
+        static System.Collections.Generic.IEnumerable<Element> Descendants(Element root) =>
+            root.LogicalChildren.SelectMany(child => new[] { child }.Concat(Descendants(child)));
+
+        [Fact]
+        public void An_executive_is_deleted()
+        {
+            OpenExecutives();
+            Row("listdata", 2, "Delete");
+            Assert.Equal(1, RowCount("listdata"));
+            Assert.Equal(new[] { "luis.ortega@example.com" }, Executives("dana@example.com").Select(e => e.emailid));
+        }
+
+        void OpenCampaigns()
+        {
+            SignIn();
+            Tap("More");
+            Tap("Campaign Management");
+            Assert.IsType<Campaign>(phone.Page);
+        }
+
+        [Fact]
+        public void A_campaign_is_paused_for_chosen_days_and_resumed()
+        {
+            OpenCampaigns();
+            Assert.Contains("1. Ad Id: 501 | (image OnButton2.png) | Plumbing | Total paid amount: $300.00", Shown);
+            Assert.Contains("2. Ad Id: 502 | (image OffButton2.png) | Water Heater Repair | Total paid amount: $150.00 | Your campaign is disabled for 4days. Please enable it to get leads", Shown);
+
+            Row("listdata", 1, "OnButton2.png");
+            Assert.True(phone.Page.FindByName<ContentView>("contentlayout").IsVisible);
+            Row("listdays", 3);
+            Assert.False(phone.Page.FindByName<ContentView>("contentlayout").IsVisible);
+            Assert.Contains("1. Ad Id: 501 | (image OffButton2.png) | Plumbing | Total paid amount: $300.00 | Your campaign is disabled for 3days.", Shown);
+
+            Row("listdata", 1, "OffButton2.png");
+            Assert.Contains("1. Ad Id: 501 | (image OnButton2.png) | Plumbing | Total paid amount: $300.00\n", Shown);
+            var campaign = phone.Server.Data.campaigns.Single(c => c.adid == "501");
+            Assert.Equal(("0", "0", 1), (campaign.adstatus, campaign.days, campaign.pauses));
+        }
+
+        [Fact]
+        public void A_pause_past_the_limit_is_answered_with_its_message()
+        {
+            phone.Server.Data.campaigns.Single(c => c.adid == "501").pauses = 3;
+            OpenCampaigns();
+            Row("listdata", 1, "OnButton2.png");
+            UserDialogs.Instance.TakeLog();
+            Row("listdays", 2);
+            Assert.Equal(new[] { "[toast] You have reached maximum attempt" }, UserDialogs.Instance.TakeLog());
+            Assert.False(phone.Page.FindByName<ContentView>("contentlayout").IsVisible);
+            Assert.False(UserDialogs.Instance.IsLoading);
+            Assert.Contains("1. Ad Id: 501 | (image OnButton2.png)", Shown);
+        }
+
+        [Fact]
+        public void The_profile_is_shown_and_log_out_after_confirming_shows_FirstLogin_also_after_a_restart()
+        {
+            SignIn();
+            Tap("Profile");
+            Assert.IsType<LS_Profile>(phone.Page);
+            foreach (var text in new[] { "Dana Reyes", "12 Main Street", "dana@example.com", "5551234567", "Logout" })
+                Assert.Contains(text, Shown);
+
+            Tap("Logout");
+            Assert.Equal("Confirm: Are you sure? (Yes/No)", UserDialogs.Instance.ConfirmText);
+            UserDialogs.Instance.Answer(false);
+            phone.Pump();
+            Assert.IsType<LS_Profile>(phone.Page);
+            Assert.Equal("dana@example.com", Commonsettings.UserEmail);
+
+            Tap("Logout");
+            UserDialogs.Instance.Answer(true);
+            phone.Pump();
+            Assert.IsType<FirstLogin>(phone.Page);
+            Assert.Equal("", Commonsettings.UserEmail + Commonsettings.UserPid + Commonsettings.UserName);
+
+            Start();
+            Assert.IsType<FirstLogin>(phone.Page);
+        }
+
+        [Fact]
+        public void Without_a_login_the_profile_offers_Login_which_opens_the_sign_in()
+        {
+            var app = Start();
+            app.MainPage.Navigation.PushAsync(new LS_Profile());
+            phone.Pump();
+            Assert.Contains("Guest", Shown);
+            Assert.DoesNotContain("Logout", Shown);
+            Tap("Login");
+            Assert.IsType<Login>(app.MainPage.Navigation.ModalStack.Last());
+        }
+    }
+}
