@@ -143,7 +143,7 @@ namespace VelroMex.Phone
                 case Switch toggle:
                     return "[switch " + name + "] " + (toggle.IsToggled ? "on" : "off");
                 case WebView web:
-                    return "[web " + (web.Source is UrlWebViewSource url ? url.Url : "html") + "]";
+                    return "[web " + (web.Source is UrlWebViewSource url ? url.Url : "html") + "]" + (AudioSource(web) != null ? " (play)" : "");
                 default:
                     return null;
             }
@@ -189,6 +189,15 @@ namespace VelroMex.Phone
 
         static Element RowView(Cell cell) => cell is ViewCell viewCell ? viewCell.View : cell;
 
+        /// <summary>The address of the audio a web view's page plays (its &lt;source src&gt;), or null.</summary>
+        static string AudioSource(WebView web)
+        {
+            var html = (web.Source as HtmlWebViewSource)?.Html;
+            if (html == null || html.IndexOf("<audio", StringComparison.OrdinalIgnoreCase) < 0) return null;
+            var match = System.Text.RegularExpressions.Regex.Match(html, "src=['\"]([^'\"]+)['\"]");
+            return match.Success ? match.Groups[1].Value : null;
+        }
+
         static string LabelText(Label label) => label.FormattedText != null ? label.FormattedText.ToString() : label.Text;
         static string ToolbarText(ToolbarItem item) => Nonempty(item.Text) ?? NameOf(item) ?? ImageName(item.IconImageSource);
         static string Nonempty(string text) => string.IsNullOrWhiteSpace(text) ? null : text.Trim();
@@ -219,6 +228,7 @@ namespace VelroMex.Phone
             Button button => Matches(button.Text, text) || Matches(NameOf(button), text) || Matches(ImageName(button.ImageSource), text),
             ImageButton imageButton => Matches(NameOf(imageButton), text) || Matches(ImageName(imageButton.Source), text),
             Image image => Matches(NameOf(image), text) || Matches(ImageName(image.Source), text),
+            WebView web => Matches(NameOf(web), text) || AudioSource(web) != null && Matches("play", text),
             _ => Matches(NameOf(element), text),
         };
 
@@ -226,7 +236,8 @@ namespace VelroMex.Phone
         static Element TapTarget(Element element)
         {
             for (var e = element; e != null && !(e is Page) && !(e is Cell); e = e.Parent)
-                if (e is Button || e is ImageButton || e is CheckBox || e is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
+                if (e is Button || e is ImageButton || e is CheckBox || e is WebView web && AudioSource(web) != null
+                    || e is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
                     return e;
             return null;
         }
@@ -238,6 +249,8 @@ namespace VelroMex.Phone
                 case Button button: button.SendClicked(); break;
                 case ImageButton imageButton: ((IButtonController)imageButton).SendClicked(); break;
                 case CheckBox check: check.IsChecked = !check.IsChecked; break;
+                // The web page's audio player: the phone plays the address it names.
+                case WebView web: Device.OpenUri(new Uri(AudioSource(web))); break;
                 case View view:
                     foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList()) tap.SendTapped(view);
                     break;
@@ -275,8 +288,9 @@ namespace VelroMex.Phone
 
         /// <summary>
         /// Sets the text of an Entry/Editor, the item of a Picker, the date (yyyy-MM-dd) of a
-        /// DatePicker or the time (HH:mm) of a TimePicker named field (x:Name or placeholder).
-        /// Returns a message when nothing was set, else null.
+        /// DatePicker or the time (HH:mm) of a TimePicker named field (x:Name or placeholder; else, for
+        /// an Entry/Editor, the text of the label above it). Returns a message when nothing was set,
+        /// else null.
         /// </summary>
         public static string Type(string field, string value)
         {
@@ -308,6 +322,21 @@ namespace VelroMex.Phone
                             return null;
                     }
                 }
+            // No field has that name or placeholder: the Entry/Editor next after the label that reads field.
+            foreach (var page in Enumerable.Reverse(Layers()))
+            {
+                string caption = null;
+                foreach (var element in Visible(page, includeRows: true))
+                {
+                    if (element is Label label) caption = LabelText(label);
+                    else if ((element is Entry || element is Editor) && Matches(caption, field))
+                    {
+                        if (element is Entry entry) entry.Text = value;
+                        else ((Editor)element).Text = value;
+                        return null;
+                    }
+                }
+            }
             return "no field called " + field;
         }
 
