@@ -71,8 +71,8 @@ namespace VelroMex.Server
                 ["roleslistforpermissions"] = (q, data) => Rows(data.rights.Select(r => new { r.roleid, r.comments })),
                 ["getbusinesslist"] = (q, data) => Rows(data.listings.Where(l => SameEmail(l.email, q["email"]))
                     .Select(l => new { l.adid, image = "", l.title, l.primestatus })),
-                ["adduser"] = (q, data) => Result(AddExecutive(data, q["Email"], q["Name"], q["Bizemailid"], q["Designation"], q["Roleids"], q["Mobileno"])),
-                ["deleteslrusers"] = (q, data) => Result(data.executives.RemoveAll(e => SameEmail(e.emailid, q["email"])) > 0 ? "deleted successfully" : "not found"),
+                ["adduser"] = (q, data) => AccountResult(AddExecutive(data, q["Email"], q["Name"], q["Bizemailid"], q["Designation"], q["Roleids"], q["Mobileno"])),
+                ["deleteslrusers"] = (q, data) => AccountResult(data.executives.RemoveAll(e => SameEmail(e.emailid, q["email"])) > 0 ? "deleted successfully" : "not found"),
             };
             app.MapGet(Executives, (HttpRequest request) => Dispatch(server, executive, request.Query));
 
@@ -93,7 +93,7 @@ namespace VelroMex.Server
                         c.adstatus,
                         c.days,
                     }),
-                ["campaignresetbalance"] = (q, data) => Result(ResetCampaign(data, q["adid"], q["days"], q["typeid"])),
+                ["campaignresetbalance"] = (q, data) => AccountResult(ResetCampaign(data, q["adid"], q["days"], q["typeid"])),
             };
             app.MapGet(Campaigns, (HttpRequest request) => Dispatch(server, campaign, request.Query));
 
@@ -128,7 +128,7 @@ namespace VelroMex.Server
 
         static IResult Rows<T>(IEnumerable<T> rows) => Results.Json(new { ROW_DATA = rows.ToList() });
 
-        static IResult Result(string resultinformation) => Results.Json(new { resultinformation });
+        static IResult AccountResult(string resultinformation) => Results.Json(new { resultinformation });
 
         static bool SameEmail(string a, string b) => !string.IsNullOrEmpty(a) && string.Equals(a, b, StringComparison.OrdinalIgnoreCase);
 

@@ -47,7 +47,7 @@ namespace VelroMex.Server
                             lead.servicedelivered = 1;
                             lead.completedflag = 1;
                             lead.servicedate = q["delivereddate"];
-                            lead.serviceamount = string.IsNullOrEmpty(q["amount"]) ? "0" : (string)q["amount"];
+                            lead.serviceamount = string.IsNullOrEmpty(q["amount"]) ? 0 : double.Parse(q["amount"], System.Globalization.CultureInfo.InvariantCulture);
                             break;
                         case "17":
                             lead.feedback = q["answer"];
@@ -73,7 +73,7 @@ namespace VelroMex.Server
                         return Results.Json(new { ROW_DATA = new[] { new { resultinformation = "not found" } } });
                     lead.servicedelivered = 1;
                     lead.servicedate = q["servicedate"];
-                    lead.serviceamount = string.IsNullOrEmpty(q["serviceamount"]) ? "0" : (string)q["serviceamount"];
+                    lead.serviceamount = string.IsNullOrEmpty(q["serviceamount"]) ? 0 : double.Parse(q["serviceamount"], System.Globalization.CultureInfo.InvariantCulture);
                     return Results.Json(new { ROW_DATA = new[] { new { resultinformation = "inserted successfully" } } });
                 }
             };
@@ -99,8 +99,6 @@ namespace VelroMex.Server
 
     public partial class Lead
     {
-        public string servicedate { get; set; }
-        public string serviceamount { get; set; }
         public string callbackdate { get; set; }
     }
 }

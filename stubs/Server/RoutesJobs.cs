@@ -39,23 +39,9 @@ namespace VelroMex.Server
         public int servicerespid { get; set; }
     }
 
-    /// <summary>A quote sent on a response (Sendquote).</summary>
-    public class JobQuote
-    {
-        public string adid { get; set; }
-        public int contentid { get; set; }
-        public string shortdesc { get; set; }
-        public string price { get; set; }
-        public string servicetype { get; set; }
-        public string subject { get; set; }
-        public string guserid { get; set; }
-        public DateTime crdate { get; set; }
-    }
-
     public partial class Store
     {
         public List<Job> jobs { get; set; } = new List<Job>();
-        public List<JobQuote> jobquotes { get; set; } = new List<JobQuote>();
     }
 
     static partial class Routes
@@ -167,23 +153,6 @@ namespace VelroMex.Server
                     var respid = job.servicerespid.ToString(CultureInfo.InvariantCulture);
                     return Results.Json(new { ROW_DATA = new[] { new { resultinformation = result, twiliono = JobRelayNumber,
                         dynamiccallpin = (job.servicerespid % 10000).ToString("D4", CultureInfo.InvariantCulture), job.countrycode, servicerespid = respid } } });
-                }
-            };
-            // ILead.Sendquote: a quote on one of the listing's responses; the response shows as quoted.
-            bizGet["Sendquote"] = q =>
-            {
-                var data = server.Data;
-                lock (data)
-                {
-                    string adid = q["adid"], contentid = q["contentid"];
-                    var lead = data.leads.Find(l => l.adid == adid && l.contentid.ToString(CultureInfo.InvariantCulture) == contentid);
-                    if (lead == null || string.IsNullOrEmpty(q["price"]) || string.IsNullOrEmpty(q["shortdesc"]))
-                        return Results.Json(new { ROW_DATA = new[] { new { resultinformation = "invalid", adtitle = "" } } });
-                    data.jobquotes.Add(new JobQuote { adid = adid, contentid = lead.contentid, shortdesc = q["shortdesc"], price = q["price"],
-                        servicetype = q["servicetype"], subject = q["subject"], guserid = q["guserid"], crdate = DateTime.Now });
-                    lead.replytorespflag = 1;
-                    var title = data.listings.Find(l => l.adid == adid)?.title ?? "";
-                    return Results.Json(new { ROW_DATA = new[] { new { resultinformation = "inserted successfully", adtitle = title } } });
                 }
             };
         }

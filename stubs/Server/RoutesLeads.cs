@@ -162,8 +162,8 @@ namespace VelroMex.Server
                                 submenudescr = lead.submenudescr,
                                 offertitle = lead.offertitle,
                                 iscallconnect = lead.iscallconnect,
-                                servicedate = "",
-                                serviceamount = "0",
+                                servicedate = lead.servicedate ?? "",
+                                serviceamount = lead.serviceamount.ToString(System.Globalization.CultureInfo.InvariantCulture),
                             }
                         }
                     });

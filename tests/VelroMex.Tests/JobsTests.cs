@@ -145,9 +145,8 @@ namespace VelroMex.Tests
             Do(Screen.Tap("Send"));
 
             Assert.Contains("Your quote is send successfully", Screen.Render());
-            var quote = Assert.Single(phone.Server.Data.jobquotes);
-            Assert.Equal(("250", "Per service", "I can fix the pipe tomorrow morning."), (quote.price, quote.servicetype, quote.shortdesc));
-            Assert.Equal(quote.contentid, Job("9101").servicerespid);
+            var quote = Assert.Single(phone.Server.Data.responsemessages, m => m.contentid == Job("9101").servicerespid);
+            Assert.Equal((250d, "Per service", "I can fix the pipe tomorrow morning."), (quote.quoteamount, quote.reason, quote.shortdesc));
 
             Screen.Back();
             Settle();
@@ -169,7 +168,6 @@ namespace VelroMex.Tests
             Do(Screen.Tap("Send"));
             Assert.Contains("[toast] Please enter description", Screen.Render());
 
-            Assert.Empty(phone.Server.Data.jobquotes);
             Assert.Equal(0, Job("9101").servicerespid);
             Assert.DoesNotContain("Your quote is send successfully", Screen.Render());
         }

@@ -19,7 +19,6 @@ namespace VelroMex.Tests
     [Collection("phone")]
     public class LeadsTests
     {
-        const string NeedsInProgressLeads = "Saved, Mailresponses and the date filter's result list load through getinprogressleads, the in-progress area's endpoint (issue 7, RoutesResponses.cs); drop the Skip once it is there";
 
         readonly PhoneFixture phone;
 
@@ -367,7 +366,7 @@ namespace VelroMex.Tests
             Assert.Contains("Priya Shah: Quote sent", Responses());
         }
 
-        [Fact(Skip = NeedsInProgressLeads)]
+        [Fact]
         public void Saved_lists_the_bookmarked_responses()
         {
             OpenHome();
@@ -379,7 +378,7 @@ namespace VelroMex.Tests
             Assert.DoesNotContain("Maria Lopez", screen);
         }
 
-        [Fact(Skip = NeedsInProgressLeads)]
+        [Fact]
         public void The_date_filter_reopens_the_list_for_the_chosen_days()
         {
             var now = DateTime.Now;
