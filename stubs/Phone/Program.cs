@@ -26,7 +26,8 @@ namespace VelroMex.Phone
             Commonsettings.AndroidStoreURL = Url + "/store/apps/details";
 
             var platform = HeadlessPlatform.Start();
-            Run(platform, () => platform.Launch(() => new App()));
+            // The first requests wait on a cold start (code loaded and compiled), so the start waits for a longer quiet.
+            Run(platform, () => platform.Launch(() => new App()), 1000);
             Console.WriteLine(Screen.Render());
 
             string line;
@@ -44,12 +45,12 @@ namespace VelroMex.Phone
         }
 
         /// <summary>Runs action on the UI thread, then the UI thread until it is idle; an error the app raises is printed, as a phone would crash.</summary>
-        static void Run(HeadlessPlatform platform, Action action)
+        static void Run(HeadlessPlatform platform, Action action, int quietMs = 250)
         {
             try
             {
                 action();
-                platform.Loop.RunUntilIdle();
+                platform.Loop.RunUntilIdle(quietMs);
             }
             catch (Exception error)
             {
