@@ -62,7 +62,8 @@ namespace VelroMex.Server
                 }
             };
 
-            // Service_Deliver: the lead (respid), or for a call response the call (callrailid).
+            // Service_Deliver: the lead (respid), or for a call response the call (callrailid); the
+            // job is then done, as with answer "15".
             bizGet["Senddeliverdetails"] = q =>
             {
                 var data = server.Data;
@@ -72,6 +73,7 @@ namespace VelroMex.Server
                     if (lead == null)
                         return Results.Json(new { ROW_DATA = new[] { new { resultinformation = "not found" } } });
                     lead.servicedelivered = 1;
+                    lead.completedflag = 1;
                     lead.servicedate = q["servicedate"];
                     lead.serviceamount = string.IsNullOrEmpty(q["serviceamount"]) ? 0 : double.Parse(q["serviceamount"], System.Globalization.CultureInfo.InvariantCulture);
                     return Results.Json(new { ROW_DATA = new[] { new { resultinformation = "inserted successfully" } } });
