@@ -264,6 +264,7 @@ namespace VelroMex.Phone
         /// </summary>
         public static string Tap(string text)
         {
+            string notTappable = null;
             foreach (var page in Enumerable.Reverse(Layers()))
             {
                 var item = page.ToolbarItems.FirstOrDefault(t => Matches(ToolbarText(t), text) || Matches(NameOf(t), text));
@@ -277,11 +278,13 @@ namespace VelroMex.Phone
                 {
                     if (!HasText(element, text)) continue;
                     var target = TapTarget(element);
-                    if (target == null) return text + " is not tappable";
+                    // A plain text of the same words (a title) does not hide the button further on.
+                    if (target == null) { notTappable = text + " is not tappable"; continue; }
                     if (target is VisualElement visual && !visual.IsEnabled) return text + " is disabled";
                     Touch(target);
                     return null;
                 }
+                if (notTappable != null) return notTappable;
             }
             return "nothing called " + text;
         }

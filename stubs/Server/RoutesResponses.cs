@@ -92,10 +92,16 @@ namespace VelroMex.Server
                         leads = leads.Where(l => string.Equals(LeadStatus(l).text, responsestatus, StringComparison.OrdinalIgnoreCase));
                     var searchtxt = q["searchtxt"].ToString();
                     if (searchtxt != "")
-                        leads = leads.Where(l => Has(l.contactname, searchtxt) || Has(l.title, searchtxt) || Has(l.shortdesc, searchtxt));
+                        leads = leads.Where(l => Has(l.contactname, searchtxt) || Has(l.email, searchtxt) || Has(l.title, searchtxt) || Has(l.shortdesc, searchtxt));
                     var city = q["city"].ToString();
                     if (city != "")
                         leads = leads.Where(l => !string.IsNullOrEmpty(l.city) && Has(city, l.city));
+                    var picked = data.cities.Find(c => c.citystatecodeurl == q["newcityurl"]);
+                    if (q["newcityurl"].ToString() != "")
+                        leads = leads.Where(l => picked != null && l.city == picked.city && l.statecode == picked.statecode);
+                    var tagname = q["tagname"].ToString();
+                    if (tagname != "")
+                        leads = leads.Where(l => Store.TagsOf(l).Contains(tagname, StringComparer.OrdinalIgnoreCase));
                     var rows = leads.OrderByDescending(l => l.crdate).ToList();
                     int pageno = Math.Max(1, ToInt(q["pageno"], 1));
                     var page = rows.Skip((pageno - 1) * LeadsPerPage).Take(LeadsPerPage).Select((l, i) => new
@@ -397,13 +403,13 @@ namespace VelroMex.Server
             return ("9", "Lead yet to respond");
         }
 
-        /// <summary>Whether day is within the query's fromdate..todate (MM/dd/yyyy or yyyy-MM-dd) and its last days days.</summary>
+        /// <summary>Whether day is within the query's fromdate..todate (MM/dd/yyyy or yyyy-MM-dd) and its last days days (-1: today).</summary>
         public static bool InRange(DateTime day, IQueryCollection q)
         {
             if (TryDate(q["fromdate"], out var from) && day.Date < from) return false;
             if (TryDate(q["todate"], out var to) && day.Date > to) return false;
             var days = ToInt(q["days"], 0);
-            return days <= 0 || day >= DateTime.Now.Date.AddDays(-days);
+            return days == 0 || day >= DateTime.Now.Date.AddDays(-Math.Max(days, 0));
         }
 
         public static bool TryDate(string text, out DateTime day) =>

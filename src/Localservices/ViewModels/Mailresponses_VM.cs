@@ -325,7 +325,9 @@ namespace VelroMex.Localservices.ViewModels
         }
         /// <summary>
         /// Loads the first page and shows it by finding the named list and layouts on the current
-        /// page, so this must run while that page is on top of the stack.
+        /// page, so this must run while that page is on top of the stack. A reply that comes when
+        /// the page on top is bound to another view model (the list below a closed search or filter
+        /// reloaded as it showed again, then was replaced) is left unshown.
         /// </summary>
         public async void Getresponses(Filtersinfo filinfo)
         {
@@ -333,6 +335,7 @@ namespace VelroMex.Localservices.ViewModels
 
             var feedback = await RestService.For<ILead>(Commonsettings.ServicesAPI).Getinprogressleads(filinfo);
             var page = GetCurrentPage();
+            if (page.BindingContext != this) return;
             var lstview = page.FindByName<ListView>("listdata");
             var Nolistblk = page.FindByName<StackLayout>("Nolistblk");
             var list = page.FindByName<StackLayout>("stacklist");

@@ -410,8 +410,7 @@ namespace VelroMex.Localservices.ViewModels
         {
             Selcity = "";
             Cityajaxlist c = await RestService.For<ILead>(Helpers.Commonsettings.LoginAPI).Getcityajax(city, "all");
-            CityAjax = c.ROW_DS;
-            if (CityAjax != null)
+            if (c.ROW_DS != null)
             {
                 foreach (Cityajax i in c.ROW_DS)
                 {
@@ -424,6 +423,8 @@ namespace VelroMex.Localservices.ViewModels
             {
                 CityVisible = false;
             }
+            // Handed to the list only now: its rows read fullcity once, when they are built.
+            CityAjax = c.ROW_DS;
         }
         public void Selectajaxcity(Cityajax model)
         {
