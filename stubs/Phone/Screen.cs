@@ -101,6 +101,11 @@ namespace VelroMex.Phone
                 if (list.Footer is View footer) Collect(footer, lines);
                 return;
             }
+            if (element is CarouselView carousel)
+            {
+                if (CarouselItem(carousel) is View banner) Collect(banner, lines);
+                return;
+            }
             var text = Describe(element);
             if (!string.IsNullOrWhiteSpace(text)) lines.Add(text);
             foreach (var child in ((IElementController)element).LogicalChildren.ToList())
@@ -164,6 +169,12 @@ namespace VelroMex.Phone
                     foreach (var element in Visible(part, includeRows)) yield return element;
                 yield break;
             }
+            if (root is CarouselView carousel)
+            {
+                if (CarouselItem(carousel) is View banner)
+                    foreach (var element in Visible(banner, includeRows)) yield return element;
+                yield break;
+            }
             foreach (var child in ((IElementController)root).LogicalChildren.ToList())
                 if (child is VisualElement)
                     foreach (var element in Visible(child, includeRows)) yield return element;
@@ -188,6 +199,31 @@ namespace VelroMex.Phone
         }
 
         static Element RowView(Cell cell) => cell is ViewCell viewCell ? viewCell.View : cell;
+
+        static readonly System.Runtime.CompilerServices.ConditionalWeakTable<CarouselView, Dictionary<object, View>> carouselViews =
+            new System.Runtime.CompilerServices.ConditionalWeakTable<CarouselView, Dictionary<object, View>>();
+
+        /// <summary>
+        /// The view a carousel shows: its item at Position, built from its ItemTemplate once per item
+        /// (bound to the item, the carousel as its parent), as a renderer would; null when there is none.
+        /// </summary>
+        static View CarouselItem(CarouselView carousel)
+        {
+            var items = carousel.ItemsSource?.Cast<object>().ToList();
+            if (items == null || carousel.ItemTemplate == null || carousel.Position < 0 || carousel.Position >= items.Count) return null;
+            var item = items[carousel.Position];
+            var views = carouselViews.GetOrCreateValue(carousel);
+            if (!views.TryGetValue(item, out var view))
+            {
+                var template = carousel.ItemTemplate is DataTemplateSelector selector ? selector.SelectTemplate(item, carousel) : carousel.ItemTemplate;
+                view = template.CreateContent() as View;
+                if (view == null) return null;
+                view.BindingContext = item;
+                view.Parent = carousel;
+                views[item] = view;
+            }
+            return view;
+        }
 
         /// <summary>The address of the audio a web view's page plays (its &lt;source src&gt;), or null.</summary>
         static string AudioSource(WebView web)

@@ -31,7 +31,7 @@ namespace VelroMex.Server
                                 newjobcount = data.NewJobCount(listing.adid),
                                 missedcount = data.MissedJobCount(listing.adid),
                                 leadsentcount = leads.Count,
-                                yettorespondcount = leads.Count(l => l.callattempted == 0 && l.replytorespflag == 0 && l.completedflag == 0 && string.IsNullOrEmpty(l.feedback)),
+                                yettorespondcount = leads.Count(l => ResponseData.LeadStatus(l).flag == "9"),
                                 assured = leads.Count(l => l.replytorespflag == 1),
                                 delivered = leads.Count(l => l.servicedelivered == 1),
                                 rejectedcount = leads.Count(l => !string.IsNullOrEmpty(l.feedback) && l.feedback != "I was asked to call later"),
@@ -47,11 +47,28 @@ namespace VelroMex.Server
                 }
             };
 
+            // The user's listings; an executive gets those of the business it works for.
             bizGet["Getprimeads"] = q =>
             {
                 var data = server.Data;
                 lock (data)
-                    return Results.Json(new { ROW_DATA = data.listings.Where(l => string.Equals(l.email, q["email"], StringComparison.OrdinalIgnoreCase)).Select(l => new { l.adid, l.title, l.primestatus }) });
+                {
+                    var owner = data.executives.FirstOrDefault(e => SameEmail(e.emailid, q["email"]))?.bizemail ?? q["email"].ToString();
+                    return Results.Json(new { ROW_DATA = data.listings.Where(l => SameEmail(l.email, owner)).Select(l => new { l.adid, l.title, l.primestatus }) });
+                }
+            };
+
+            // ILead.Chkuseraccess: "1" when the executive email holds the right roleid (one of its
+            // comma-separated Roleids), else "0".
+            bizGet["chkaccess"] = q =>
+            {
+                var data = server.Data;
+                lock (data)
+                {
+                    var executive = data.executives.FirstOrDefault(e => SameEmail(e.emailid, q["email"]));
+                    var granted = executive != null && (executive.roleid ?? "").Split(',').Select(r => r.Trim()).Contains(q["roleid"].ToString());
+                    return Results.Json(new { resultinformation = granted ? "1" : "0" });
+                }
             };
 
             // The app store's page of the app, with the current version where the update check looks for it.

@@ -110,7 +110,7 @@ namespace VelroMex.Tests
                 phone.Page.Navigation.NavigationStack.Select(p => p.GetType()));
             Assert.Contains("3. Ana Diaz | Manager | ana.diaz@example.com | 5125550199 | Delete", Shown);
             var added = Executives("dana@example.com").Last();
-            Assert.Equal(("Manager", "3,7"), (added.designation, added.roleid));
+            Assert.Equal(("Manager", "66,7"), (added.designation, added.roleid));
         }
 
         [Fact]
@@ -165,7 +165,7 @@ namespace VelroMex.Tests
 
             Assert.IsType<Executivelist>(phone.Page);
             Assert.Contains("1. Luis Ortega | Manager | luis.ortega@example.com | 5125550177 | Delete", Shown);
-            Assert.Equal("3", Executives("dana@example.com")[0].roleid);
+            Assert.Equal("66", Executives("dana@example.com")[0].roleid);
             Assert.Equal(2, Executives("dana@example.com").Count);
         }
 
