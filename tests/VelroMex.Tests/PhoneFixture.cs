@@ -68,6 +68,9 @@ namespace VelroMex.Tests
         public App StartApp()
         {
             var app = Platform.Launch(() => new App());
+            // Welcomescreen routes after a short delay and a first request on a cold start: wait for it.
+            Pump();
+            for (var i = 0; i < 50 && Page is VelroMex.Home.Views.Welcomescreen; i++) Platform.Loop.RunFor(100);
             Pump();
             return app;
         }
