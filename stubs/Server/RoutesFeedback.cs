@@ -96,7 +96,6 @@ namespace VelroMex.Server
     {
         public List<FeedbackQuestion> feedbackquestions { get; set; } = new List<FeedbackQuestion>();
 
-        public Lead FindLead(string contentid) => leads.FirstOrDefault(l => l.contentid.ToString() == contentid);
     }
 
     public partial class Lead

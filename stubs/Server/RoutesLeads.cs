@@ -70,10 +70,8 @@ namespace VelroMex.Server
                 lock (data)
                 {
                     var calls = q["resptype"] == "2";
-                    var from = LeadsParseDate(q["fromdate"]);
-                    var to = LeadsParseDate(q["todate"]);
                     var found = data.leads.Where(l => l.adid == q["adid"] && (l.resptype == 2) == calls
-                            && LeadsInStatus(l, q["filterid"]) && (from == null || l.crdate.Date >= from) && (to == null || l.crdate.Date <= to))
+                            && LeadsInStatus(l, q["filterid"]) && ResponseData.InRange(l.crdate, q))
                         .OrderByDescending(l => l.crdate).ToList();
                     return Results.Json(new { ROW_DATA = LeadsPage(data, found, q["pageno"]).Select(p => LeadsResponseRow(data, p.lead, p.pageno, found.Count)).ToList() });
                 }
@@ -176,7 +174,7 @@ namespace VelroMex.Server
                 var data = server.Data;
                 lock (data)
                 {
-                    var lead = data.leads.Find(l => l.contentid.ToString() == q["respid"]);
+                    var lead = data.FindLead(q["respid"]);
                     if (lead == null || lead.leaftags.Count == 0) return Results.Json(new { ROW_DATA = (object)null });
                     return Results.Json(new { ROW_DATA = lead.leaftags.Select(t => new { tag = t, isapproved = "1" }).ToList() });
                 }
@@ -291,8 +289,6 @@ namespace VelroMex.Server
             _ => true,
         };
 
-        static DateTime? LeadsParseDate(string text) =>
-            DateTime.TryParseExact(text, new[] { "yyyy-MM-dd", "MM/dd/yyyy" }, CultureInfo.InvariantCulture, DateTimeStyles.None, out var day) ? day : null;
 
         /// <summary>The rows of page pageno (from 1), each with its page number.</summary>
         static IEnumerable<(Lead lead, int pageno)> LeadsPage(Store data, List<Lead> found, string pageno)

@@ -141,7 +141,7 @@ namespace VelroMex.Server
                 var data = server.Data;
                 lock (data)
                 {
-                    var lead = FindLead(data, q["respid"]);
+                    var lead = data.FindLead(q["respid"]);
                     if (lead == null)
                         return Results.Json(new { ROW_DATA = new object[0] });
                     var quotes = data.responsemessages.Where(c => c.contentid == lead.contentid && c.quoteamount > 0).OrderBy(c => c.crdate).ToList();
@@ -194,7 +194,7 @@ namespace VelroMex.Server
                 var data = server.Data;
                 lock (data)
                 {
-                    var lead = FindLead(data, q["respid"]);
+                    var lead = data.FindLead(q["respid"]);
                     var rows = data.responsenotes.Where(n => lead != null && n.contentid == lead.contentid).OrderBy(n => n.crdate).Select(n => new
                     {
                         notestitle = n.notestitle ?? "",
@@ -215,7 +215,7 @@ namespace VelroMex.Server
                 var data = server.Data;
                 lock (data)
                 {
-                    var lead = FindLead(data, q["respid"]);
+                    var lead = data.FindLead(q["respid"]);
                     var title = q["notestitle"].ToString();
                     var desc = q["notesdesc"].ToString();
                     var reminder = ToInt(q["isreminder"], 0) == 1;
@@ -242,7 +242,7 @@ namespace VelroMex.Server
                 var data = server.Data;
                 lock (data)
                 {
-                    var lead = FindLead(data, q["contentid"]);
+                    var lead = data.FindLead(q["contentid"]);
                     if (lead == null || !double.TryParse(q["price"].ToString(), NumberStyles.Float, Invariant, out var price) || price <= 0)
                         return Result("invalid");
                     data.responsemessages.Add(new ResponseMessage
@@ -266,7 +266,7 @@ namespace VelroMex.Server
                 var data = server.Data;
                 lock (data)
                 {
-                    var lead = FindLead(data, q["respid"]);
+                    var lead = data.FindLead(q["respid"]);
                     var messages = data.responsemessages.Where(c => lead != null && c.contentid == lead.contentid).OrderBy(c => c.crdate).ToList();
                     var quotecount = messages.Count(c => c.postedby != 0 && c.quoteamount > 0);
                     var business = BusinessName(data, lead);
@@ -356,7 +356,7 @@ namespace VelroMex.Server
             var data = server.Data;
             lock (data)
             {
-                var lead = FindLead(data, contentid);
+                var lead = data.FindLead(contentid);
                 var rows = data.responsecalls.Where(c => lead != null && c.contentid == lead.contentid).OrderByDescending(c => c.crdate).Select(c => new
                 {
                     crdate = c.crdate.ToString("MMM dd, yyyy hh:mm tt", Invariant),
@@ -373,8 +373,6 @@ namespace VelroMex.Server
         }
 
         public static IResult Result(string text) => Results.Json(new { ROW_DATA = new[] { new { resultinformation = text, adtitle = "" } } });
-
-        public static Lead FindLead(Store data, string contentid) => data.leads.Find(l => l.contentid.ToString() == contentid);
 
         /// <summary>The responses on the listing adid; with no adid, on all listings of the user guserid.</summary>
         public static IEnumerable<Lead> LeadsOf(Store data, string adid, string guserid)

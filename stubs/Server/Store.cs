@@ -59,6 +59,8 @@ namespace VelroMex.Server
 
         public User FindUser(string email) =>
             users.FirstOrDefault(u => string.Equals(u.useremail, email, System.StringComparison.OrdinalIgnoreCase));
+
+        public Lead FindLead(string contentid) => leads.FirstOrDefault(l => l.contentid.ToString() == contentid);
     }
 
     /// <summary>
