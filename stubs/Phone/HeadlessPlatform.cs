@@ -193,7 +193,10 @@ namespace VelroMex.Phone
 
         void OnAppPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
-            if (e.PropertyName == nameof(Application.MainPage)) Sync();
+            if (e.PropertyName != nameof(Application.MainPage)) return;
+            // A new main page replaces everything shown, the modal pages included, as a phone does.
+            if (app.MainPage?.Navigation.ModalStack is List<Page> modals) modals.Clear();
+            Sync();
         }
 
         void OnModalPushed(object sender, ModalPushedEventArgs e) => Sync();

@@ -14,9 +14,10 @@ namespace VelroMex.Phone
     public static class Program
     {
         const string Url = "http://127.0.0.1:5000";
-        const string Usage = "commands: show | tap TEXT | type FIELD = VALUE | row [LIST] N [TEXT] | yes | no | back | online | offline | notify adid=A resptype=T respid=R | quit";
+        const string Usage = "commands: show | tap TEXT | type FIELD = VALUE | row [LIST] N [TEXT] | scroll [LIST] | yes | no | back | online | offline | notify adid=A resptype=T respid=R | quit";
 
-        public static int Main()
+        /// <summary>Starts the phone; the argument offline starts it with the connection off.</summary>
+        public static int Main(string[] args)
         {
             using var server = new BackendServer();
             server.Start(Url);
@@ -26,6 +27,7 @@ namespace VelroMex.Phone
             Commonsettings.AndroidStoreURL = Url + "/store/apps/details";
 
             var platform = HeadlessPlatform.Start();
+            CrossConnectivity.Current.IsConnected = Array.IndexOf(args, "offline") < 0;
             // The first requests wait on a cold start (code loaded and compiled), so the start waits for a longer quiet.
             Run(platform, () => platform.Launch(() => new App()), 1000);
             Console.WriteLine(Screen.Render());
@@ -76,6 +78,8 @@ namespace VelroMex.Phone
                     return Screen.Type(rest.Substring(0, equals).Trim(), rest.Substring(equals + 1).Trim());
                 case "row":
                     return Row(rest);
+                case "scroll":
+                    return Screen.Scroll(rest.Length == 0 ? null : rest);
                 case "yes":
                 case "no":
                     return UserDialogs.Instance.Answer(verb == "yes") ? null : "no dialog is open";

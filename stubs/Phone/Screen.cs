@@ -133,9 +133,9 @@ namespace VelroMex.Phone
                 case Image image:
                     return TapTarget(image) != null ? "(image " + (name ?? ImageName(image.Source)) + ")" : null;
                 case Entry entry:
-                    return "[entry " + (name ?? entry.Placeholder) + "] " + (entry.IsPassword ? new string('*', entry.Text?.Length ?? 0) : entry.Text);
+                    return "[entry " + (name ?? entry.Placeholder ?? BindingPath(entry, Entry.TextProperty)) + "] " + (entry.IsPassword ? new string('*', entry.Text?.Length ?? 0) : entry.Text);
                 case Editor editor:
-                    return "[entry " + (name ?? editor.Placeholder) + "] " + editor.Text;
+                    return "[entry " + (name ?? editor.Placeholder ?? BindingPath(editor, Editor.TextProperty)) + "] " + editor.Text;
                 case Picker picker:
                     return "[picker " + (name ?? picker.Title) + "] " + (picker.SelectedIndex >= 0 && picker.SelectedIndex < picker.Items.Count ? picker.Items[picker.SelectedIndex] : "")
                         + " (" + string.Join(" / ", picker.Items) + ")";
@@ -253,6 +253,13 @@ namespace VelroMex.Phone
             return null;
         }
 
+        /// <summary>The path of the binding that sets property on element (the view model's property name), or null.</summary>
+        static string BindingPath(BindableObject element, BindableProperty property)
+        {
+            var context = typeof(BindableObject).GetMethod("GetContext", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)?.Invoke(element, new object[] { property });
+            return (context?.GetType().GetField("Binding")?.GetValue(context) as Binding)?.Path;
+        }
+
         // Touching and typing
 
         static bool Matches(string candidate, string wanted) =>
@@ -327,8 +334,8 @@ namespace VelroMex.Phone
 
         /// <summary>
         /// Sets the text of an Entry/Editor, the item of a Picker, the date (yyyy-MM-dd) of a
-        /// DatePicker or the time (HH:mm) of a TimePicker named field (x:Name or placeholder; else, for
-        /// an Entry/Editor, the text of the label above it). Returns a message when nothing was set,
+        /// DatePicker or the time (HH:mm) of a TimePicker named field (x:Name or placeholder, for an
+        /// Entry/Editor also the property its text is bound to; else the text of the label above it). Returns a message when nothing was set,
         /// else null.
         /// </summary>
         public static string Type(string field, string value)
@@ -338,10 +345,10 @@ namespace VelroMex.Phone
                 {
                     switch (element)
                     {
-                        case Entry entry when Matches(NameOf(entry), field) || Matches(entry.Placeholder, field):
+                        case Entry entry when Matches(NameOf(entry), field) || Matches(entry.Placeholder, field) || Matches(BindingPath(entry, Entry.TextProperty), field):
                             entry.Text = value;
                             return null;
-                        case Editor editor when Matches(NameOf(editor), field) || Matches(editor.Placeholder, field):
+                        case Editor editor when Matches(NameOf(editor), field) || Matches(editor.Placeholder, field) || Matches(BindingPath(editor, Editor.TextProperty), field):
                             editor.Text = value;
                             return null;
                         case Picker picker when Matches(NameOf(picker), field) || Matches(picker.Title, field):
@@ -386,16 +393,8 @@ namespace VelroMex.Phone
         /// </summary>
         public static string Row(string list, int n, string text = null)
         {
-            ListView found = null;
-            foreach (var page in Enumerable.Reverse(Layers()))
-            {
-                var lists = Visible(page, includeRows: false).OfType<ListView>().ToList();
-                if (list != null) found = lists.FirstOrDefault(l => Matches(NameOf(l), list));
-                else if (lists.Count > 1) return "this page has " + lists.Count + " lists: name one";
-                else found = lists.FirstOrDefault();
-                if (found != null) break;
-            }
-            if (found == null) return list == null ? "no list on this page" : "no list called " + list;
+            var problem = FindList(list, out var found);
+            if (problem != null) return problem;
             var rows = Rows(found);
             if (n < 1 || n > rows.Count) return "the list has " + rows.Count + " rows";
             var (cell, group, index) = rows[n - 1];
@@ -414,6 +413,35 @@ namespace VelroMex.Phone
                 return null;
             }
             return "row " + n + " has nothing called " + text;
+        }
+
+        /// <summary>
+        /// Scrolls the list named list (null: the only list on the topmost layer that has lists) to
+        /// its end: its last row comes into view, as a phone shows it. Returns a message when there
+        /// is no such list, else null.
+        /// </summary>
+        public static string Scroll(string list)
+        {
+            var problem = FindList(list, out var found);
+            if (problem != null) return problem;
+            var rows = Rows(found);
+            if (rows.Count > 0) found.SendCellAppearing(rows[rows.Count - 1].Cell);
+            return null;
+        }
+
+        /// <summary>The list named list (null: the only one) on the topmost layer that has it; returns a message when there is none, else null.</summary>
+        static string FindList(string list, out ListView found)
+        {
+            found = null;
+            foreach (var page in Enumerable.Reverse(Layers()))
+            {
+                var lists = Visible(page, includeRows: false).OfType<ListView>().ToList();
+                if (list != null) found = lists.FirstOrDefault(l => Matches(NameOf(l), list));
+                else if (lists.Count > 1) return "this page has " + lists.Count + " lists: name one";
+                else found = lists.FirstOrDefault();
+                if (found != null) return null;
+            }
+            return list == null ? "no list on this page" : "no list called " + list;
         }
 
         /// <summary>Presses the phone's back button: the top popup, else the top modal page, else the main page.</summary>

@@ -74,13 +74,11 @@ namespace VelroMex.Tests
             Assert.Contains("Gas", rows[3]);                 // tag3 chips
 
             // The list shows its last row: the next page is appended.
-            list.SendCellAppearing(Screen.Rows(list).Last().Cell);
-            Settle();
+            Do(Screen.Scroll("listdata"));
             rows = Rows(list);
             Assert.Equal(7, rows.Length);
             Assert.Contains("Rosa Diaz", rows[6]);
-            list.SendCellAppearing(Screen.Rows(list).Last().Cell);
-            Settle();
+            Do(Screen.Scroll("listdata"));
             Assert.Equal(7, Rows(list).Length);
 
             Do(Screen.Tap("Missed jobs"));

@@ -68,9 +68,6 @@ namespace VelroMex.Tests
         List<string> Responses() =>
             ((Lead_VM)phone.Page.BindingContext).Responsedata.Select(r => r.contactname + ": " + r.leadstatus).ToList();
 
-        static IEnumerable<Element> Descendants(Element root) =>
-            new[] { root }.Concat(((IElementController)root).LogicalChildren.SelectMany(Descendants));
-
         // Jobs
 
         [Fact]
@@ -101,11 +98,10 @@ namespace VelroMex.Tests
             Tap("Email replied");
             Assert.Equal(new[] { "James Carter: Quote sent" }, Responses());
 
-            var list = phone.Page.FindByName<ListView>("listdata");
-            list.SendCellAppearing(Screen.Rows(list).Last().Cell);
+            Assert.Null(Screen.Scroll("listdata"));
             phone.Pump();
             Assert.Equal(new[] { "James Carter: Quote sent", "Tom Nguyen: Job done" }, Responses());
-            list.SendCellAppearing(Screen.Rows(list).Last().Cell);
+            Assert.Null(Screen.Scroll("listdata"));
             phone.Pump();
             Assert.Equal(2, Responses().Count);
 
@@ -355,7 +351,7 @@ namespace VelroMex.Tests
             Assert.Contains("[toast] Please wirte a Email Content", Screen.Render());
             Assert.Equal(0, Lead(7003).replytorespflag);
 
-            Descendants(phone.Page).OfType<Editor>().Single().Text = "We can come on Tuesday.";
+            Type("Mailercontent", "We can come on Tuesday.");
             Tap("Send");
             Assert.Contains("[alert] Thank you: Email sent sucessfully", Screen.Render());
             Assert.IsType<Response>(phone.Page);
