@@ -1,4 +1,4 @@
-// The replacement backend's endpoints for ISignin (sign-in, SMS codes, forgot password), base Commonsettings.LoginAPI.
+// The replacement backend's endpoints for ISignin (sign-in, sign-up, SMS codes, forgot password), base Commonsettings.LoginAPI.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -73,9 +73,8 @@ namespace VelroMex.Server
                 var data = server.Data;
                 lock (data)
                 {
-                    if (!data.codes.TryGetValue(verify.countrycode + verify.mobileno, out var code) || code != verify.otp)
+                    if (!data.UseCode(verify))
                         return Results.Json(new { resultinformation = "The code is not valid", otp = "" });
-                    data.codes.Remove(verify.countrycode + verify.mobileno);
                     var user = data.FindUser(verify.email);
                     if (user != null)
                     {
@@ -83,6 +82,23 @@ namespace VelroMex.Server
                         user.countrycode = verify.countrycode;
                         user.mobileverified = "1";
                     }
+                    return Results.Json(new { resultinformation = "success", otp = "" });
+                }
+            });
+
+            // UserLoginInfo makes an account: the code sent to the number, then an e-mail and a number no user has yet.
+            app.MapPost(User + "/UserLoginInfo", (SignupRequest signup) =>
+            {
+                var data = server.Data;
+                lock (data)
+                {
+                    if (!data.UseCode(signup))
+                        return Results.Json(new { resultinformation = "The code is not valid", otp = "" });
+                    if (data.FindUser(signup.email) != null)
+                        return Results.Json(new { resultinformation = "This email is already registered", otp = "" });
+                    if (data.users.Any(u => u.mobileno == signup.mobileno))
+                        return Results.Json(new { resultinformation = "This mobile number is already registered", otp = "" });
+                    data.users.Add(new User { useremail = signup.email, mobileno = signup.mobileno, countrycode = signup.countrycode, mobileverified = "1" });
                     return Results.Json(new { resultinformation = "success", otp = "" });
                 }
             });
@@ -133,6 +149,14 @@ namespace VelroMex.Server
             codes[number] = random.Next(1000, 10000).ToString();
             Console.WriteLine("[sms] " + number + ": your code is " + codes[number]);
             return codes[number];
+        }
+
+        /// <summary>Whether the code is the last one sent to the request's number; a right code is used up.</summary>
+        public bool UseCode(SignupRequest request)
+        {
+            if (!codes.TryGetValue(request.countrycode + request.mobileno, out var code) || code != request.otp)
+                return false;
+            return codes.Remove(request.countrycode + request.mobileno);
         }
     }
 }

@@ -162,5 +162,28 @@ namespace VelroMex.Tests
             Assert.Empty(Application.Current.MainPage.Navigation.ModalStack);
             AssertOnHome();
         }
+
+        [Fact]
+        public void Sign_up_makes_an_account_for_a_new_email_and_refuses_a_registered_one()
+        {
+            phone.StartApp();
+            foreach (var email in new[] { "dana@example.com", "new.user@example.com" })
+            {
+                Application.Current.MainPage.Navigation.PushModalAsync(new Login());
+                phone.Pump();
+                Do(Type("Email ID", email));
+                Do(Tap("Don't Have An Account?"));
+                Do(Type("lblph", "5556667777"));
+                Do(Tap("Use SMS"));
+                Do(Type("xxxxxx", Code("+15556667777")));
+                Do(Tap("Submit"));
+            }
+            Assert.Contains("[toast] This email is already registered", UserDialogs.Instance.TakeLog());
+            lock (phone.Server.Data) Assert.Equal("5551234567", phone.Server.Data.FindUser("dana@example.com").mobileno);
+
+            AssertOnHome();
+            Assert.Equal("new.user@example.com", Commonsettings.UserEmail);
+            lock (phone.Server.Data) Assert.Equal("5556667777", phone.Server.Data.FindUser("new.user@example.com").mobileno);
+        }
     }
 }

@@ -13,7 +13,7 @@ using Xamarin.Forms;
 namespace VelroMex.Signin.ViewModels
 {
     /// <summary>
-    /// Sign-in, the SMS check of the mobile number and the forgot-password request, for the pages
+    /// Sign-in, sign-up, the SMS check of the mobile number and the forgot-password request, for the pages
     /// FirstLogin, Login, Mobileverify, Otpform and OtpVerify.
     /// </summary>
     public class Signinviewmodel : INotifyPropertyChanged
@@ -212,7 +212,9 @@ namespace VelroMex.Signin.ViewModels
             {
                 var email = Siginemail ?? pendinguser?.useremail;
                 var verify = new signup { mobileno = Mobileno, countrycode = Selectcountry, email = email, deviceid = Commonsettings.UserDeviceId, otp = OTPText };
-                var result = await RestService.For<ISignin>(Commonsettings.LoginAPI).Verifyotp(verify);
+                // With no sign-in waiting for its code (Otpform from "Don't Have An Account?"), the code makes the account.
+                var signin = RestService.For<ISignin>(Commonsettings.LoginAPI);
+                var result = pendinguser == null ? await signin.Lanlerixsignup(verify) : await signin.Verifyotp(verify);
                 _Dialog.HideLoading();
                 if (result.resultinformation != "success")
                 {
@@ -251,6 +253,7 @@ namespace VelroMex.Signin.ViewModels
 
         async void Gotosignup()
         {
+            pendinguser = null;
             await CloseModal();
             await Application.Current.MainPage.Navigation.PushAsync(new Mobileverify(UEmail));
         }
