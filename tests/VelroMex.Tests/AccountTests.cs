@@ -3,7 +3,6 @@
 using System.Linq;
 using Acr.UserDialogs;
 using VelroMex.Helpers;
-using VelroMex.Localservices.ViewModels;
 using VelroMex.Localservices.Views;
 using VelroMex.Phone;
 using VelroMex.Signin.Views;
@@ -21,8 +20,6 @@ namespace VelroMex.Tests
         {
             this.phone = phone;
             phone.Reset();
-            Executive_VM.Checkedvalues = null;
-            Executive_VM.Checkedtext = "";
         }
 
         void SignIn()
@@ -111,6 +108,16 @@ namespace VelroMex.Tests
             Assert.Contains("3. Ana Diaz | Manager | ana.diaz@example.com | 5125550199 | Delete", Shown);
             var added = Executives("dana@example.com").Last();
             Assert.Equal(("Manager", "66,7"), (added.designation, added.roleid));
+
+            // The next one starts with no rights: none ticked is refused, one ticked saves just that one.
+            Row("listdata", 2, "Delete");
+            FillNewExecutive("Ben Ito", "ben.ito@example.com", "5125550188");
+            UserDialogs.Instance.TakeLog();
+            Tap("Submit");
+            Assert.Equal(new[] { "[toast] Please select Rights" }, UserDialogs.Instance.TakeLog());
+            Tap("Jobs");
+            Tap("Submit");
+            Assert.Equal("5", Executives("dana@example.com").Last().roleid);
         }
 
         [Fact]
@@ -246,6 +253,28 @@ namespace VelroMex.Tests
 
             Start();
             Assert.IsType<FirstLogin>(phone.Page);
+        }
+
+        [Fact]
+        public void The_profile_picture_opens_Edit_Profile_which_refuses_an_empty_name_and_a_short_mobile()
+        {
+            Commonsettings.UserMobileno = "5551234567";
+            SignIn();
+            Tap("Profile");
+            Tap("profilepic");
+            foreach (var text in new[] { "Edit Profile", "[entry contactname] Dana Reyes", "[entry contactemail] dana@example.com", "[entry txtcontactphone] 5551234567" })
+                Assert.Contains(text, Shown);
+
+            Type("contactname", "");
+            Tap("Apply");
+            Assert.Equal("Please enter a valid name", ((Entry)phone.Page.FindByName("contactname")).Placeholder);
+            Type("contactname", "Dana Reyes");
+            Type("txtcontactphone", "55512");
+            Tap("Apply");
+            Assert.Equal("Minimum 10 digits required", ((Entry)phone.Page.FindByName("txtcontactphone")).Placeholder);
+            Type("txtcontactphone", "5551234567");
+            Tap("Apply");
+            Assert.IsType<LS_Profile>(phone.Page);
         }
 
         [Fact]

@@ -103,6 +103,7 @@ namespace VelroMex.Tests
             Assert.Null(Screen.Type("servicedeliveramt", "250"));
             Tap("SUBMIT");
             Assert.Equal((1, 1, 1, Day(-2), 250.0), (Lead(7002).feedbackdelivered, Lead(7002).servicedelivered, Lead(7002).completedflag, Lead(7002).servicedate, Lead(7002).serviceamount));
+            Assert.False(Acr.UserDialogs.UserDialogs.Instance.IsLoading);
             // The three feedback pages are gone; LS_Detail does not reload when it shows again, so
             // the given feedback shows when the lead is opened anew.
             Assert.Equal("Welcomescreen > FirstLogin > LS_Detail", Stack(app));

@@ -23,9 +23,6 @@ namespace VelroMex.Tests
         {
             this.phone = phone;
             phone.Reset();
-            // The chosen tag and status are static in the app.
-            Search_VM.tagid = "";
-            Search_VM.respstatus = "";
             Commonsettings._ls_resptype = 1;
         }
 
@@ -145,6 +142,16 @@ namespace VelroMex.Tests
             Row("notintrtype", 3, "Water Heater Repair");
             Assert.Equal("Water Heater Repair", phone.Page.FindByName<Label>("lblservice").Text);
             Assert.False(phone.Page.FindByName<StackLayout>("contentlayout").IsVisible);
+
+            // Left without searching, the service and status chosen do not carry over to the next Search.
+            Tap("downarrowGrey.png");
+            Row("resptype", 4, "Quote sent");
+            Screen.Back();
+            phone.Pump();
+            Tap("searchGrey.png");
+            Type("txtname", "maria");
+            Tap("Search");
+            Assert.Equal(new[] { "Maria Lopez" }, Names());
         }
 
         [Fact]

@@ -35,8 +35,9 @@ namespace VelroMex.Localservices.ViewModels
         public Command Taptodeleteexecutive { get; set; }
 
         /// <summary>
-        /// These static fields are shared across all Executive_VM instances. Checkedtext starts
-        /// empty: unticking a box that an edit ticked splits it before any tick has added to it.
+        /// These static fields are shared across all Executive_VM instances; Addpermission empties
+        /// both for a new executive. Checkedtext starts empty: unticking a box that an edit ticked
+        /// splits it before any tick has added to it.
         /// </summary>
         public static string Checkedvalues;
         public static string Checkedtext = "";

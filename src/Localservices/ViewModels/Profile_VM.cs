@@ -33,6 +33,7 @@ namespace VelroMex.Localservices.ViewModels
         public Command Taponfavourite { get; set; }
         public Command Taparrow { get; set; }
         public Command Taponmore { get; set; }
+        public Command ProfilepicTap { get; set; }
 
         IUserDialogs dialog = UserDialogs.Instance;
         private bool _islocation = true;
@@ -93,6 +94,7 @@ namespace VelroMex.Localservices.ViewModels
             Taponfavourite = new Command(Gotofavourites);
             Taparrow = new Command(Goback);
             Taponmore = new Command (Gotomore);
+            ProfilepicTap = new Command(Gotoeditprofile);
         }
         /// <summary>
         /// Async void, so a failed request or an empty ROW_DATA throws on the UI context and the
@@ -176,6 +178,10 @@ namespace VelroMex.Localservices.ViewModels
         public void Gotofavourites()
         {
             GetCurrentPage().Navigation.PushAsync(new Saved());
+        }
+        public void Gotoeditprofile()
+        {
+            GetCurrentPage().Navigation.PushAsync(new LS_Edit());
         }
         public void Goback()
         {

@@ -115,15 +115,15 @@ namespace VelroMex.Localservices.ViewModels
             new Models.Search() {responsestatus="Lead yet to respond",responsestatusid=9},
         };
         /// <summary>
-        /// tagid and respstatus are static, so they are shared by every instance. A value chosen on
-        /// one popup stays set for the next Search_VM until Clickreset clears it.
+        /// tagid and respstatus belong to this instance, so each Search starts from the filter it
+        /// is given; Clickreset clears them.
         /// </summary>
-        public static string tagid = "";
-        public static string respstatus = "";
+        public string tagid = "";
+        public string respstatus = "";
         public Search_VM(string page, Filtersinfo info)
         {
             isbookmark = info.bookmarked;
-            // In the filter branch the statics and the city and name fields are left as they were.
+            // In the filter branch the tag, status, city and name fields are left empty.
             if (page == "filter")
             {
                 daysdata = datelist;

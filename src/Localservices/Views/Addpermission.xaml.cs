@@ -80,7 +80,7 @@ namespace VelroMex.Localservices.Views
                 if (permissionslst!=null  && permissionslst.Count>0 )
                 {
                     // The same null, empty and "0" rule applies to role ids. In those cases the
-                    // else branch lists every role unticked.
+                    // else branch starts with no rights chosen and lists every role unticked.
                     if (roleids != "" && roleids != "0" && roleids != null)
                     {
                         // The raw id string is kept on the view model as the starting set of
@@ -116,6 +116,8 @@ namespace VelroMex.Localservices.Views
                     }
                     else
                     {
+                        Executive_VM.Checkedvalues = "";
+                        Executive_VM.Checkedtext = "";
                         foreach (var item in data.ROW_DATA)
                         {
 

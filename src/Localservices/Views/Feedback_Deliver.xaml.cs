@@ -178,6 +178,7 @@ namespace VelroMex.Localservices.Views
                 // result to decide to navigate away.
                 var user = await RestService.For<IHome>(Commonsettings.ServicesAPI).insertdelivereddetails(Commonsettings.Adid, ResponseDetail_VM.responseid, quesid, service_delivered_date, service_amt, ShareText,respotype,cltime);
                 Commonsettings.isfeedabck = "1";
+                dialog.HideLoading();
                 // Three pages are popped from the top of the stack: this page and the two beneath
                 // it. The stack must hold at least three pages here, or the indexing fails.
                 Navigation.RemovePage(Navigation.NavigationStack[Navigation.NavigationStack.Count - 1]);
