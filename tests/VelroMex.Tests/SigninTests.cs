@@ -92,6 +92,37 @@ namespace VelroMex.Tests
         }
 
         [Fact]
+        public void Offline_start_without_a_login_shows_FirstLogin_on_retry_once_online()
+        {
+            CrossConnectivity.Current.IsConnected = false;
+            phone.StartApp();
+
+            CrossConnectivity.Current.IsConnected = true;
+            Do(Tap("Retry"));
+            Assert.IsType<FirstLogin>(phone.Page);
+            Assert.False(UserDialogs.Instance.IsLoading);
+        }
+
+        [Fact]
+        public void A_saved_login_with_the_server_down_shows_Nointernet_until_it_answers()
+        {
+            Commonsettings.UserEmail = Commonsettings.UserPid = "dana@example.com";
+            phone.Server.Stop();
+            try
+            {
+                phone.StartApp();
+                Assert.IsType<Nointernet>(phone.Page);
+
+                Do(Tap("Retry"));
+                Assert.IsType<Nointernet>(phone.Page);
+                Assert.False(UserDialogs.Instance.IsLoading);
+            }
+            finally { phone.Server.Start(phone.Url); }
+            Do(Tap("Retry"));
+            AssertOnHome();
+        }
+
+        [Fact]
         public void A_number_on_record_is_verified_on_OtpVerify_and_a_wrong_code_is_refused()
         {
             phone.StartApp();

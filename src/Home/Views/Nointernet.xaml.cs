@@ -4,6 +4,7 @@ using Refit;
 using VelroMex.Helpers;
 using VelroMex.Localservices.Views;
 using VelroMex.Signin.Interfaces;
+using VelroMex.Signin.Views;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -21,27 +22,40 @@ namespace VelroMex.Home.Views
         }
 
         /// <summary>
-        /// Retry handler for the offline page; it does nothing while still offline, or when no user
-        /// id is saved.
+        /// Retry handler for the offline page; it does nothing while still offline. With no user id
+        /// saved it opens sign-in; when the lock request fails it stays on this page.
         /// </summary>
         public async void Gotohome(object sender, EventArgs e)
         {
             if (CrossConnectivity.Current.IsConnected == true)
             {
-                // The loading overlay is never hidden here; it is left showing when a user id is
-                // missing.
                 dialog.ShowLoading("", MaskType.None);
-                // Both null and empty count as signed out.
-                if (Commonsettings.UserPid != "" && Commonsettings.UserPid != null)
+                try
                 {
-                    var responsedetailsAPI = RestService.For<ISignin>(Commonsettings.LoginAPI);
-                    // The returned value is not read; the lock call is made before home is shown.
-                    var searchlist = await responsedetailsAPI.Loginlocking(Commonsettings.UserEmail, Commonsettings.UserDeviceId,Commonsettings.UserMobileOS);
+                    // Both null and empty count as signed out.
+                    if (Commonsettings.UserPid != "" && Commonsettings.UserPid != null)
+                    {
+                        var responsedetailsAPI = RestService.For<ISignin>(Commonsettings.LoginAPI);
+                        // The returned value is not read; the lock call is made before home is shown.
+                        var searchlist = await responsedetailsAPI.Loginlocking(Commonsettings.UserEmail, Commonsettings.UserDeviceId,Commonsettings.UserMobileOS);
+                        dialog.HideLoading();
 
-                    // Replacing MainPage discards this modal page and the stack beneath it.
-                    Application.Current.MainPage = new NavigationPage(new Localservices.Views.Home(""));
-                    ((NavigationPage)Application.Current.MainPage).BarBackgroundColor = Color.FromHex("#e30045");
-                    ((NavigationPage)Application.Current.MainPage).BarTextColor = Color.White;
+                        // Replacing MainPage discards this modal page and the stack beneath it.
+                        Application.Current.MainPage = new NavigationPage(new Localservices.Views.Home(""));
+                        ((NavigationPage)Application.Current.MainPage).BarBackgroundColor = Color.FromHex("#e30045");
+                        ((NavigationPage)Application.Current.MainPage).BarTextColor = Color.White;
+                    }
+                    else
+                    {
+                        // First sign-in, over the start screen as Welcomescreen opens it when online.
+                        dialog.HideLoading();
+                        await Navigation.PopModalAsync();
+                        await Application.Current.MainPage.Navigation.PushAsync(new FirstLogin());
+                    }
+                }
+                catch (Exception)
+                {
+                    dialog.HideLoading();
                 }
             }
         }

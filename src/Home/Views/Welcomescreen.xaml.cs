@@ -75,12 +75,20 @@ namespace VelroMex.Home.Views
             }
             else if (Commonsettings.UserEmail != "" && Commonsettings.UserEmail != null)
             {
-                var responsedetailsAPI = RestService.For<ISignin>(Commonsettings.LoginAPI);
-                var searchlist = await responsedetailsAPI.Loginlocking(Commonsettings.UserEmail, Commonsettings.UserDeviceId, Commonsettings.UserMobileOS);
+                try
+                {
+                    var responsedetailsAPI = RestService.For<ISignin>(Commonsettings.LoginAPI);
+                    var searchlist = await responsedetailsAPI.Loginlocking(Commonsettings.UserEmail, Commonsettings.UserDeviceId, Commonsettings.UserMobileOS);
 
-                Application.Current.MainPage = new NavigationPage(new Localservices.Views.Home(""));
-                ((NavigationPage)Application.Current.MainPage).BarBackgroundColor = Color.FromHex("#e30045");
-                ((NavigationPage)Application.Current.MainPage).BarTextColor = Color.White;
+                    Application.Current.MainPage = new NavigationPage(new Localservices.Views.Home(""));
+                    ((NavigationPage)Application.Current.MainPage).BarBackgroundColor = Color.FromHex("#e30045");
+                    ((NavigationPage)Application.Current.MainPage).BarTextColor = Color.White;
+                }
+                catch (Exception)
+                {
+                    // The server did not answer: the retry page, as for an offline start.
+                    await Navigation.PushModalAsync(new Nointernet());
+                }
 
             }
             else
