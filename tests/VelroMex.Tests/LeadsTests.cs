@@ -228,6 +228,12 @@ namespace VelroMex.Tests
             Tap("Favourite");
             Assert.Equal(1, Lead(7002).bookmarkstatus);
             Assert.Equal("SaveIconWhiteFill.png", ((FileImageSource)icon.IconImageSource).File);
+
+            // The server is down: the loader goes and the bookmark stays as it was.
+            phone.Server.Stop();
+            try { Tap("Favourite"); } finally { phone.Server.Start(phone.Url); }
+            Assert.False(UserDialogs.Instance.IsLoading);
+            Assert.Equal("SaveIconWhiteFill.png", ((FileImageSource)icon.IconImageSource).File);
         }
 
         [Fact]
@@ -247,6 +253,9 @@ namespace VelroMex.Tests
             Assert.Contains("(button Add note)", Screen.Render());
             Tap("History");
             Assert.Contains("No history found.", Screen.Render());
+            phone.Server.Stop();
+            try { Tap("History"); } finally { phone.Server.Start(phone.Url); }
+            Assert.False(UserDialogs.Instance.IsLoading);
             Tap("Tags");
             screen = Screen.Render();
             Assert.Contains("Service 10", screen);
@@ -263,6 +272,8 @@ namespace VelroMex.Tests
         [Fact]
         public void The_detail_buttons_follow_the_lead_state()
         {
+            // A lead without a short description still shows its title, status and buttons.
+            Lead(7004).shortdesc = null;
             OpenHome();
             Tap("Mail not replied");
             Row("listdata", 1, "View & Reply");
@@ -293,6 +304,10 @@ namespace VelroMex.Tests
             Tap("Notes");
             Tap("Add note");
             Type("Enter your notes", "Call back after 5 pm");
+            // The server is down: the note is not shown as saved, the editor keeps it for another try.
+            phone.Server.Stop();
+            try { Tap("Submit"); } finally { phone.Server.Start(phone.Url); }
+            Assert.Contains("[entry Enter your notes] Call back after 5 pm", Screen.Render());
             Tap("Submit");
 
             Assert.Equal("Call back after 5 pm", Lead(7001).dbnotes);

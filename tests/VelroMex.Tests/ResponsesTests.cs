@@ -8,6 +8,7 @@ using Plugin.FirebasePushNotification;
 using Plugin.Messaging;
 using VelroMex.Helpers;
 using VelroMex.Localservices.Models;
+using VelroMex.Localservices.ViewModels;
 using VelroMex.Localservices.Views;
 using VelroMex.Phone;
 using Xamarin.Forms;
@@ -133,7 +134,10 @@ namespace VelroMex.Tests
         [Fact]
         public void A_done_job_shows_its_service_and_hides_the_action_buttons()
         {
+            // A number shorter than ten digits is shown as it is.
+            phone.Server.Data.leads.Single(l => l.contentid == 7004).mobileno = "5550104";
             Open(() => new ResponseDetail("501", "7004", "-1", "1"));
+            Assert.Contains("+1 5550104", Screen.Render());
             Assert.Contains("Job done", Screen.Render());
             Assert.Equal("Nov 22, 2026", phone.Page.FindByName<Label>("lblservdate").Text);
             Assert.Equal("180", phone.Page.FindByName<Label>("lblserprice").Text);
@@ -142,9 +146,42 @@ namespace VelroMex.Tests
         }
 
         [Fact]
+        public void The_detail_bookmark_saves_the_response_and_a_failed_request_keeps_it()
+        {
+            Open(() => new ResponseDetail("501", "7001", "-1", "1"));
+            Assert.Null(Screen.Tap("FavoriteInactive.png"));
+            phone.Pump();
+            Assert.Equal(1, phone.Server.Data.leads.Single(l => l.contentid == 7001).bookmarkstatus);
+
+            phone.Server.Stop();
+            try { Assert.Null(Screen.Tap("FavoriteYellow.png")); phone.Pump(); } finally { phone.Server.Start(phone.Url); }
+            Assert.False(UserDialogs.Instance.IsLoading);
+            Assert.Equal("FavoriteYellow.png", ((ResponseDetail_VM)phone.Page.BindingContext).favimage);
+        }
+
+        [Fact]
+        public void The_calls_tab_lists_the_responses_calls_after_a_failed_load()
+        {
+            Open(() => new ResponseDetail("501", "7002", "-1", "1"));
+            Screen.Tap("History");
+            Wait();
+            phone.Server.Stop();
+            try { Assert.Null(Screen.Tap("Calls")); Wait(); } finally { phone.Server.Start(phone.Url); }
+            Assert.False(UserDialogs.Instance.IsLoading);
+
+            Screen.Tap("Calls");
+            Wait();
+            var calls = phone.Page.FindByName<HVScrollGridView>("listcallhistory").ItemsSource.Cast<CallHistory_DATA>().ToList();
+            Assert.Equal(new[] { "CallOut.png", "CallIn.png" }, calls.Select(c => c.callimg));
+        }
+
+        [Fact]
         public void A_note_is_added_with_a_reminder_and_shows_in_the_notes()
         {
             Open(() => new ResponseDetail("501", "7002", "-1", "1"));
+            phone.Server.Stop();
+            try { Assert.Null(Screen.Tap("Notes")); Wait(); } finally { phone.Server.Start(phone.Url); }
+            Assert.False(UserDialogs.Instance.IsLoading);
             Assert.Null(Screen.Tap("Notes"));
             Wait();
             Assert.Contains("Call back Friday", Screen.Render());
@@ -194,6 +231,12 @@ namespace VelroMex.Tests
             var screen = Screen.Render();
             Assert.Contains("Quote : $120 Per service", screen);
             Assert.Contains("Can you come on Friday afternoon?", screen);
+
+            // The server is down: nothing is sent and the loader goes.
+            phone.Server.Stop();
+            try { Assert.Null(Screen.Tap("Resend Quote")); phone.Pump(); } finally { phone.Server.Start(phone.Url); }
+            Assert.False(UserDialogs.Instance.IsLoading);
+            Assert.Empty(Log());
 
             // Resend the quote from its row: the history reloads with the resent quote last.
             Assert.Null(Screen.Tap("Resend Quote"));

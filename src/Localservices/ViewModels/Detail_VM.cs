@@ -956,10 +956,8 @@ namespace VelroMex.Localservices.ViewModels
 
                         primarytag = response.ROW_DATA[0].primarytag;
 
-                        // Calling ToString on title and shortdesc throws if the server sends null.
-                        // That aborts the rest of the load through the catch.
-                        title = response.ROW_DATA[0].title.ToString();
-                        shortdesc = response.ROW_DATA[0].shortdesc.ToString();
+                        title = response.ROW_DATA[0].title;
+                        shortdesc = response.ROW_DATA[0].shortdesc;
                         if (!string.IsNullOrEmpty(response.ROW_DATA[0].shortdesc))
                         {
                             descavail = true;
@@ -1257,7 +1255,7 @@ namespace VelroMex.Localservices.ViewModels
 
         /// <summary>
         /// Switches the tab highlight first, then loads history from the server each time the tab
-        /// is opened. A failure is swallowed and the loader is left as it was.
+        /// is opened. A failure hides the loader and leaves the tab as it was.
         /// </summary>
         public async void GotoHistory()
         {
@@ -1333,7 +1331,7 @@ namespace VelroMex.Localservices.ViewModels
             }
             catch (Exception exc)
             {
-
+                _Dialog.HideLoading();
             }
         }
 
@@ -1373,41 +1371,48 @@ namespace VelroMex.Localservices.ViewModels
         /// <summary>
         /// Sends 1 (bookmark) only when the current status is "0". Any other status, including "1"
         /// or empty, sends 0. The icon and local status flip only if the server returns at least
-        /// one row. A request failure is not caught here, so the loader would stay up.
+        /// one row. A request failure hides the loader and leaves the icon as it was.
         /// </summary>
         public async void Favouriteclick()
         {
-            _Dialog.ShowLoading("");
-            var currentPage = GetCurrentPage();
-
-            var Detailfavicon = currentPage.FindByName<ToolbarItem>("Detailfavicon");
-
-            int sBookmarkstatusvalue = 0;
-
-            if (sBookmarkstatus == "0")
+            try
             {
-                sBookmarkstatusvalue = 1;
-            }
+                _Dialog.ShowLoading("");
+                var currentPage = GetCurrentPage();
 
-            var responseitems = await RestService.For<ILead>(Commonsettings.ServicesAPI).SaveandremoveBizfavorite(Commonsettings.Adid, sRespid, sBookmarkstatusvalue, Commonsettings._ls_resptype,restype);
-            var dataavail = responseitems.ROW_DATA.Count;
+                var Detailfavicon = currentPage.FindByName<ToolbarItem>("Detailfavicon");
 
-            if (dataavail > 0)
-            {
+                int sBookmarkstatusvalue = 0;
 
                 if (sBookmarkstatus == "0")
                 {
-                    Detailfavicon.Icon = "SaveIconWhiteFill.png";
-                    sBookmarkstatus = "1";
+                    sBookmarkstatusvalue = 1;
                 }
-                else
-                {
-                    Detailfavicon.Icon = "SaveIconWhite.png";
-                    sBookmarkstatus = "0";
-                }
-            }
 
-            _Dialog.HideLoading();
+                var responseitems = await RestService.For<ILead>(Commonsettings.ServicesAPI).SaveandremoveBizfavorite(Commonsettings.Adid, sRespid, sBookmarkstatusvalue, Commonsettings._ls_resptype,restype);
+                var dataavail = responseitems.ROW_DATA.Count;
+
+                if (dataavail > 0)
+                {
+
+                    if (sBookmarkstatus == "0")
+                    {
+                        Detailfavicon.Icon = "SaveIconWhiteFill.png";
+                        sBookmarkstatus = "1";
+                    }
+                    else
+                    {
+                        Detailfavicon.Icon = "SaveIconWhite.png";
+                        sBookmarkstatus = "0";
+                    }
+                }
+
+                _Dialog.HideLoading();
+            }
+            catch (Exception exc)
+            {
+                _Dialog.HideLoading();
+            }
 
         }
 
@@ -1423,12 +1428,12 @@ namespace VelroMex.Localservices.ViewModels
 
         /// <summary>
         /// The displayed notes are replaced with the editor text before the server call. A failed
-        /// save is swallowed, so the screen keeps showing the new text.
+        /// save puts the old notes back and opens the editor again with the new text.
         /// </summary>
         public async void Addnotessubmit()
         {
 
-
+            string oldnotes = dbnotes;
             dbnotesvisible = true;
             Addnotesvisible = false;
 
@@ -1441,7 +1446,9 @@ namespace VelroMex.Localservices.ViewModels
             }
             catch (Exception exc)
             {
-
+                dbnotes = oldnotes;
+                dbnotesvisible = false;
+                Addnotesvisible = true;
             }
 
         }

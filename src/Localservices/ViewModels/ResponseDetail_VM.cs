@@ -422,24 +422,31 @@ namespace VelroMex.Localservices.ViewModels
         /// </summary>
         public async void resendquote(CommunicationHistory_Data data)
         {
-            price = data.quoteamount.ToString();
-            Servicetype = data.reason;
-            Mailercontent = data.shortdesc;
-            Dialog.ShowLoading();
-            var currentpage = GetCurrentPage();
-            // The sixth argument is always passed empty here and in submitsendquote.
-            var pushresult = await RestService.For<ILead>(Commonsettings.ServicesAPI).Sendquote(responseid, Mailercontent, Commonsettings.Adid, Servicetype, price, "", Commonsettings.Userguserid);
-            // Success is recognised only by this exact server text; any other reply gives no alert
-            // and no history refresh, but the loader is still hidden.
-            if (pushresult.ROW_DATA[0].resultinformation == "inserted successfully")
+            try
             {
+                price = data.quoteamount.ToString();
+                Servicetype = data.reason;
+                Mailercontent = data.shortdesc;
+                Dialog.ShowLoading();
+                var currentpage = GetCurrentPage();
+                // The sixth argument is always passed empty here and in submitsendquote.
+                var pushresult = await RestService.For<ILead>(Commonsettings.ServicesAPI).Sendquote(responseid, Mailercontent, Commonsettings.Adid, Servicetype, price, "", Commonsettings.Userguserid);
+                // Success is recognised only by this exact server text; any other reply gives no alert
+                // and no history refresh, but the loader is still hidden.
+                if (pushresult.ROW_DATA[0].resultinformation == "inserted successfully")
+                {
 
-                Dialog.Alert("Your quote is send successfully");
-                // Reloads the history list so the new quote appears and the resend rules are
-                // evaluated again.
-                histrylist();
+                    Dialog.Alert("Your quote is send successfully");
+                    // Reloads the history list so the new quote appears and the resend rules are
+                    // evaluated again.
+                    histrylist();
+                }
+                Dialog.HideLoading();
             }
-            Dialog.HideLoading();
+            catch (Exception ex)
+            {
+                Dialog.HideLoading();
+            }
                     
         }
 
@@ -462,13 +469,11 @@ namespace VelroMex.Localservices.ViewModels
                     // Navigation happens while the alert is still showing.
                     await currentpage.Navigation.PopAsync();
                 }
-                // Skipped when an exception is thrown, so the loading dialog stays on screen after
-                // a failure.
                 Dialog.HideLoading();
             }
             catch (Exception ex)
             {
-
+                Dialog.HideLoading();
             }
         }
         /// <summary>
@@ -600,11 +605,17 @@ namespace VelroMex.Localservices.ViewModels
                     {
                         istag = false;
                     }
-                    // Assumes at least 10 digits: for example, country code "1" and mobileno
-                    // "5551234567" give "+1 555-123-4567". A shorter number makes Substring throw,
-                    // which aborts the rest of the load.
-                    mobileno = "+" + pushresult.ROW_DATA[0].countrycode + " " + pushresult.ROW_DATA[0].mobileno.Substring(0, 3)
+                    // At least 10 digits are grouped: for example, country code "1" and mobileno
+                    // "5551234567" give "+1 555-123-4567". A shorter number is shown as it is.
+                    if (pushresult.ROW_DATA[0].mobileno.Length >= 10)
+                    {
+                        mobileno = "+" + pushresult.ROW_DATA[0].countrycode + " " + pushresult.ROW_DATA[0].mobileno.Substring(0, 3)
                             + "-" + pushresult.ROW_DATA[0].mobileno.Substring(3, 3) + "-" + pushresult.ROW_DATA[0].mobileno.Substring(6, 4);
+                    }
+                    else
+                    {
+                        mobileno = "+" + pushresult.ROW_DATA[0].countrycode + " " + pushresult.ROW_DATA[0].mobileno;
+                    }
                     email = pushresult.ROW_DATA[0].email;
                     adattributemapvalues = pushresult.ROW_DATA[0].adattributemapvalues;
                     shortdesc = pushresult.ROW_DATA[0].shortdesc;
@@ -751,7 +762,7 @@ namespace VelroMex.Localservices.ViewModels
                                     leadstatus = "Job done";
                                     leadstatuscolour = "#23c6c8";
                                 }
-                                else if (pushresult.ROW_DATA[0].feedback != "")
+                                else if (!string.IsNullOrEmpty(pushresult.ROW_DATA[0].feedback))
                                 {
                                     if (pushresult.ROW_DATA[0].feedback == "I was asked to call later")
                                     {
@@ -820,14 +831,12 @@ namespace VelroMex.Localservices.ViewModels
         /// </summary>
         public async void getcallrecs()
         {
-            Dialog.ShowLoading();
-            await Task.Delay(2000);
-            // This request is made outside the try, so a network failure escapes an async void
-            // method and the loader is never hidden.
-            var pushresult = await RestService.For<IResponseDetails>(Commonsettings.ServicesAPI).getresponsecall(Commonsettings.Adid,responseid);
-            var currentpage = GetCurrentPage();
             try
             {
+                Dialog.ShowLoading();
+                await Task.Delay(2000);
+                var pushresult = await RestService.For<IResponseDetails>(Commonsettings.ServicesAPI).getresponsecall(Commonsettings.Adid,responseid);
+                var currentpage = GetCurrentPage();
                 var listcallhistory = currentpage.FindByName<HVScrollGridView>("listcallhistory");
               
                 if (pushresult != null && pushresult.ROW_DATA.Count > 0)
@@ -959,13 +968,11 @@ namespace VelroMex.Localservices.ViewModels
                 }
                 else
                 { Nonotesvisible = true; }
-                // Skipped when an exception is thrown, and the catch is empty, so the loader stays
-                // on screen.
                 Dialog.HideLoading();
             }
             catch (Exception ex)
             {
-
+                Dialog.HideLoading();
             }
         }
 
@@ -1229,32 +1236,38 @@ namespace VelroMex.Localservices.ViewModels
         /// </summary>
         public async void Favouriteclick()
         {
-            Dialog.ShowLoading();
-            var currentpage = GetCurrentPage();
-            var Status = 0;
-            // Any status other than "0" is treated as bookmarked and is sent as 0 to remove it.
-            if (sBookmarkstatus == "0")
+            try
             {
-                Status = 1;
-            }
-            var pushresult = await RestService.For<ILead>(Commonsettings.ServicesAPI).SaveandremoveBizfavorite(Commonsettings.Adid,respID,Status,1, resptype);
-            if (pushresult.ROW_DATA.Count > 0)
-            {
+                Dialog.ShowLoading();
+                var currentpage = GetCurrentPage();
+                var Status = 0;
+                // Any status other than "0" is treated as bookmarked and is sent as 0 to remove it.
                 if (sBookmarkstatus == "0")
                 {
-                    favimage = "FavoriteYellow.png";
-                    sBookmarkstatus = "1";
+                    Status = 1;
                 }
-                else
+                var pushresult = await RestService.For<ILead>(Commonsettings.ServicesAPI).SaveandremoveBizfavorite(Commonsettings.Adid,respID,Status,1, resptype);
+                if (pushresult.ROW_DATA.Count > 0)
                 {
-                    favimage = "FavoriteInactive.png";
-                    sBookmarkstatus = "0";
+                    if (sBookmarkstatus == "0")
+                    {
+                        favimage = "FavoriteYellow.png";
+                        sBookmarkstatus = "1";
+                    }
+                    else
+                    {
+                        favimage = "FavoriteInactive.png";
+                        sBookmarkstatus = "0";
+                    }
+
                 }
 
+                Dialog.HideLoading();
             }
-            
-            // A thrown exception skips this, and as async void the exception is not caught here.
-            Dialog.HideLoading();
+            catch (Exception ex)
+            {
+                Dialog.HideLoading();
+            }
         }
 
         private void OnPropertyChanged([CallerMemberName] string propertyName = null)
