@@ -149,6 +149,11 @@ namespace VelroMex.Tests
             Lead(7002).crdate = DateTime.Today;
             OpenHome();
             Tap("Mail not replied");
+            // Closed before its status list is bound: the loading still goes.
+            Tap("filterIcon.png");
+            Screen.Back();
+            phone.Platform.Loop.RunFor(2200);
+            Assert.False(UserDialogs.Instance.IsLoading);
 
             Tap("filterIcon.png");
             phone.Platform.Loop.RunFor(2200);
@@ -352,6 +357,12 @@ namespace VelroMex.Tests
             Assert.Equal(0, Lead(7003).replytorespflag);
 
             Type("Mailercontent", "We can come on Tuesday.");
+            // The server cannot be reached: the user is told and the form stays open.
+            phone.Server.Stop();
+            try { Tap("Send"); }
+            finally { phone.Server.Start(phone.Url); }
+            Assert.Contains("[toast] Kindly check your internet connection...", Screen.Render());
+            Assert.IsType<Reply_Mail>(phone.Page);
             Tap("Send");
             Assert.Contains("[alert] Thank you: Email sent sucessfully", Screen.Render());
             Assert.IsType<Response>(phone.Page);

@@ -80,9 +80,19 @@ namespace VelroMex.Tests
         [Fact]
         public void In_progress_lists_the_leads_pages_on_scroll_and_a_row_opens_its_detail()
         {
-            Open(() => new Mailresponses(Tile()));
+            // The first page fails (the server stops once the app has started): the loading goes.
+            try { Open(() => { phone.Server.Stop(); return new Mailresponses(Tile()); }); }
+            finally { phone.Server.Start(phone.Url); }
+            Assert.False(UserDialogs.Instance.IsLoading);
 
+            Open(() => new Mailresponses(Tile()));
             Assert.Equal(new[] { "Maria Lopez", "James Carter", "Priya Shah" }, Rows("listdata").Select(r => r.Split(" | ")[1]));
+            // A further page fails: the busy footer goes, and the next scroll asks for that page again.
+            phone.Server.Stop();
+            try { Scroll("listdata"); }
+            finally { phone.Server.Start(phone.Url); }
+            Assert.False(((View)phone.Page.FindByName<ListView>("listdata").Footer).IsVisible);
+            Assert.Contains("[toast] Kindly check your internet connection...", Log());
             Scroll("listdata");
             Assert.Equal(5, Rows("listdata").Count);
             Assert.Contains("Alicia Brown", Rows("listdata")[4]);
@@ -263,13 +273,29 @@ namespace VelroMex.Tests
         [Fact]
         public void Call_responses_list_the_recorded_calls_page_on_scroll_and_play_a_recording()
         {
-            Open(() => new Callresponses("501", "", 0, Tile()));
+            // An anonymous caller may come without a number.
+            phone.Server.Data.responsecalls.Single(c => c.contentid == 7003).callernumber = "";
+            // The first page fails (the server stops once the app has started): the offline block offers Retry.
+            try
+            {
+                Open(() => { phone.Server.Stop(); return new Callresponses("501", "", 0, Tile()); });
+                Assert.Contains("There seems to be a problem with you Network Connection", Screen.Render());
+            }
+            finally { phone.Server.Start(phone.Url); }
+            Assert.Null(Screen.Tap("Retry"));
+            phone.Pump();
             var rows = Rows("listcallhistory");
             Assert.Equal(2, rows.Count);
             Assert.Contains("James Carter", rows[0]);
             Assert.Contains("+1 512-555-0102", rows[0]);
             Assert.Contains("Outgoing", rows[0]);
             Assert.Contains("Anonymous", rows[1]);
+            // A further page fails: the loader goes, and the next scroll asks for that page again.
+            phone.Server.Stop();
+            try { Scroll("listcallhistory"); }
+            finally { phone.Server.Start(phone.Url); }
+            Assert.False(phone.Page.FindByName<ActivityIndicator>("listingloader").IsVisible);
+            Assert.Contains("[toast] Kindly check your internet connection...", Log());
             Scroll("listcallhistory");
             Assert.Equal(3, Rows("listcallhistory").Count);
 
@@ -304,6 +330,15 @@ namespace VelroMex.Tests
 
             Assert.Null(Screen.Tap("play"));
             Assert.Equal(new[] { "https://recordings.example.com/calls/7002-2.mp3" }, phone.Platform.TakeOpenedUris());
+
+            // No calls left on the server: the history is empty and the latest note still shows.
+            Screen.Back();
+            phone.Pump();
+            phone.Server.Data.responsecalls.RemoveAll(c => c.contentid == 7002);
+            Assert.Null(Screen.Row("listcallhistory", 1, "View history"));
+            phone.Pump();
+            Assert.Empty(phone.Page.FindByName<HVScrollGridView>("callhistorylst").ItemsSource.Cast<CallHistory_DATA>());
+            Assert.Contains("Call back Friday", Screen.Render());
         }
 
         [Fact]

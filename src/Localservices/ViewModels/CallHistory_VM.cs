@@ -297,10 +297,9 @@ namespace VelroMex.Localservices.ViewModels
                     {
 
                         // The delivered flags are read from the last row only. An empty ROW_DATA
-                        // makes LastOrDefault return null, this line throws, and getnewnotes is
-                        // skipped.
-                        string feeddelivered = response.ROW_DATA.LastOrDefault().feedbackdelivered;
-                        string servicedelivered = response.ROW_DATA.LastOrDefault().servicedelivered;
+                        // leaves both null, so the feedback and delivery actions stay shown.
+                        string feeddelivered = response.ROW_DATA.LastOrDefault()?.feedbackdelivered;
+                        string servicedelivered = response.ROW_DATA.LastOrDefault()?.servicedelivered;
                         foreach (var item in response.ROW_DATA)
                         {
                             // Each recording is played through an HTML audio element in a WebView.

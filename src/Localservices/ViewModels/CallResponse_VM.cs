@@ -34,8 +34,9 @@ namespace VelroMex.Localservices.ViewModels
         public Command TapMakeusercall { get; set; }
         public Command Tapfilter { get; set; }
         /// <summary>
-        /// One-based page number sent to the recordings service. It starts at 1 and is raised by
-        /// one before each load-more request, so it always names the last page requested.
+        /// One-based page number sent to the recordings service. It starts at 1, is raised by one
+        /// before each load-more request and lowered again when that request fails, so it names
+        /// the last page loaded.
         /// </summary>
         public int pageno
         {
@@ -126,15 +127,15 @@ namespace VelroMex.Localservices.ViewModels
                    // only while fewer records are loaded than the total number of records
                    if (callresponselists.Last().totalrecs != callresponselists.Count)
                    {
+                       ActivityIndicator jobloader = null;
                        try
                        {
                            var currentpage = GetCurrentPage();
-                              ActivityIndicator jobloader = currentpage.FindByName<ActivityIndicator>("listingloader");
+                              jobloader = currentpage.FindByName<ActivityIndicator>("listingloader");
                            jobloader.IsRunning = true;
                            jobloader.IsVisible = true;
-                           // The page number is raised before the call and is not rolled back if
-                           // the call fails. A failed page is therefore skipped on the next
-                           // scroll.
+                           // The page number is raised before the call and rolled back by the catch
+                           // if the call fails, so the next scroll asks for the failed page again.
                            pageno = pageno + 1;
                            var callinfo = await RestService.For<IResponseDetails>(Helpers.Commonsettings.ServicesAPI).getcallrecordings(ADID,Helpers.Commonsettings.Userguserid, pageno, fromdate,todate,days);
                            if (callinfo != null && callinfo.ROW_DATA.Count > 0)
@@ -199,12 +200,16 @@ namespace VelroMex.Localservices.ViewModels
                            }
                            jobloader.IsRunning = false;
                            jobloader.IsVisible = false;
-                           // When the request throws, control goes to the catch, so the loader
-                           // shown above is never hidden.
+                           // When the request throws, control goes to the catch, which hides the
+                           // loader shown above.
                            items = callinfo.ROW_DATA;  
                        }
                        catch(Exception ex)
                        {
+                           pageno = pageno - 1;
+                           jobloader.IsRunning = false;
+                           jobloader.IsVisible = false;
+                           Dialog.Toast("Kindly check your internet connection...");
                        }
                    }
                    
@@ -249,7 +254,7 @@ namespace VelroMex.Localservices.ViewModels
         }
         /// <summary>
         /// Loads the current page and sets which of the list, the empty-list block and the offline
-        /// block is visible. Any exception only hides the loading dialog.
+        /// block is visible. Any exception hides the loading dialog and shows the offline block.
         /// </summary>
         public async void getcallrecs()
         {
@@ -273,10 +278,12 @@ namespace VelroMex.Localservices.ViewModels
                             {
                                 x.callername = "Anonymous";
                             }
-                            // This assumes each caller number has at least 10 digits. For example,
-                            // 5551234567 becomes "+1 555-123-4567". A shorter number throws, and
-                            // the catch drops the whole page.
-                            x.callernumber = "+1 "+ x.callernumber.Substring(0, 3) + "-" + x.callernumber.Substring(3, 3) + "-" + x.callernumber.Substring(6, 4);
+                            // A number of at least 10 digits is split 3-3-4. For example, 5551234567
+                            // becomes "+1 555-123-4567". A shorter number, or none, is left as it is.
+                            if (x.callernumber != null && x.callernumber.Length >= 10)
+                            {
+                                x.callernumber = "+1 "+ x.callernumber.Substring(0, 3) + "-" + x.callernumber.Substring(3, 3) + "-" + x.callernumber.Substring(6, 4);
+                            }
                             x.postedago = "Received : " + x.postedago;
                             x.audioview = "<audio controls='controls' preload='none'><source src='" + x.recording + "'type='audio/mp3'></audio>";
                             x.audiosource = new HtmlWebViewSource
@@ -331,6 +338,10 @@ namespace VelroMex.Localservices.ViewModels
                 }
                 catch (Exception ex)
                 {
+                    // A failed request shows the no-connection block, whose Retry asks again.
+                    var currentpg = GetCurrentPage();
+                    currentpg.FindByName<StackLayout>("stacknoblk").IsVisible = true;
+                    currentpg.FindByName<ListView>("listcallhistory").IsVisible = false;
                     Dialog.HideLoading();
 
                 }

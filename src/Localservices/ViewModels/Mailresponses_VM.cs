@@ -69,8 +69,8 @@ namespace VelroMex.Localservices.ViewModels
                             filinfo.pageno = jj.ToString();
                             IsBusy = true;
                             // Any exception from the request or from the row processing is caught,
-                            // and the empty list is returned, so nothing is appended and IsBusy
-                            // keeps its true value.
+                            // and the empty list is returned, so nothing is appended; IsBusy goes
+                            // back to false and the next scroll asks for the same page again.
                             var feedback = await RestService.For<ILead>(Commonsettings.ServicesAPI).Getinprogressleads(filinfo);
                             foreach (Newleads item in feedback.ROW_DATA)
                             {
@@ -230,7 +230,7 @@ namespace VelroMex.Localservices.ViewModels
                                         item.leadstatusimg = "TotalLeads.png";
                                         item.leadstatuscolour = "#23c6c8";
                                     }
-                                    else if (item.feedback != "")
+                                    else if (!string.IsNullOrEmpty(item.feedback))
                                     {
                                         if (item.feedback.Contains("I was asked to call later"))
                                         {
@@ -280,6 +280,8 @@ namespace VelroMex.Localservices.ViewModels
                         }
                         catch (Exception ex)
                         {
+                            IsBusy = false;
+                            _Dialog.Toast("Kindly check your internet connection...");
                         }
                     }
                     return items;
@@ -333,7 +335,16 @@ namespace VelroMex.Localservices.ViewModels
         {
             _Dialog.ShowLoading();
 
-            var feedback = await RestService.For<ILead>(Commonsettings.ServicesAPI).Getinprogressleads(filinfo);
+            Newleadslist feedback;
+            try
+            {
+                feedback = await RestService.For<ILead>(Commonsettings.ServicesAPI).Getinprogressleads(filinfo);
+            }
+            catch (Exception ex)
+            {
+                _Dialog.HideLoading();
+                return;
+            }
             var page = GetCurrentPage();
             if (page.BindingContext != this) return;
             var lstview = page.FindByName<ListView>("listdata");
@@ -490,7 +501,7 @@ namespace VelroMex.Localservices.ViewModels
                                     item.leadstatusimg = "TotalLeads.png";
                                     item.leadstatuscolour = "#23c6c8";
                                 }
-                                else if (item.feedback != "")
+                                else if (!string.IsNullOrEmpty(item.feedback))
                                 {
                                     if (item.feedback.Contains("I was asked to call later"))
                                     {
@@ -573,8 +584,8 @@ namespace VelroMex.Localservices.ViewModels
                 list.IsVisible = false;
                 Nolistblk.IsVisible = true;
             }
-            // The loading dialog is hidden on every path that does not throw; an exception from
-            // the request leaves it showing.
+            // The loading dialog is hidden on every path that does not throw; a failed request
+            // hides it in the catch above and ends the load.
             _Dialog.HideLoading();
         }
         private void OnPropertyChanged([CallerMemberName] string propertyName = null)

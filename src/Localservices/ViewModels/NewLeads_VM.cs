@@ -279,7 +279,7 @@ namespace VelroMex.Localservices.ViewModels
                     item.leadstatusimg = "TotalLeads.png";
                     item.leadstatuscolour = "#23c6c8";
                 }
-                else if (item.feedback != "")
+                else if (!string.IsNullOrEmpty(item.feedback))
                 {
                     if (item.feedback.Contains("I was asked to call later"))
                     {

@@ -259,7 +259,7 @@ namespace VelroMex.Localservices.ViewModels
             }
             catch (Exception)
             {
-
+                this._Dialog.Toast("Kindly check your internet connection...");
             }
 
             // Runs after both success and failure, because the catch does not rethrow.
@@ -397,8 +397,8 @@ namespace VelroMex.Localservices.ViewModels
                 sort.Add(new RESP_FILTER() { id = "11", text = "Completed leads", image = "RadioButtonUnChecked.png" });
                 // Waits two seconds before looking up "sortdata", so the modal page has time to be
                 // shown. If the lookup runs earlier, ModalStack may not hold this page and
-                // FindByName can return null. The catch then swallows the error, and HideLoading
-                // is skipped.
+                // FindByName can return null. The catch then hides the loading, and the list is
+                // left unbound.
                 await Task.Delay(2000);
                 var currentmodal = GetCurrentModalPage();
                 ListView sortdata = currentmodal.FindByName<ListView>("sortdata");
@@ -420,7 +420,7 @@ namespace VelroMex.Localservices.ViewModels
             }
             catch (Exception)
             {
-
+                this._Dialog.HideLoading();
             }
         }
         #endregion
