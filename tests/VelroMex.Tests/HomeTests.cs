@@ -2,6 +2,7 @@
 // the replacement server: counts and banners, choosing the listing, tiles, footer, access check,
 // support mail and the update check.
 using System;
+using System.Globalization;
 using System.Linq;
 using Acr.UserDialogs;
 using Plugin.Connectivity;
@@ -134,16 +135,23 @@ namespace VelroMex.Tests
             Assert.IsType<Missedjobs>(phone.Page);
             Back();
 
-            // Mailresponses: all (the first page), yet to respond (flag "9"), job done (flag "1").
-            foreach (var (tile, names) in new[] { ("Leads sent", new[] { "Maria Lopez", "James Carter", "Priya Shah" }),
-                ("Lead yet to respond", new[] { "Maria Lopez" }), ("Job done", new[] { "Tom Nguyen" }) })
+            // Mailresponses: all (the first page), yet to respond (flag "9"), job done (flag "1"); on a
+            // phone with the Persian calendar too, whose own year (1405) would end the range before them.
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("fa-IR");
+            try
             {
-                Tap(tile);
-                Assert.IsType<Mailresponses>(phone.Page);
-                Assert.Equal(names.Length, Screen.Rows(phone.Page.FindByName<ListView>("listdata")).Count);
-                Assert.All(names, name => Assert.Contains(name, Shown));
-                Back();
+                foreach (var (tile, names) in new[] { ("Leads sent", new[] { "Maria Lopez", "James Carter", "Priya Shah" }),
+                    ("Lead yet to respond", new[] { "Maria Lopez" }), ("Job done", new[] { "Tom Nguyen" }) })
+                {
+                    Tap(tile);
+                    Assert.IsType<Mailresponses>(phone.Page);
+                    Assert.Equal(names.Length, Screen.Rows(phone.Page.FindByName<ListView>("listdata")).Count);
+                    Assert.All(names, name => Assert.Contains(name, Shown));
+                    Back();
+                }
             }
+            finally { CultureInfo.CurrentCulture = culture; }
 
             foreach (var (tile, id) in new[] { ("Mail not replied", 7), ("Email replied", 5), ("Call connected", 4), ("Appointment fixed", 6),
                 ("Not reviewed", 9), ("Completed", 11), ("Reviews", 8), ("Lead feedback", 10) })
@@ -173,6 +181,15 @@ namespace VelroMex.Tests
             Assert.Equal(3, phone.Page.Navigation.NavigationStack.Count);
             Assert.Contains("Reyes Water Heaters", Shown);
             Assert.Equal(new[] { 1, 1, 0, 0, 0, 0, 0, 0, 0 }, Counts(Dashboard));
+
+            // Without the server the chooser stays empty, and its spinner stops.
+            phone.Server.Stop();
+            try
+            {
+                Tap("adtitle");
+                Assert.False(PopupNavigation.Instance.PopupStack.Single().FindByName<ActivityIndicator>("loading").IsRunning);
+            }
+            finally { phone.Server.Start(phone.Url); }
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 // Tests of new jobs, missed jobs and a job's detail (Jobs, Missedjobs, Jobdetail, Sendquote with
 // NewLeads_VM and JobDetail_VM) on the phone stand-in against the replacement backend.
+using System.Globalization;
 using System.Linq;
 using VelroMex.Helpers;
 using VelroMex.Localservices.ViewModels;
@@ -83,6 +84,15 @@ namespace VelroMex.Tests
 
             Do(Screen.Tap("Missed jobs"));
             Assert.IsType<Missedjobs>(phone.Page);
+            // In progress lists the responses, also on a phone with the Persian calendar (year 1405).
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("fa-IR");
+            try { Do(Screen.Tap("In progress")); }
+            finally { CultureInfo.CurrentCulture = culture; }
+            Assert.IsType<Mailresponses>(phone.Page);
+            Assert.Equal(3, Rows(List("listdata")).Length);
+            Screen.Back();
+            Settle();
             Do(Screen.Tap("New jobs"));
             Assert.IsType<Jobs>(phone.Page);
         }

@@ -2,6 +2,7 @@
 // Favorate, LS_Detail, Reply_Mail) on the phone stand-in against the replacement backend.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Acr.UserDialogs;
 using Plugin.Messaging;
@@ -366,7 +367,11 @@ namespace VelroMex.Tests
         public void Saved_lists_the_bookmarked_responses()
         {
             OpenHome();
-            Tap("Favourite");
+            // A phone with the Persian calendar, whose own year (1405) would end the range before them.
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("fa-IR");
+            try { Tap("Favourite"); }
+            finally { CultureInfo.CurrentCulture = culture; }
 
             Assert.IsType<Saved>(phone.Page);
             var screen = Screen.Render();

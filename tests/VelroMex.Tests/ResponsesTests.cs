@@ -2,6 +2,7 @@
 // (Mailresponses, ResponseDetail, Addnewnotes, HistorySendquote, Callresponses, CallHistory, App).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Acr.UserDialogs;
 using Plugin.FirebasePushNotification;
@@ -285,6 +286,18 @@ namespace VelroMex.Tests
             range.todate = "12/05/2026";
             Open(() => new Callresponses("501", "", 0, range));
             Assert.Contains("Anonymous", Assert.Single(Rows("listcallhistory")));
+        }
+
+        [Fact]
+        public void Mail_Response_on_a_Persian_calendar_phone_lists_the_mail_responses()
+        {
+            Open(() => new Callresponses("501", "", 0, Tile()));
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("fa-IR");
+            try { Assert.Null(Screen.Tap("Mail Response")); phone.Pump(); }
+            finally { CultureInfo.CurrentCulture = culture; }
+            Assert.IsType<Mailresponses>(phone.Page);
+            Assert.Equal(3, Rows("listdata").Count);
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using VelroMex.Helpers;
 using VelroMex.Localservices.Models;
 using VelroMex.Localservices.ViewModels;
@@ -88,10 +89,10 @@ namespace VelroMex.Localservices.Views
         public async void Clickinprogress(object sender, EventArgs e)
         {
             Filtersinfo sendinfo = new Filtersinfo();
-            // The range runs from a fixed start to today, formatted month-first to match that
-            // start.
+            // The range runs from a fixed start to today, formatted month-first in the invariant
+            // culture to match that start.
             sendinfo.fromdate = "01/01/2014";
-            sendinfo.todate = DateTime.Now.ToString("MM/dd/yyyy");
+            sendinfo.todate = DateTime.Now.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
             // -1 with page 1 asks for the first page of email leads.
             sendinfo.bookmarked = "-1";
             sendinfo.pageno = "1";
@@ -395,6 +396,8 @@ namespace VelroMex.Localservices.Views
                 VerticalOptions = LayoutOptions.FillAndExpand,
                 IsVisible = false
             };
+            AbsoluteLayout.SetLayoutBounds(stacknoblk, new Rectangle(0, 0, 1, 1));
+            AbsoluteLayout.SetLayoutFlags(stacknoblk, AbsoluteLayoutFlags.All);
             var noNetworkContent = new StackLayout
             {
                 VerticalOptions = LayoutOptions.CenterAndExpand,

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -188,11 +189,11 @@ namespace VelroMex.Localservices.Views
             url = String.Format(url, appIdentifier);
             try
             {
-                // DownloadString blocks the calling thread until the response arrives, and this
-                // runs from the page constructor.
+                // The download is awaited, so the page constructor that calls this is not held up
+                // until the response arrives.
                 using (var webClient = new WebClient())
                 {
-                    Dictionary<string, object> jsonPayload = JsonConvert.DeserializeObject<Dictionary<string, object>>(webClient.DownloadString(url));
+                    Dictionary<string, object> jsonPayload = JsonConvert.DeserializeObject<Dictionary<string, object>>(await webClient.DownloadStringTaskAsync(url));
                     // resultCount must be present and above zero before results is read; an
                     // unknown bundle id returns zero results and nothing is shown.
                     if (jsonPayload != null && jsonPayload.Count >= 1 && jsonPayload["resultCount"] != null && Convert.ToInt32(jsonPayload["resultCount"].ToString()) > 0)
@@ -211,9 +212,8 @@ namespace VelroMex.Localservices.Views
                                 var ansupdateapp = await _Dialog.ConfirmAsync("", "New version availiable", "Update", "");
                                 if (ansupdateapp)
                                 {
-                                    // The URL opened here is the lookup address built above, not a
-                                    // store page.
-                                    Device.OpenUri(new Uri(url));
+                                    // The lookup result's trackViewUrl is the app's store page.
+                                    Device.OpenUri(new Uri(versionData["trackViewUrl"].ToString()));
                                 }
                             }
                         }
@@ -237,9 +237,9 @@ namespace VelroMex.Localservices.Views
             // Every list opens with the same fixed start date through today, with no bookmark
             // filter and the first page.
             _filter.fromdate = "01/01/2014";
-            // The date is formatted in the current culture, so the separator can differ from "/"
-            // on some devices.
-            _filter.todate = DateTime.Now.ToString("MM/dd/yyyy");
+            // The date is formatted in the invariant culture, so it keeps the "/" separator and the
+            // Gregorian year of the fixed start date on every device.
+            _filter.todate = DateTime.Now.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
             _filter.bookmarked = "-1";
             _filter.pageno = "1";
             _filter.adid = Commonsettings.Adid;
@@ -250,7 +250,7 @@ namespace VelroMex.Localservices.Views
         {
             Filtersinfo _filter = new Filtersinfo();
             _filter.fromdate = "01/01/2014";
-            _filter.todate = DateTime.Now.ToString("MM/dd/yyyy");
+            _filter.todate = DateTime.Now.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
             _filter.bookmarked = "-1";
             _filter.pageno = "1";
             // Each flag goes with its responsestatus label: "9" for leads yet to respond and "1"
@@ -266,7 +266,7 @@ namespace VelroMex.Localservices.Views
         {
             Filtersinfo _filter = new Filtersinfo();
             _filter.fromdate = "01/01/2014";
-            _filter.todate = DateTime.Now.ToString("MM/dd/yyyy");
+            _filter.todate = DateTime.Now.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
             _filter.bookmarked = "-1";
             _filter.pageno = "1";
             _filter.flag = "1";

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Net.Http;
 using System.Runtime.CompilerServices;
 using Acr.UserDialogs;
@@ -45,9 +46,9 @@ namespace VelroMex.Localservices.Views
         {
             Filtersinfo fi = new Filtersinfo();
             // The in-progress filter spans every response from 01/01/2014 to today; todate uses
-            // MM/dd/yyyy to match fromdate.
+            // MM/dd/yyyy in the invariant culture to match fromdate.
             fi.fromdate = "01/01/2014";
-            fi.todate = DateTime.Now.ToString("MM/dd/yyyy");
+            fi.todate = DateTime.Now.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
             // Passing "-1" for bookmarked keeps it from narrowing the list to saved or unsaved
             // items.
             fi.bookmarked = "-1";

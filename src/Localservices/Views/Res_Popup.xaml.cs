@@ -36,8 +36,8 @@ namespace VelroMex.Localservices.Views
 
                 Models.PRIME_ADS addsdata = await ihome.Getprimeads(Commonsettings.UserEmail);
 
-                // When the service returns no rows, the spinner keeps running and the list stays
-                // empty; any exception, including a null ROW_DATA, is swallowed the same way.
+                // When the service returns no rows, the list stays empty; any exception, including
+                // a null ROW_DATA, is swallowed the same way. Either way the spinner stops.
                 if (addsdata.ROW_DATA.Count > 0)
                 {
                     // Only rows whose primestatus is exactly "1" are offered; the row matching the
@@ -67,13 +67,13 @@ namespace VelroMex.Localservices.Views
                     }
 
                     AdList.ItemsSource = Adlists;
-                    loading.IsRunning = false;
                 }
+                loading.IsRunning = false;
 
             }
             catch (Exception ex)
             {
-
+                loading.IsRunning = false;
             }
         }
 

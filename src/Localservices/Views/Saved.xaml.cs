@@ -38,9 +38,8 @@ namespace VelroMex.Localservices.Views
             // results start at the first page.
             Filtersinfo objname = new Filtersinfo();
             objname.fromdate = "01/01/2014";
-            // MM/dd/yyyy with the current culture's date separator, matching the fixed fromdate
-            // format.
-            objname.todate = System.DateTime.Now.ToString("MM/dd/yyyy");
+            // MM/dd/yyyy in the invariant culture, matching the fixed fromdate format.
+            objname.todate = System.DateTime.Now.ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture);
             objname.bookmarked = "1";
             objname.pageno = "1";
 
