@@ -2,6 +2,7 @@
 // the replacement server: counts and banners, choosing the listing, tiles, footer, access check,
 // support mail and the update check.
 using System;
+using System.Globalization;
 using System.Linq;
 using Acr.UserDialogs;
 using Plugin.Connectivity;
@@ -119,7 +120,11 @@ namespace VelroMex.Tests
             Back();
 
             WaitForBanner("1 new customers wants to do business with you, connect now.");
-            Tap("Check details here");
+            // A phone on the Persian calendar still sends today's Gregorian date.
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("fa-IR");
+            try { Tap("Check details here"); }
+            finally { CultureInfo.CurrentCulture = culture; }
             Assert.IsType<Mailresponses>(phone.Page);
             Assert.Contains("Maria Lopez", Shown);
         }

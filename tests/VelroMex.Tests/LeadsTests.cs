@@ -124,10 +124,12 @@ namespace VelroMex.Tests
                 ("Later", l => { l.feedback = "I was asked to call later"; l.feedbackdelivered = 1; l.replytorespflag = 1; }),
                 ("Lost", l => { l.feedback = "Hired someone else"; l.feedbackdelivered = 1; }),
                 ("Quoted", l => { l.replytorespflag = 1; l.callattempted = 1; l.adshourflag = 1; }),
+                ("Unrated", l => { l.feedback = null; l.replytorespflag = 1; }),
                 ("Called", l => { l.callattempted = 1; l.adshourflag = 1; }),
                 ("Dialled", l => { l.responsetype = "50"; l.adshourflag = 1; }),
                 ("Fresh", l => l.adshourflag = 1),
                 ("Waiting", l => { }),
+                ("Unrated too", l => { l.feedback = null; l.callattempted = 1; }),
             };
             for (int i = 0; i < flags.Length; i++)
             {
@@ -136,11 +138,15 @@ namespace VelroMex.Tests
                 leads.Add(lead);
             }
 
+            // No feedback at all (null) counts as none, on the first page and on the next.
+            phone.Server.Data.leadsrowstofetch = 5;
             OpenHome();
             Tap("Mail not replied");
             Tap("CURRENT RESPONSE");
+            Assert.Null(Screen.Scroll("listdata"));
+            phone.Pump();
 
-            Assert.Equal(new[] { "Done: Job done", "Later: Call back", "Lost: Not converted", "Quoted: Quote sent", "Called: Attempted", "Dialled: Attempted", "Fresh: New", "Waiting: Lead yet to respond" }, Responses());
+            Assert.Equal(new[] { "Done: Job done", "Later: Call back", "Lost: Not converted", "Quoted: Quote sent", "Unrated: Quote sent", "Called: Attempted", "Dialled: Attempted", "Fresh: New", "Waiting: Lead yet to respond", "Unrated too: Attempted" }, Responses());
         }
 
         [Fact]
@@ -191,6 +197,9 @@ namespace VelroMex.Tests
         [Fact]
         public void A_bookmark_saves_a_response_Favourite_lists_it_and_its_icon_removes_it()
         {
+            // Without feedback (null), one favourite a page.
+            Lead(7001).feedback = Lead(7002).feedback = null;
+            phone.Server.Data.leadsrowstofetch = 1;
             OpenHome();
             Tap("Mail not replied");
             Row("listdata", 1, "SaveIcon.png");
@@ -199,6 +208,8 @@ namespace VelroMex.Tests
 
             Tap("Favourite");
             Assert.IsType<Favorate>(phone.Page);
+            Assert.Null(Screen.Scroll("listdata"));
+            phone.Pump();
             var screen = Screen.Render();
             Assert.Contains("1. Maria Lopez | (image SaveIconactive.png) | New", screen);
             Assert.Contains("2. James Carter | (image SaveIconactive.png) | Quote sent", screen);
@@ -208,6 +219,37 @@ namespace VelroMex.Tests
             Row("listdata", 1, "SaveIconactive.png");
             Assert.Equal(0, Lead(7002).bookmarkstatus);
             Assert.Contains("No matching items found.", Screen.Render());
+        }
+
+        [Fact]
+        public void A_failed_request_hides_the_loading_and_the_busy_footer()
+        {
+            phone.Server.Data.leadsrowstofetch = 1;
+            OpenHome();
+            Tap("Email replied");
+            phone.Server.Stop();
+            try
+            {
+                Assert.Null(Screen.Scroll("listdata"));
+                phone.Pump();
+                Assert.False(((Lead_VM)phone.Page.BindingContext).IsBusy);
+                Tap("CURRENT RESPONSE");
+                Assert.False(UserDialogs.Instance.IsLoading);
+                Tap("Favourite");
+                Assert.False(UserDialogs.Instance.IsLoading);
+            }
+            finally { phone.Server.Start(phone.Url); }
+
+            Screen.Back();
+            phone.Pump();
+            Tap("Favourite");
+            phone.Server.Stop();
+            try
+            {
+                Row("listdata", 1, "SaveIconactive.png");
+                Assert.False(UserDialogs.Instance.IsLoading);
+            }
+            finally { phone.Server.Start(phone.Url); }
         }
 
         [Fact]

@@ -2,6 +2,7 @@
 // and filter icons, on the phone stand-in against the replacement backend (cities, tags, leads).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Acr.UserDialogs;
 using VelroMex.Helpers;
@@ -122,6 +123,14 @@ namespace VelroMex.Tests
             OpenSearch();
             Type("txtcity", "Austin");
             Assert.Equal(new[] { "Austin, TX" }, Suggestions());
+            // With the server down the lookup fails: no suggestions.
+            phone.Server.Stop();
+            try
+            {
+                Type("txtcity", "Round Rock");
+                Assert.Empty(Suggestions());
+            }
+            finally { phone.Server.Start(phone.Url); }
             Type("txtcity", "Boston");
             Assert.Empty(Suggestions());
 
@@ -243,13 +252,24 @@ namespace VelroMex.Tests
             Tap("Custom");
             Type("startDatePicker", today.AddDays(-15).ToString("yyyy-MM-dd"));
             Type("endDatePicker", today.AddDays(-3).ToString("yyyy-MM-dd"));
-            Tap("Update");
-            Assert.Equal(new[] { typeof(Localservices.Views.Home), typeof(Mailresponses) }, Stack());
-            Assert.Equal(new[] { "James Carter", "Priya Shah" }, Names());
+            // A phone on the Persian calendar still sends Gregorian dates.
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("fa-IR");
+            try
+            {
+                Tap("Update");
+                Assert.Equal(new[] { typeof(Localservices.Views.Home), typeof(Mailresponses) }, Stack());
+                Assert.Equal(new[] { "James Carter", "Priya Shah" }, Names());
 
-            Tap("filterIcon.png");
-            Tap("Today");
-            Assert.Equal(new[] { "Maria Lopez" }, Names());
+                Tap("filterIcon.png");
+                Tap("Today");
+                Assert.Equal(new[] { "Maria Lopez" }, Names());
+
+                Tap("filterIcon.png");
+                Tap("All");
+                Assert.Equal(new[] { "Maria Lopez", "James Carter", "Priya Shah" }, Names());
+            }
+            finally { CultureInfo.CurrentCulture = culture; }
         }
     }
 }

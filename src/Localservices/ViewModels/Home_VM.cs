@@ -537,7 +537,7 @@ namespace VelroMex.Localservices.ViewModels
                 // MM/dd/yyyy format. For example, on 7 March the todate would be "03/07/" followed
                 // by the year. bookmarked "-1" and page 1 are passed as they are.
                 _info.fromdate = "01/01/2014";
-                _info.todate = DateTime.Now.ToString("MM/dd/yyyy");
+                _info.todate = DateTime.Now.ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture);
                 _info.bookmarked = "-1";
                 _info.pageno = "1";
                 _info.adid = Commonsettings.Adid;

@@ -365,7 +365,7 @@ namespace VelroMex.Localservices.ViewModels
                                         Ob.leadstatusimg = "TotalLeads.png";
                                         Ob.leadstatuscolour = "#028369";
                                     }
-                                    else if (Ob.feedback != "")
+                                    else if (!string.IsNullOrEmpty(Ob.feedback))
                                     {
                                         // This exact feedback text is compared, so it has to match
                                         // the server's wording character for character.
@@ -421,7 +421,7 @@ namespace VelroMex.Localservices.ViewModels
                         }
                         catch (Exception ex)
                         {
-
+                            IsBusy = false;
                         }
                     }
                     return items;
@@ -544,7 +544,7 @@ namespace VelroMex.Localservices.ViewModels
                                             Ob.leadstatusimg = "TotalLeads.png";
                                             Ob.leadstatuscolour = "#028369";
                                         }
-                                        else if (Ob.feedback != "")
+                                        else if (!string.IsNullOrEmpty(Ob.feedback))
                                         {
                                             if (Ob.feedback == "I was asked to call later")
                                             {
@@ -596,7 +596,7 @@ namespace VelroMex.Localservices.ViewModels
                             }
                             catch (Exception ex)
                             {
-
+                                IsBusy = false;
                             }
                         }
                         return items;
@@ -730,7 +730,7 @@ namespace VelroMex.Localservices.ViewModels
             }
             catch (Exception ex)
             {
-
+                _Dialog.HideLoading();
             }
         }
         public async void Redirecttofavoritepage()
@@ -843,7 +843,7 @@ namespace VelroMex.Localservices.ViewModels
                                         Ob.leadstatusimg = "TotalLeads.png";
                                         Ob.leadstatuscolour = "#028369";
                                     }
-                                    else if (Ob.feedback != "")
+                                    else if (!string.IsNullOrEmpty(Ob.feedback))
                                     {
                                         if (Ob.feedback == "I was asked to call later")
                                         {
@@ -936,7 +936,7 @@ namespace VelroMex.Localservices.ViewModels
             }
             catch (Exception ex)
             {
-
+                _Dialog.HideLoading();
             }
         }
         public async void ClicktoRedirectpage(AD_RESPONSE_DATA AR)
@@ -1162,7 +1162,7 @@ namespace VelroMex.Localservices.ViewModels
                                         Ob.leadstatusimg = "TotalLeads.png";
                                         Ob.leadstatuscolour = "#028369";
                                     }
-                                    else if (Ob.feedback != "")
+                                    else if (!string.IsNullOrEmpty(Ob.feedback))
                                     {
                                         if (Ob.feedback == "I was asked to call later")
                                         {
@@ -1261,6 +1261,7 @@ namespace VelroMex.Localservices.ViewModels
             }
             catch (Exception ex)
             {
+                _Dialog.HideLoading();
             }
         }
         /// <summary>

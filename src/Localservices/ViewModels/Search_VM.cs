@@ -192,8 +192,8 @@ namespace VelroMex.Localservices.ViewModels
             info.adid = Helpers.Commonsettings.Adid;
             info.guserid = Helpers.Commonsettings.Userguserid;
             info.isfilter = "1";
-            info.fromdate = Date.ToString("yyyy-MM-dd");
-            info.todate = Todate.ToString("yyyy-MM-dd");
+            info.fromdate = Date.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
+            info.todate = Todate.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
             // The steps run in a fixed order: close the modal, push the results page, then remove
             // the page below the new top. RemovePage uses the stack after the push, so index
             // Count-2 is the page that was current before.
@@ -227,7 +227,7 @@ namespace VelroMex.Localservices.ViewModels
             {
                 // "All" is sent as a fixed start date through today, not as a day count.
                 info.fromdate = "01/01/2014";
-                info.todate = DateTime.Now.ToString("MM/dd/yyyy");
+                info.todate = DateTime.Now.ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture);
             }
             else
             {
@@ -409,22 +409,29 @@ namespace VelroMex.Localservices.ViewModels
         public async void ajaxcity(string city)
         {
             Selcity = "";
-            Cityajaxlist c = await RestService.For<ILead>(Helpers.Commonsettings.LoginAPI).Getcityajax(city, "all");
-            if (c.ROW_DS != null)
+            try
             {
-                foreach (Cityajax i in c.ROW_DS)
+                Cityajaxlist c = await RestService.For<ILead>(Helpers.Commonsettings.LoginAPI).Getcityajax(city, "all");
+                if (c.ROW_DS != null)
                 {
-                    // Builds the display text, for example "Austin" and "TX" become "Austin, TX".
-                    i.fullcity = i.city + ", " + i.statecode;
+                    foreach (Cityajax i in c.ROW_DS)
+                    {
+                        // Builds the display text, for example "Austin" and "TX" become "Austin, TX".
+                        i.fullcity = i.city + ", " + i.statecode;
+                    }
+                    CityVisible = true;
                 }
-                CityVisible = true;
+                else
+                {
+                    CityVisible = false;
+                }
+                // Handed to the list only now: its rows read fullcity once, when they are built.
+                CityAjax = c.ROW_DS;
             }
-            else
+            catch (Exception)
             {
                 CityVisible = false;
             }
-            // Handed to the list only now: its rows read fullcity once, when they are built.
-            CityAjax = c.ROW_DS;
         }
         public void Selectajaxcity(Cityajax model)
         {
