@@ -95,6 +95,11 @@ namespace VelroMex.Tests
             Settle();
             Do(Screen.Tap("New jobs"));
             Assert.IsType<Jobs>(phone.Page);
+            // So does the In progress tab of new jobs.
+            CultureInfo.CurrentCulture = new CultureInfo("fa-IR");
+            try { Do(Screen.Tap("In progress")); }
+            finally { CultureInfo.CurrentCulture = culture; }
+            Assert.Equal(3, Rows(List("listdata")).Length);
         }
 
         [Fact]

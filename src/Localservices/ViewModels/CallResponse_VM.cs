@@ -81,7 +81,7 @@ namespace VelroMex.Localservices.ViewModels
         /// Default date range runs from 01/01/2014 to today, in MM/dd/yyyy. A Filtersinfo value
         /// that is non-empty replaces either end.
         /// </summary>
-        string todate = DateTime.Now.ToString("MM/dd/yyyy");
+        string todate = DateTime.Now.ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture);
         string fromdate = "01/01/2014";
         string days = "";
         private bool _zerocallsvisible;

@@ -305,7 +305,7 @@ namespace VelroMex.Localservices.ViewModels
             }
             Filtersinfo data = new Filtersinfo();
             data.fromdate = "01/01/2014";
-            data.todate = DateTime.Now.ToString("MM/dd/yyyy");
+            data.todate = DateTime.Now.ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture);
             data.bookmarked = "-1";
             data.adid = Commonsettings.Adid;
             data.pageno = "1";

@@ -32,7 +32,7 @@ namespace VelroMex.Localservices.ViewModels
         public Command Tapsearch { get; set; }
         public Command TapViewdetail { get; set; }
         IUserDialogs _Dialog = UserDialogs.Instance;
-        string todate = DateTime.Now.ToString("MM/dd/yyyy");
+        string todate = DateTime.Now.ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture);
         string fromdate = "01/01/2014";
         string days = "";
         Filtersinfo postinfo = new Filtersinfo();

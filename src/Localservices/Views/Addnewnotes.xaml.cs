@@ -100,7 +100,7 @@ namespace VelroMex.Localservices.Views
                 // The reminder date and time are read from the pickers only when the reminder is
                 // on, so they are blank otherwise; with it on they are filled here, just before
                 // validation checks them.
-                notedate = date.Date.ToString("MM/dd/yyyy");
+                notedate = date.Date.ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture);
                 nottime = time.Time.ToString();
             }
           

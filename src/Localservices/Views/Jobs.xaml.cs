@@ -38,7 +38,7 @@ namespace VelroMex.Localservices.Views
             data.fromdate = "01/01/2014";
             // Both dates use the MM/dd/yyyy pattern, so the range runs from the fixed start date
             // to today.
-            data.todate = DateTime.Now.ToString("MM/dd/yyyy");
+            data.todate = DateTime.Now.ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture);
             data.bookmarked = "-1";
             data.adid = Commonsettings.Adid;
             data.pageno = "1";
