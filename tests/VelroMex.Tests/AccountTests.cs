@@ -174,6 +174,13 @@ namespace VelroMex.Tests
             Assert.Contains("1. Luis Ortega | Manager | luis.ortega@example.com | 5125550177 | Delete", Shown);
             Assert.Equal("66", Executives("dana@example.com")[0].roleid);
             Assert.Equal(2, Executives("dana@example.com").Count);
+
+            // A right whose id is part of a ticked one's ("6" in "66") is added too.
+            phone.Server.Data.rights.Single(r => r.comments == "Reviews").roleid = "6";
+            Row("listdata", 1, "Luis Ortega");
+            Tap("Reviews");
+            Tap("Submit");
+            Assert.Equal("66,6", Executives("dana@example.com")[0].roleid);
         }
 
         static System.Collections.Generic.IEnumerable<Element> Descendants(Element root) =>

@@ -98,6 +98,10 @@ namespace VelroMex.Tests
             Tap("SUBMIT");
             Assert.Equal(0, Lead(7002).feedbackdelivered);
             Assert.Equal("Enter service amount", ((Entry)phone.Page.FindByName("servicedeliveramt")).Placeholder);
+            // So is text that is no plain number.
+            Assert.Null(Screen.Type("servicedeliveramt", "1.2.3"));
+            Tap("SUBMIT");
+            Assert.Equal(0, Lead(7002).feedbackdelivered);
 
             Pick("ServiceDeliveredDate", -2);
             Assert.Null(Screen.Type("servicedeliveramt", "250"));
@@ -170,6 +174,22 @@ namespace VelroMex.Tests
         }
 
         [Fact]
+        public void Call_later_with_the_date_left_as_is_after_a_date_was_picked_on_the_job_done_page_stores_today()
+        {
+            Open(() => new Callresponses("501", "", 0, new Filtersinfo()), 0);
+            Row(1, "Lead feedback");
+            Row(1);
+            Row(1);
+            Pick("ServiceDeliveredDate", -2);
+            Screen.Back();
+            phone.Pump();
+            Row(3);
+            Assert.Null(Screen.Type("time", "14:30"));
+            Tap("SUBMIT");
+            Assert.Equal(Day(0) + " 14:30:00", Lead(7002).callbackdate);
+        }
+
+        [Fact]
         public void Not_reached_from_a_call_history_ends_after_the_second_page_with_advice()
         {
             var app = Open(() => new Callresponses("501", "", 0, new Filtersinfo()), 0);
@@ -198,6 +218,10 @@ namespace VelroMex.Tests
             Tap("SUBMIT");
             Assert.Equal(0, Lead(7003).servicedelivered);
             Assert.Single(PopupNavigation.Instance.PopupStack);
+            Assert.Null(Screen.Type("servicedeliveramt", "12a"));
+            Tap("SUBMIT");
+            Assert.Equal(0, Lead(7003).servicedelivered);
+            Assert.Single(PopupNavigation.Instance.PopupStack);
 
             Pick("ServiceDeliveredDate", -1);
             Assert.Null(Screen.Type("servicedeliveramt", "90"));
@@ -212,6 +236,10 @@ namespace VelroMex.Tests
         public void Service_delivered_from_a_call_leads_detail_with_no_date_picked_sends_today_and_opens_the_response()
         {
             var app = Open(() => new LS_Detail("7005", 2), 2);
+            // A date picked in a popup that was cancelled is not sent by the next one.
+            Tap("DELIVER SERVICE");
+            Pick("ServiceDeliveredDate", -3);
+            Tap("CANCEL");
             Tap("DELIVER SERVICE");
             Tap("SUBMIT");
             Assert.Equal((1, Day(0), 0.0), (Lead(7005).servicedelivered, Lead(7005).servicedate, Lead(7005).serviceamount));

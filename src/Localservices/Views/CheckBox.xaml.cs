@@ -110,7 +110,7 @@ namespace VelroMex.Localservices.Views
                 // as "3,7" with no trailing separator.
                 if (Executive_VM.Checkedvalues != null && Executive_VM.Checkedvalues!="")
                 {
-                  if(!Executive_VM.Checkedvalues.Contains(Value))
+                  if(!Executive_VM.Checkedvalues.Split(',').Contains(Value))
                     { 
                         Executive_VM.Checkedvalues = Executive_VM.Checkedvalues + ","+Value;
                      }                    
@@ -124,7 +124,7 @@ namespace VelroMex.Localservices.Views
 
                 if (Executive_VM.Checkedtext != null && Executive_VM.Checkedtext != "")
                 {
-                    if (!Executive_VM.Checkedtext.Contains(Title))
+                    if (!Executive_VM.Checkedtext.Split(',').Contains(Title))
                     {
                         // Titles are stored with a trailing comma, e.g. "Plumbing,Cleaning,",
                         // unlike the values list.

@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 using Acr.UserDialogs;
 using Refit;
 using VelroMex.Helpers;
@@ -13,8 +14,8 @@ namespace VelroMex.Localservices.Views
     public partial class Feedback_Deliver : ContentPage
     {
         /// <summary>
-        /// These fields are static, so values survive between instances of this page. A date picked
-        /// on an earlier visit can be sent again unless it is reset, as the "7" branch does.
+        /// These fields are static, so values survive between instances of this page. The picked date
+        /// is reset when the page is made, so a date picked on an earlier visit is not sent again.
         /// </summary>
         public static string service_delivered_date = "";
         public static string service_amt = "";
@@ -36,6 +37,7 @@ namespace VelroMex.Localservices.Views
             }
 
             questionID = questionid;
+            service_delivered_date = "";
             respotype = resptype;
             // Only "3", "7" and "5" pick a layout. Any other id leaves the XAML defaults, where
             // the service and text layouts overlap.
@@ -109,9 +111,9 @@ namespace VelroMex.Localservices.Views
                 service_amt = servicedeliveramt.Text;
                 if (service_amt != "" && service_amt != null && service_amt != "-" && service_amt != ".")
                 {
-                    // Amounts below 1 are rejected by clearing the entry and showing a red
-                    // placeholder. Nothing is submitted in that case.
-                    if(Convert.ToDouble(service_amt)<1)
+                    // Amounts below 1 and text that is no plain number are rejected by clearing the
+                    // entry and showing a red placeholder. Nothing is submitted in that case.
+                    if(!Regex.IsMatch(service_amt, Dollarpattern))
                     {
                         servicedeliveramt.Text = "";
                         servicedeliveramt.Placeholder = "Enter service amount";

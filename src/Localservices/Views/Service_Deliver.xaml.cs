@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Refit;
 using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Pages;
@@ -22,6 +23,7 @@ namespace VelroMex.Localservices.Views
         public Service_Deliver(string respid, int resptype)
         {
             sRespid = respid;
+            service_delivered_date = "";
             resptpe = resptype;
             InitializeComponent();
             // Future delivery dates cannot be picked.
@@ -44,8 +46,9 @@ namespace VelroMex.Localservices.Views
             service_amt = servicedeliveramt.Text;
             if (service_amt != "" && service_amt != null && service_amt != "-" && service_amt != ".")
             {
-                // Amounts below 1 are rejected, so 0.5 fails and 1 passes.
-                if (Convert.ToDouble(service_amt) < 1)
+                // Amounts below 1 and text that is no plain number are rejected, so 0.5 and 1.2.3
+                // fail and 1 passes.
+                if (!Regex.IsMatch(service_amt, Dollarpattern))
                 {
                     // The text is cleared so the red placeholder shows as the error message.
                     servicedeliveramt.Text = "";
