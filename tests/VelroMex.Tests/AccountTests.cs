@@ -1,7 +1,9 @@
 // Tests of the account area on the phone stand-in: the More menu, executives and their rights,
 // campaigns, the profile and logging out.
+using System;
 using System.Linq;
 using Acr.UserDialogs;
+using Plugin.Connectivity;
 using VelroMex.Helpers;
 using VelroMex.Localservices.Views;
 using VelroMex.Phone;
@@ -43,6 +45,14 @@ namespace VelroMex.Tests
         void Row(string list, int n, string text = null) => Done(Screen.Row(list, n, text));
         void Done(string problem) { if (problem != null) Assert.Fail(problem + "\n" + Shown); phone.Pump(); }
         void Back() { Screen.Back(); phone.Pump(); }
+
+        /// <summary>Runs step with the server stopped (the phone stays online).</summary>
+        void ServerDown(Action step)
+        {
+            phone.Server.Stop();
+            try { step(); }
+            finally { phone.Server.Start(phone.Url); }
+        }
 
         static int RowCount(string list) => Screen.Rows(Screen.Page.FindByName<ListView>(list)).Count;
 
@@ -100,6 +110,9 @@ namespace VelroMex.Tests
             Row("listdata", 2);
             Tap("Leads and responses");
             Tap("Campaigns");
+            ServerDown(() => Tap("Submit"));
+            Assert.IsType<Addpermission>(phone.Page);
+            Assert.False(UserDialogs.Instance.IsLoading);
             Tap("Submit");
 
             Assert.IsType<Executivelist>(phone.Page);
@@ -155,6 +168,17 @@ namespace VelroMex.Tests
         }
 
         [Fact]
+        public void The_add_form_opened_while_the_server_fails_still_opens_its_popups()
+        {
+            OpenExecutives();
+            ServerDown(() => Tap("Add Executive"));
+            Tap("Assign Business");
+            Assert.True(phone.Page.FindByName<ContentView>("bizcontentlayout").IsVisible);
+            Tap("Role");
+            Assert.True(phone.Page.FindByName<ContentView>("contentlayout").IsVisible);
+        }
+
+        [Fact]
         public void An_executive_is_edited()
         {
             OpenExecutives();
@@ -183,6 +207,9 @@ namespace VelroMex.Tests
         public void An_executive_is_deleted()
         {
             OpenExecutives();
+            ServerDown(() => Row("listdata", 2, "Delete"));
+            Assert.False(UserDialogs.Instance.IsLoading);
+            Assert.Equal(2, RowCount("listdata"));
             Row("listdata", 2, "Delete");
             Assert.Equal(1, RowCount("listdata"));
             Assert.Equal(new[] { "luis.ortega@example.com" }, Executives("dana@example.com").Select(e => e.emailid));
@@ -209,10 +236,17 @@ namespace VelroMex.Tests
             Assert.False(phone.Page.FindByName<ContentView>("contentlayout").IsVisible);
             Assert.Contains("1. Ad Id: 501 | (image OffButton2.png) | Plumbing | Total paid amount: $300.00 | Your campaign is disabled for 3days.", Shown);
 
+            ServerDown(() => Row("listdata", 1, "OffButton2.png"));
+            Assert.False(UserDialogs.Instance.IsLoading);
             Row("listdata", 1, "OffButton2.png");
             Assert.Contains("1. Ad Id: 501 | (image OnButton2.png) | Plumbing | Total paid amount: $300.00\n", Shown);
             var campaign = phone.Server.Data.campaigns.Single(c => c.adid == "501");
             Assert.Equal(("0", "0", 1), (campaign.adstatus, campaign.days, campaign.pauses));
+
+            // A campaign the server no longer has: its resume is refused and the loading goes.
+            phone.Server.Data.campaigns.RemoveAll(c => c.adid == "502");
+            Row("listdata", 2, "OffButton2.png");
+            Assert.False(UserDialogs.Instance.IsLoading);
         }
 
         [Fact]
@@ -256,6 +290,15 @@ namespace VelroMex.Tests
         }
 
         [Fact]
+        public void The_profile_opens_when_its_request_fails()
+        {
+            SignIn();
+            ServerDown(() => Tap("Profile"));
+            Assert.IsType<LS_Profile>(phone.Page);
+            Assert.False(UserDialogs.Instance.IsLoading);
+        }
+
+        [Fact]
         public void The_profile_picture_opens_Edit_Profile_which_refuses_an_empty_name_and_a_short_mobile()
         {
             Commonsettings.UserMobileno = "5551234567";
@@ -275,6 +318,11 @@ namespace VelroMex.Tests
             Type("txtcontactphone", "5551234567");
             Tap("Apply");
             Assert.IsType<LS_Profile>(phone.Page);
+
+            // Offline the form is not refreshed: the name still starts as the stored name.
+            CrossConnectivity.Current.IsConnected = false;
+            Tap("profilepic");
+            Assert.Contains("[entry contactname] Dana Reyes", Shown);
         }
 
         [Fact]

@@ -205,21 +205,23 @@ namespace VelroMex.Localservices.ViewModels
         /// </summary>
         public async void camprest(Campaign camp)
         {
-            adid = camp.adid;
-            var selectedpage = GetCurrentPage();
+            try
+            {
+                adid = camp.adid;
+                var selectedpage = GetCurrentPage();
                 ContentView contentlayout = selectedpage.FindByName<ContentView>("contentlayout"); ;
-            if (camp.chkimg == "OnButton2.png")
-            {
-                typeid = "1";
-                contentlayout.IsVisible = true;
-               
-            }
-            else
-            {
+                if (camp.chkimg == "OnButton2.png")
+                {
+                    typeid = "1";
+                    contentlayout.IsVisible = true;
+
+                }
+                else
+                {
                     dialog.ShowLoading("");
-                var restresult = await RestService.For<ICampaign>(Helpers.Commonsettings.ServicesAPI).Getcampaignreset(adid,"","0");
-                    // Success is told apart only by exact result strings. Any other reply leaves
-                    // the loading dialog showing.
+                    var restresult = await RestService.For<ICampaign>(Helpers.Commonsettings.ServicesAPI).Getcampaignreset(adid,"","0");
+                    // Success is told apart only by exact result strings. Any other reply hides
+                    // the loading dialog and leaves the list as it is.
                     if (restresult.resultinformation == "updated successfully")
                     {
                         Getcampaigns();
@@ -231,8 +233,18 @@ namespace VelroMex.Localservices.ViewModels
                         // and the popup is closed.
                         dialog.Toast("You have reached maximum attempt");
                         dialog.HideLoading();
+                    }
+                    else
+                    {
+                        dialog.HideLoading();
+                    }
                 }
-              }
+            }
+            catch (Exception ex)
+            {
+                string msg = ex.Message + ex.StackTrace;
+                dialog.HideLoading();
+            }
 
         }
         /// <summary>
@@ -294,6 +306,10 @@ namespace VelroMex.Localservices.ViewModels
                     if (restresult.resultinformation == "updated successfully")
                     {
                         Getcampaigns();
+                    }
+                    else
+                    {
+                        dialog.HideLoading();
                     }
 
                 }

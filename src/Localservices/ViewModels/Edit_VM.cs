@@ -32,7 +32,7 @@ namespace VelroMex.Localservices.ViewModels
                 OnPropertyChanged("emailid");
             }
         }
-        private string _name = Commonsettings.UserEmail;
+        private string _name = Commonsettings.UserName;
         public string name
         {
             get { return _name; }

@@ -44,9 +44,9 @@ namespace VelroMex.Localservices.ViewModels
 
 
         /* Views Onchange Notification*/
-        public List<Roles> _roles { get; set; }
+        public List<Roles> _roles { get; set; } = new List<Roles>();
 
-        public List<Business_Details> bizlist { get; set; }
+        public List<Business_Details> bizlist { get; set; } = new List<Business_Details>();
         public List<Roles> roleslst
         {
             get
@@ -362,33 +362,41 @@ namespace VelroMex.Localservices.ViewModels
 
         /// <summary>
         /// validateform stores its result in the validate field, and that field is what gets
-        /// checked here. async void, so callers cannot await it or catch its exceptions.
+        /// checked here. async void, so callers cannot await it; a failed request is caught here.
         /// </summary>
         public async void addpermission()
         {
             validateform();
             if (validate)
             {
-                dialog.ShowLoading();
-                var _apiServices = RestService.For<IExecutive>(VelroMex.Helpers.Commonsettings.ServicesAPI);
-                var adduser = await _apiServices.Addexecutive(UEmail, UName, Commonsettings.UserEmail,role,Checkedvalues,Mobileno);
-                // Server replies are compared as exact strings. Any other reply leaves the loading
-                // dialog showing.
-                if(adduser.resultinformation=="inserted success")
+                try
                 {
-                    dialog.HideLoading();
-                    var page = GetCurrentPage();
-                    // Removes the two topmost pages, then pushes a new Executivelist, which loads
-                    // the executives again. The stack must hold at least two pages at this point.
-                    page.Navigation.RemovePage(page.Navigation.NavigationStack[page.Navigation.NavigationStack.Count - 1]);
-                    page.Navigation.RemovePage(page.Navigation.NavigationStack[page.Navigation.NavigationStack.Count - 1]);
-                    await page.Navigation.PushAsync(new VelroMex.Localservices.Views.Executivelist());
+                    dialog.ShowLoading();
+                    var _apiServices = RestService.For<IExecutive>(VelroMex.Helpers.Commonsettings.ServicesAPI);
+                    var adduser = await _apiServices.Addexecutive(UEmail, UName, Commonsettings.UserEmail,role,Checkedvalues,Mobileno);
+                    // Server replies are compared as exact strings. Any other reply leaves the loading
+                    // dialog showing.
+                    if(adduser.resultinformation=="inserted success")
+                    {
+                        dialog.HideLoading();
+                        var page = GetCurrentPage();
+                        // Removes the two topmost pages, then pushes a new Executivelist, which loads
+                        // the executives again. The stack must hold at least two pages at this point.
+                        page.Navigation.RemovePage(page.Navigation.NavigationStack[page.Navigation.NavigationStack.Count - 1]);
+                        page.Navigation.RemovePage(page.Navigation.NavigationStack[page.Navigation.NavigationStack.Count - 1]);
+                        await page.Navigation.PushAsync(new VelroMex.Localservices.Views.Executivelist());
+                    }
+                    else if(adduser.resultinformation=="already exists/invalid")
+                    {
+                        dialog.HideLoading();
+                        // This message is shown for the "already exists/invalid" reply.
+                        var confirm = await dialog.ConfirmAsync("You can add 3 executives only", "", "OK");
+                    }
                 }
-                else if(adduser.resultinformation=="already exists/invalid")
+                catch (Exception ex)
                 {
                     dialog.HideLoading();
-                    // This message is shown for the "already exists/invalid" reply.
-                    var confirm = await dialog.ConfirmAsync("You can add 3 executives only", "", "OK");
+                    string msg = ex.Message + ex.StackTrace;
                 }
             }
     
@@ -508,13 +516,21 @@ namespace VelroMex.Localservices.ViewModels
 
         public async void deleteexecutive(Executive exe)
         {
-            dialog.ShowLoading();
-            var _apiServices = RestService.For<IExecutive>(VelroMex.Helpers.Commonsettings.ServicesAPI);
-            var result = await _apiServices.Deleteexecutive(exe.emailid);
-            // The list is reloaded only when the server returns a non-empty result. A null result
-            // throws here, and nothing catches it.
-            if (result.resultinformation != "") { Getexecutive(); }
-            dialog.HideLoading();
+            try
+            {
+                dialog.ShowLoading();
+                var _apiServices = RestService.For<IExecutive>(VelroMex.Helpers.Commonsettings.ServicesAPI);
+                var result = await _apiServices.Deleteexecutive(exe.emailid);
+                // The list is reloaded only when the server returns a non-empty result. A null result
+                // throws here, and the exception is caught below.
+                if (result.resultinformation != "") { Getexecutive(); }
+                dialog.HideLoading();
+            }
+            catch (Exception ex)
+            {
+                dialog.HideLoading();
+                string msg = ex.Message + ex.StackTrace;
+            }
         }
 
         public async void Gotoexecutive(Executive exe)
@@ -548,8 +564,8 @@ namespace VelroMex.Localservices.ViewModels
                     UName = result.ROW_DATA.LastOrDefault().loginname;
                     role = result.ROW_DATA.LastOrDefault().designation;
                     Mobileno = result.ROW_DATA.LastOrDefault().mobileno;
-                    dialog.HideLoading();
                 }
+                dialog.HideLoading();
             }
             catch (Exception ex)
             {

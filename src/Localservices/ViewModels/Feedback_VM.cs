@@ -69,19 +69,27 @@ namespace VelroMex.Localservices.ViewModels
         /// </summary>
         public async void submitleadfeedback(FEED_BACK_DATA feedbackdata)
         {
-            _Dialog.ShowLoading("");
-            Page currntpage = GetCurrentPage();
-            // The result is not read; the call only records the chosen answer against the lead.
-            var postResult = await RestService.For<IHome>(Commonsettings.ServicesAPI).getfeedback(feedbackdata.questionid, Commonsettings.Adid, ResponseDetail_VM.responseid,this.respotype);
-            _Dialog.HideLoading();
-            // Set before the pages are removed so the screen that becomes visible can see that
-            // feedback was recorded.
-            Commonsettings.isfeedabck = "1";
-            // Each removal reads Count afresh, so these three lines drop the top three pages in
-            // turn; fewer pages on the stack would throw.
-            currntpage.Navigation.RemovePage(currntpage.Navigation.NavigationStack[currntpage.Navigation.NavigationStack.Count - 1]);
-            currntpage.Navigation.RemovePage(currntpage.Navigation.NavigationStack[currntpage.Navigation.NavigationStack.Count - 1]);
-            currntpage.Navigation.RemovePage(currntpage.Navigation.NavigationStack[currntpage.Navigation.NavigationStack.Count - 1]);
+            try
+            {
+                _Dialog.ShowLoading("");
+                Page currntpage = GetCurrentPage();
+                // The result is not read; the call only records the chosen answer against the lead.
+                var postResult = await RestService.For<IHome>(Commonsettings.ServicesAPI).getfeedback(feedbackdata.questionid, Commonsettings.Adid, ResponseDetail_VM.responseid,this.respotype);
+                _Dialog.HideLoading();
+                // Set before the pages are removed so the screen that becomes visible can see that
+                // feedback was recorded.
+                Commonsettings.isfeedabck = "1";
+                // Each removal reads Count afresh, so these three lines drop the top three pages in
+                // turn; fewer pages on the stack would throw.
+                currntpage.Navigation.RemovePage(currntpage.Navigation.NavigationStack[currntpage.Navigation.NavigationStack.Count - 1]);
+                currntpage.Navigation.RemovePage(currntpage.Navigation.NavigationStack[currntpage.Navigation.NavigationStack.Count - 1]);
+                currntpage.Navigation.RemovePage(currntpage.Navigation.NavigationStack[currntpage.Navigation.NavigationStack.Count - 1]);
+            }
+            catch (Exception ex)
+            {
+                _Dialog.HideLoading();
+                string msg = ex.Message + ex.StackTrace;
+            }
         }
 
         public async void gotoleadfeedback2(FEED_BACK_DATA feedbackdata)
@@ -94,26 +102,50 @@ namespace VelroMex.Localservices.ViewModels
         /// </summary>
         public async void firstfeedbackcategory()
         {
-            _Dialog.ShowLoading("");
-            // Empty ids and type 1 ask for the top-level questions, whatever respotype this
-            // instance was built with.
-            var postResult = await RestService.For<IHome>(Commonsettings.ServicesAPI).getfeedback("", "", "",1);
-            FeedbackFirstList = postResult.ROW_DATA;
-            _Dialog.HideLoading();
+            try
+            {
+                _Dialog.ShowLoading("");
+                // Empty ids and type 1 ask for the top-level questions, whatever respotype this
+                // instance was built with.
+                var postResult = await RestService.For<IHome>(Commonsettings.ServicesAPI).getfeedback("", "", "",1);
+                FeedbackFirstList = postResult.ROW_DATA;
+                _Dialog.HideLoading();
+            }
+            catch (Exception ex)
+            {
+                _Dialog.HideLoading();
+                string msg = ex.Message + ex.StackTrace;
+            }
         }
         public async void secondfeedbackcategory(FEED_BACK_DATA feedbackdata)
         {
-            _Dialog.ShowLoading("");
-            var postResult = await RestService.For<IHome>(Commonsettings.ServicesAPI).getfeedback(feedbackdata.questionid, Commonsettings.Adid, ResponseDetail_VM.responseid,this.respotype);
-            FeedbackSecondList = postResult.ROW_DATA;
-            _Dialog.HideLoading();
+            try
+            {
+                _Dialog.ShowLoading("");
+                var postResult = await RestService.For<IHome>(Commonsettings.ServicesAPI).getfeedback(feedbackdata.questionid, Commonsettings.Adid, ResponseDetail_VM.responseid,this.respotype);
+                FeedbackSecondList = postResult.ROW_DATA;
+                _Dialog.HideLoading();
+            }
+            catch (Exception ex)
+            {
+                _Dialog.HideLoading();
+                string msg = ex.Message + ex.StackTrace;
+            }
         }
         public async void thirdfeedbackcategory(string questionid)
         {
-            _Dialog.ShowLoading("");
-            var postResult = await RestService.For<IHome>(Commonsettings.ServicesAPI).getfeedback(questionid, Commonsettings.Adid, ResponseDetail_VM.responseid,this.respotype);
-            FeedbackThirdList = postResult.ROW_DATA;
-            _Dialog.HideLoading();
+            try
+            {
+                _Dialog.ShowLoading("");
+                var postResult = await RestService.For<IHome>(Commonsettings.ServicesAPI).getfeedback(questionid, Commonsettings.Adid, ResponseDetail_VM.responseid,this.respotype);
+                FeedbackThirdList = postResult.ROW_DATA;
+                _Dialog.HideLoading();
+            }
+            catch (Exception ex)
+            {
+                _Dialog.HideLoading();
+                string msg = ex.Message + ex.StackTrace;
+            }
         }
         /// <summary>
         /// Answers 3, 5 and 7 go to the deliver page, 4 opens a third question page, and 6 ends the
@@ -121,38 +153,46 @@ namespace VelroMex.Localservices.ViewModels
         /// </summary>
         public async void gotoleadfeedback3(FEED_BACK_DATA feedbackdata)
         {
-            Page currentpage = GetCurrentPage();
-            if (feedbackdata.questionid == "3" || feedbackdata.questionid == "7" || feedbackdata.questionid =="5")
+            try
             {
-                _Dialog.ShowLoading("");
-                var postResult2 = await RestService.For<IHome>(Commonsettings.ServicesAPI).getfeedback(feedbackdata.questionid, Commonsettings.Adid, ResponseDetail_VM.responseid,this.respotype);
-                _Dialog.HideLoading();
-                await currentpage.Navigation.PushAsync(new Feedback_Deliver(feedbackdata.questionid, this.respotype));
-            }
-            else if (feedbackdata.questionid == "4")
-            {
-                _Dialog.ShowLoading("");
-                var postResult2 = await RestService.For<IHome>(Commonsettings.ServicesAPI).getfeedback(feedbackdata.questionid, Commonsettings.Adid, ResponseDetail_VM.responseid,this.respotype);
-                _Dialog.HideLoading();
-                await currentpage.Navigation.PushAsync(new LeadFeedback_3(feedbackdata.questionid, "3", this.respotype));
+                Page currentpage = GetCurrentPage();
+                if (feedbackdata.questionid == "3" || feedbackdata.questionid == "7" || feedbackdata.questionid =="5")
+                {
+                    _Dialog.ShowLoading("");
+                    var postResult2 = await RestService.For<IHome>(Commonsettings.ServicesAPI).getfeedback(feedbackdata.questionid, Commonsettings.Adid, ResponseDetail_VM.responseid,this.respotype);
+                    _Dialog.HideLoading();
+                    await currentpage.Navigation.PushAsync(new Feedback_Deliver(feedbackdata.questionid, this.respotype));
+                }
+                else if (feedbackdata.questionid == "4")
+                {
+                    _Dialog.ShowLoading("");
+                    var postResult2 = await RestService.For<IHome>(Commonsettings.ServicesAPI).getfeedback(feedbackdata.questionid, Commonsettings.Adid, ResponseDetail_VM.responseid,this.respotype);
+                    _Dialog.HideLoading();
+                    await currentpage.Navigation.PushAsync(new LeadFeedback_3(feedbackdata.questionid, "3", this.respotype));
 
+                }
+                else if (feedbackdata.questionid == "6")
+                {
+                    _Dialog.ShowLoading("");
+                    // Read again before any page is removed, so it is the same page as currentpage
+                    // above.
+                    Page currntpage = GetCurrentPage();
+                    var postResult2 = await RestService.For<IHome>(Commonsettings.ServicesAPI).getfeedback(feedbackdata.questionid, Commonsettings.Adid, ResponseDetail_VM.responseid,this.respotype);
+                    _Dialog.HideLoading();
+                    Commonsettings.isfeedabck = "1";
+                    // Only two removals because answer 6 ends one step earlier than the three-step
+                    // path in submitleadfeedback.
+                    currntpage.Navigation.RemovePage(currntpage.Navigation.NavigationStack[currntpage.Navigation.NavigationStack.Count - 1]);
+                    currntpage.Navigation.RemovePage(currntpage.Navigation.NavigationStack[currntpage.Navigation.NavigationStack.Count - 1]);
+                    // Shown after the pages are removed, so the alert appears over the screen the user
+                    // returns to.
+                    _Dialog.Alert("Typically successful business try to call the lead 2 or 3 times to convert", "", "OK");
+                }
             }
-            else if (feedbackdata.questionid == "6")
+            catch (Exception ex)
             {
-                _Dialog.ShowLoading("");
-                // Read again before any page is removed, so it is the same page as currentpage
-                // above.
-                Page currntpage = GetCurrentPage();
-                var postResult2 = await RestService.For<IHome>(Commonsettings.ServicesAPI).getfeedback(feedbackdata.questionid, Commonsettings.Adid, ResponseDetail_VM.responseid,this.respotype);
                 _Dialog.HideLoading();
-                Commonsettings.isfeedabck = "1";
-                // Only two removals because answer 6 ends one step earlier than the three-step
-                // path in submitleadfeedback.
-                currntpage.Navigation.RemovePage(currntpage.Navigation.NavigationStack[currntpage.Navigation.NavigationStack.Count - 1]);
-                currntpage.Navigation.RemovePage(currntpage.Navigation.NavigationStack[currntpage.Navigation.NavigationStack.Count - 1]);
-                // Shown after the pages are removed, so the alert appears over the screen the user
-                // returns to.
-                _Dialog.Alert("Typically successful business try to call the lead 2 or 3 times to convert", "", "OK");
+                string msg = ex.Message + ex.StackTrace;
             }
         }
         public Command<FEED_BACK_DATA> FirstfeedbackTap

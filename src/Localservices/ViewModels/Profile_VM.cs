@@ -97,27 +97,35 @@ namespace VelroMex.Localservices.ViewModels
             ProfilepicTap = new Command(Gotoeditprofile);
         }
         /// <summary>
-        /// Async void, so a failed request or an empty ROW_DATA throws on the UI context and the
-        /// loading dialog shown here is never hidden.
+        /// Async void: a failed request or an empty ROW_DATA is caught here, which hides the loading
+        /// dialog and leaves the profile fields unset.
         /// </summary>
         public async void Gotoprofilepage()
         {
-            dialog.ShowLoading();
-            // Looks up the profile by the email stored at sign-in; only the first row returned is
-            // read.
-            var lstItems = await RestService.For<IHome>(Commonsettings.ServicesAPI).Getprofileinfo(Commonsettings.UserEmail);
-            name = lstItems.ROW_DATA[0].contactname;
-            mobilenumber = lstItems.ROW_DATA[0].mobileno;
-            emailid = lstItems.ROW_DATA[0].email;
-            streetname = lstItems.ROW_DATA[0].streetname;
-            profileimgurl = lstItems.ROW_DATA[0].profileimgurl;
-            // Hides the location line when the street name is missing or empty; islocation starts
-            // true and is never set back to true here.
-            if(streetname=="" || streetname == null)
+            try
             {
-                islocation = false;
+                dialog.ShowLoading();
+                // Looks up the profile by the email stored at sign-in; only the first row returned is
+                // read.
+                var lstItems = await RestService.For<IHome>(Commonsettings.ServicesAPI).Getprofileinfo(Commonsettings.UserEmail);
+                name = lstItems.ROW_DATA[0].contactname;
+                mobilenumber = lstItems.ROW_DATA[0].mobileno;
+                emailid = lstItems.ROW_DATA[0].email;
+                streetname = lstItems.ROW_DATA[0].streetname;
+                profileimgurl = lstItems.ROW_DATA[0].profileimgurl;
+                // Hides the location line when the street name is missing or empty; islocation starts
+                // true and is never set back to true here.
+                if(streetname=="" || streetname == null)
+                {
+                    islocation = false;
+                }
+                dialog.HideLoading();
             }
-            dialog.HideLoading();
+            catch (Exception ex)
+            {
+                dialog.HideLoading();
+                string msg = ex.Message + ex.StackTrace;
+            }
         }
 
 
