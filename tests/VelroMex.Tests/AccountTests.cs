@@ -1,6 +1,5 @@
 // Tests of the account area on the phone stand-in: the More menu, executives and their rights,
 // campaigns, the profile and logging out.
-using System;
 using System.Linq;
 using Acr.UserDialogs;
 using Plugin.Connectivity;
@@ -45,14 +44,6 @@ namespace VelroMex.Tests
         void Row(string list, int n, string text = null) => Done(Screen.Row(list, n, text));
         void Done(string problem) { if (problem != null) Assert.Fail(problem + "\n" + Shown); phone.Pump(); }
         void Back() { Screen.Back(); phone.Pump(); }
-
-        /// <summary>Runs step with the server stopped (the phone stays online).</summary>
-        void ServerDown(Action step)
-        {
-            phone.Server.Stop();
-            try { step(); }
-            finally { phone.Server.Start(phone.Url); }
-        }
 
         static int RowCount(string list) => Screen.Rows(Screen.Page.FindByName<ListView>(list)).Count;
 
@@ -110,7 +101,7 @@ namespace VelroMex.Tests
             Row("listdata", 2);
             Tap("Leads and responses");
             Tap("Campaigns");
-            ServerDown(() => Tap("Submit"));
+            phone.ServerDown(() => Tap("Submit"));
             Assert.IsType<Addpermission>(phone.Page);
             Assert.False(UserDialogs.Instance.IsLoading);
             Tap("Submit");
@@ -171,7 +162,7 @@ namespace VelroMex.Tests
         public void The_add_form_opened_while_the_server_fails_still_opens_its_popups()
         {
             OpenExecutives();
-            ServerDown(() => Tap("Add Executive"));
+            phone.ServerDown(() => Tap("Add Executive"));
             Tap("Assign Business");
             Assert.True(phone.Page.FindByName<ContentView>("bizcontentlayout").IsVisible);
             Tap("Role");
@@ -214,7 +205,7 @@ namespace VelroMex.Tests
         public void An_executive_is_deleted()
         {
             OpenExecutives();
-            ServerDown(() => Row("listdata", 2, "Delete"));
+            phone.ServerDown(() => Row("listdata", 2, "Delete"));
             Assert.False(UserDialogs.Instance.IsLoading);
             Assert.Equal(2, RowCount("listdata"));
             Row("listdata", 2, "Delete");
@@ -243,7 +234,7 @@ namespace VelroMex.Tests
             Assert.False(phone.Page.FindByName<ContentView>("contentlayout").IsVisible);
             Assert.Contains("1. Ad Id: 501 | (image OffButton2.png) | Plumbing | Total paid amount: $300.00 | Your campaign is disabled for 3days.", Shown);
 
-            ServerDown(() => Row("listdata", 1, "OffButton2.png"));
+            phone.ServerDown(() => Row("listdata", 1, "OffButton2.png"));
             Assert.False(UserDialogs.Instance.IsLoading);
             Row("listdata", 1, "OffButton2.png");
             Assert.Contains("1. Ad Id: 501 | (image OnButton2.png) | Plumbing | Total paid amount: $300.00\n", Shown);
@@ -300,7 +291,7 @@ namespace VelroMex.Tests
         public void The_profile_opens_when_its_request_fails()
         {
             SignIn();
-            ServerDown(() => Tap("Profile"));
+            phone.ServerDown(() => Tap("Profile"));
             Assert.IsType<LS_Profile>(phone.Page);
             Assert.False(UserDialogs.Instance.IsLoading);
         }

@@ -53,14 +53,6 @@ namespace VelroMex.Tests
             phone.Pump();
         }
 
-        /// <summary>Runs step with the server stopped (the phone stays online).</summary>
-        void ServerDown(Action step)
-        {
-            phone.Server.Stop();
-            try { step(); }
-            finally { phone.Server.Start(phone.Url); }
-        }
-
         /// <summary>Each row's texts of the page's list (named list, else its only one).</summary>
         static string[] Rows(string list = null)
         {
@@ -150,7 +142,7 @@ namespace VelroMex.Tests
         public void A_failed_request_hides_the_loading_and_keeps_the_page()
         {
             Open(() => new ResponseDetail("501", "7003", "-1", "1"));
-            ServerDown(() => Tap("Lead feedback"));
+            phone.ServerDown(() => Tap("Lead feedback"));
             Assert.IsType<LeadFeedback_1>(phone.Page);
             Assert.False(Acr.UserDialogs.UserDialogs.Instance.IsLoading);
 
@@ -159,7 +151,7 @@ namespace VelroMex.Tests
             Tap("Lead feedback");
             Row(1);
             Row(2);
-            ServerDown(() => Row(2));
+            phone.ServerDown(() => Row(2));
             Assert.IsType<LeadFeedback_3>(phone.Page);
             Assert.False(Acr.UserDialogs.UserDialogs.Instance.IsLoading);
             Assert.Equal(0, Lead(7003).feedbackdelivered);

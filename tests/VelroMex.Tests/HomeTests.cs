@@ -2,7 +2,6 @@
 // the replacement server: counts and banners, choosing the listing, tiles, footer, access check,
 // support mail and the update check.
 using System;
-using System.Globalization;
 using System.Linq;
 using Acr.UserDialogs;
 using Plugin.Connectivity;
@@ -121,10 +120,7 @@ namespace VelroMex.Tests
 
             WaitForBanner("1 new customers wants to do business with you, connect now.");
             // A phone on the Persian calendar still sends today's Gregorian date.
-            var culture = CultureInfo.CurrentCulture;
-            CultureInfo.CurrentCulture = new CultureInfo("fa-IR");
-            try { Tap("Check details here"); }
-            finally { CultureInfo.CurrentCulture = culture; }
+            phone.OnPersianCalendar(() => Tap("Check details here"));
             Assert.IsType<Mailresponses>(phone.Page);
             Assert.Contains("Maria Lopez", Shown);
         }
@@ -141,9 +137,7 @@ namespace VelroMex.Tests
 
             // Mailresponses: all (the first page), yet to respond (flag "9"), job done (flag "1"); on a
             // phone with the Persian calendar too, whose own year (1405) would end the range before them.
-            var culture = CultureInfo.CurrentCulture;
-            CultureInfo.CurrentCulture = new CultureInfo("fa-IR");
-            try
+            phone.OnPersianCalendar(() =>
             {
                 foreach (var (tile, names) in new[] { ("Leads sent", new[] { "Maria Lopez", "James Carter", "Priya Shah" }),
                     ("Lead yet to respond", new[] { "Maria Lopez" }), ("Job done", new[] { "Tom Nguyen" }) })
@@ -154,8 +148,7 @@ namespace VelroMex.Tests
                     Assert.All(names, name => Assert.Contains(name, Shown));
                     Back();
                 }
-            }
-            finally { CultureInfo.CurrentCulture = culture; }
+            });
 
             foreach (var (tile, id) in new[] { ("Mail not replied", 7), ("Email replied", 5), ("Call connected", 4), ("Appointment fixed", 6),
                 ("Not reviewed", 9), ("Completed", 11), ("Reviews", 8), ("Lead feedback", 10) })
@@ -187,13 +180,11 @@ namespace VelroMex.Tests
             Assert.Equal(new[] { 1, 1, 0, 0, 0, 0, 0, 0, 0 }, Counts(Dashboard));
 
             // Without the server the chooser stays empty, and its spinner stops.
-            phone.Server.Stop();
-            try
+            phone.ServerDown(() =>
             {
                 Tap("adtitle");
                 Assert.False(PopupNavigation.Instance.PopupStack.Single().FindByName<ActivityIndicator>("loading").IsRunning);
-            }
-            finally { phone.Server.Start(phone.Url); }
+            });
         }
 
         [Fact]

@@ -1,6 +1,5 @@
 // Tests of new jobs, missed jobs and a job's detail (Jobs, Missedjobs, Jobdetail, Sendquote with
 // NewLeads_VM and JobDetail_VM) on the phone stand-in against the replacement backend.
-using System.Globalization;
 using System.Linq;
 using VelroMex.Helpers;
 using VelroMex.Localservices.ViewModels;
@@ -85,10 +84,7 @@ namespace VelroMex.Tests
             Do(Screen.Tap("Missed jobs"));
             Assert.IsType<Missedjobs>(phone.Page);
             // In progress lists the responses, also on a phone with the Persian calendar (year 1405).
-            var culture = CultureInfo.CurrentCulture;
-            CultureInfo.CurrentCulture = new CultureInfo("fa-IR");
-            try { Do(Screen.Tap("In progress")); }
-            finally { CultureInfo.CurrentCulture = culture; }
+            phone.OnPersianCalendar(() => Do(Screen.Tap("In progress")));
             Assert.IsType<Mailresponses>(phone.Page);
             Assert.Equal(3, Rows(List("listdata")).Length);
             Screen.Back();
@@ -96,9 +92,7 @@ namespace VelroMex.Tests
             Do(Screen.Tap("New jobs"));
             Assert.IsType<Jobs>(phone.Page);
             // So does the In progress tab of new jobs.
-            CultureInfo.CurrentCulture = new CultureInfo("fa-IR");
-            try { Do(Screen.Tap("In progress")); }
-            finally { CultureInfo.CurrentCulture = culture; }
+            phone.OnPersianCalendar(() => Do(Screen.Tap("In progress")));
             Assert.Equal(3, Rows(List("listdata")).Length);
         }
 

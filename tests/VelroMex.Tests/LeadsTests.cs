@@ -2,7 +2,6 @@
 // Favorate, LS_Detail, Reply_Mail) on the phone stand-in against the replacement backend.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using Acr.UserDialogs;
 using Plugin.Messaging;
@@ -233,8 +232,7 @@ namespace VelroMex.Tests
             phone.Server.Data.leadsrowstofetch = 1;
             OpenHome();
             Tap("Email replied");
-            phone.Server.Stop();
-            try
+            phone.ServerDown(() =>
             {
                 Assert.Null(Screen.Scroll("listdata"));
                 phone.Pump();
@@ -243,19 +241,16 @@ namespace VelroMex.Tests
                 Assert.False(UserDialogs.Instance.IsLoading);
                 Tap("Favourite");
                 Assert.False(UserDialogs.Instance.IsLoading);
-            }
-            finally { phone.Server.Start(phone.Url); }
+            });
 
             Screen.Back();
             phone.Pump();
             Tap("Favourite");
-            phone.Server.Stop();
-            try
+            phone.ServerDown(() =>
             {
                 Row("listdata", 1, "SaveIconactive.png");
                 Assert.False(UserDialogs.Instance.IsLoading);
-            }
-            finally { phone.Server.Start(phone.Url); }
+            });
         }
 
         [Fact]
@@ -278,8 +273,7 @@ namespace VelroMex.Tests
             Assert.Equal("SaveIconWhiteFill.png", ((FileImageSource)icon.IconImageSource).File);
 
             // The server is down: the loader goes and the bookmark stays as it was.
-            phone.Server.Stop();
-            try { Tap("Favourite"); } finally { phone.Server.Start(phone.Url); }
+            phone.ServerDown(() => Tap("Favourite"));
             Assert.False(UserDialogs.Instance.IsLoading);
             Assert.Equal("SaveIconWhiteFill.png", ((FileImageSource)icon.IconImageSource).File);
         }
@@ -301,8 +295,7 @@ namespace VelroMex.Tests
             Assert.Contains("(button Add note)", Screen.Render());
             Tap("History");
             Assert.Contains("No history found.", Screen.Render());
-            phone.Server.Stop();
-            try { Tap("History"); } finally { phone.Server.Start(phone.Url); }
+            phone.ServerDown(() => Tap("History"));
             Assert.False(UserDialogs.Instance.IsLoading);
             Tap("Tags");
             screen = Screen.Render();
@@ -353,8 +346,7 @@ namespace VelroMex.Tests
             Tap("Add note");
             Type("Enter your notes", "Call back after 5 pm");
             // The server is down: the note is not shown as saved, the editor keeps it for another try.
-            phone.Server.Stop();
-            try { Tap("Submit"); } finally { phone.Server.Start(phone.Url); }
+            phone.ServerDown(() => Tap("Submit"));
             Assert.Contains("[entry Enter your notes] Call back after 5 pm", Screen.Render());
             Tap("Submit");
 
@@ -416,9 +408,7 @@ namespace VelroMex.Tests
 
             Type("Mailercontent", "We can come on Tuesday.");
             // The server cannot be reached: the user is told and the form stays open.
-            phone.Server.Stop();
-            try { Tap("Send"); }
-            finally { phone.Server.Start(phone.Url); }
+            phone.ServerDown(() => Tap("Send"));
             Assert.Contains("[toast] Kindly check your internet connection...", Screen.Render());
             Assert.IsType<Reply_Mail>(phone.Page);
             Tap("Send");
@@ -436,10 +426,7 @@ namespace VelroMex.Tests
         {
             OpenHome();
             // A phone with the Persian calendar, whose own year (1405) would end the range before them.
-            var culture = CultureInfo.CurrentCulture;
-            CultureInfo.CurrentCulture = new CultureInfo("fa-IR");
-            try { Tap("Favourite"); }
-            finally { CultureInfo.CurrentCulture = culture; }
+            phone.OnPersianCalendar(() => Tap("Favourite"));
 
             Assert.IsType<Saved>(phone.Page);
             var screen = Screen.Render();

@@ -2,6 +2,7 @@
 // all tests (the app's state is process-wide, so the tests run one at a time), with settings kept
 // in a temporary file. Reset() puts the stand-ins, the settings and the data back before a test.
 using System;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -80,6 +81,23 @@ namespace VelroMex.Tests
 
         /// <summary>The page the user sees now (below any popup).</summary>
         public Page Page => Screen.Page;
+
+        /// <summary>Runs step with the server stopped (the phone stays online), then starts it again.</summary>
+        public void ServerDown(Action step)
+        {
+            Server.Stop();
+            try { step(); }
+            finally { Server.Start(Url); }
+        }
+
+        /// <summary>Runs step on a phone set to the Persian calendar (its own year is 1405), then restores the culture.</summary>
+        public void OnPersianCalendar(Action step)
+        {
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("fa-IR");
+            try { step(); }
+            finally { CultureInfo.CurrentCulture = culture; }
+        }
 
         static int FreePort()
         {

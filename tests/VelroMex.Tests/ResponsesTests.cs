@@ -2,7 +2,6 @@
 // (Mailresponses, ResponseDetail, Addnewnotes, HistorySendquote, Callresponses, CallHistory, App).
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using Acr.UserDialogs;
 using Plugin.FirebasePushNotification;
@@ -90,9 +89,7 @@ namespace VelroMex.Tests
             Open(() => new Mailresponses(Tile()));
             Assert.Equal(new[] { "Maria Lopez", "James Carter", "Priya Shah" }, Rows("listdata").Select(r => r.Split(" | ")[1]));
             // A further page fails: the busy footer goes, and the next scroll asks for that page again.
-            phone.Server.Stop();
-            try { Scroll("listdata"); }
-            finally { phone.Server.Start(phone.Url); }
+            phone.ServerDown(() => Scroll("listdata"));
             Assert.False(((View)phone.Page.FindByName<ListView>("listdata").Footer).IsVisible);
             Assert.Contains("[toast] Kindly check your internet connection...", Log());
             Scroll("listdata");
@@ -164,8 +161,7 @@ namespace VelroMex.Tests
             phone.Pump();
             Assert.Equal(1, phone.Server.Data.leads.Single(l => l.contentid == 7001).bookmarkstatus);
 
-            phone.Server.Stop();
-            try { Assert.Null(Screen.Tap("FavoriteYellow.png")); phone.Pump(); } finally { phone.Server.Start(phone.Url); }
+            phone.ServerDown(() => { Assert.Null(Screen.Tap("FavoriteYellow.png")); phone.Pump(); });
             Assert.False(UserDialogs.Instance.IsLoading);
             Assert.Equal("FavoriteYellow.png", ((ResponseDetail_VM)phone.Page.BindingContext).favimage);
         }
@@ -176,8 +172,7 @@ namespace VelroMex.Tests
             Open(() => new ResponseDetail("501", "7002", "-1", "1"));
             Screen.Tap("History");
             Wait();
-            phone.Server.Stop();
-            try { Assert.Null(Screen.Tap("Calls")); Wait(); } finally { phone.Server.Start(phone.Url); }
+            phone.ServerDown(() => { Assert.Null(Screen.Tap("Calls")); Wait(); });
             Assert.False(UserDialogs.Instance.IsLoading);
 
             Screen.Tap("Calls");
@@ -190,8 +185,7 @@ namespace VelroMex.Tests
         public void A_note_is_added_with_a_reminder_and_shows_in_the_notes()
         {
             Open(() => new ResponseDetail("501", "7002", "-1", "1"));
-            phone.Server.Stop();
-            try { Assert.Null(Screen.Tap("Notes")); Wait(); } finally { phone.Server.Start(phone.Url); }
+            phone.ServerDown(() => { Assert.Null(Screen.Tap("Notes")); Wait(); });
             Assert.False(UserDialogs.Instance.IsLoading);
             Assert.Null(Screen.Tap("Notes"));
             Wait();
@@ -244,8 +238,7 @@ namespace VelroMex.Tests
             Assert.Contains("Can you come on Friday afternoon?", screen);
 
             // The server is down: nothing is sent and the loader goes.
-            phone.Server.Stop();
-            try { Assert.Null(Screen.Tap("Resend Quote")); phone.Pump(); } finally { phone.Server.Start(phone.Url); }
+            phone.ServerDown(() => { Assert.Null(Screen.Tap("Resend Quote")); phone.Pump(); });
             Assert.False(UserDialogs.Instance.IsLoading);
             Assert.Empty(Log());
 
@@ -335,9 +328,7 @@ namespace VelroMex.Tests
             Assert.Contains("Outgoing", rows[0]);
             Assert.Contains("Anonymous", rows[1]);
             // A further page fails: the loader goes, and the next scroll asks for that page again.
-            phone.Server.Stop();
-            try { Scroll("listcallhistory"); }
-            finally { phone.Server.Start(phone.Url); }
+            phone.ServerDown(() => Scroll("listcallhistory"));
             Assert.False(phone.Page.FindByName<ActivityIndicator>("listingloader").IsVisible);
             Assert.Contains("[toast] Kindly check your internet connection...", Log());
             Scroll("listcallhistory");
@@ -361,10 +352,7 @@ namespace VelroMex.Tests
         public void Mail_Response_on_a_Persian_calendar_phone_lists_the_mail_responses()
         {
             Open(() => new Callresponses("501", "", 0, Tile()));
-            var culture = CultureInfo.CurrentCulture;
-            CultureInfo.CurrentCulture = new CultureInfo("fa-IR");
-            try { Assert.Null(Screen.Tap("Mail Response")); phone.Pump(); }
-            finally { CultureInfo.CurrentCulture = culture; }
+            phone.OnPersianCalendar(() => { Assert.Null(Screen.Tap("Mail Response")); phone.Pump(); });
             Assert.IsType<Mailresponses>(phone.Page);
             Assert.Equal(3, Rows("listdata").Count);
         }

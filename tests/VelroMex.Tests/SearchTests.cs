@@ -2,7 +2,6 @@
 // and filter icons, on the phone stand-in against the replacement backend (cities, tags, leads).
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using Acr.UserDialogs;
 using VelroMex.Helpers;
@@ -124,13 +123,11 @@ namespace VelroMex.Tests
             Type("txtcity", "Austin");
             Assert.Equal(new[] { "Austin, TX" }, Suggestions());
             // With the server down the lookup fails: no suggestions.
-            phone.Server.Stop();
-            try
+            phone.ServerDown(() =>
             {
                 Type("txtcity", "Round Rock");
                 Assert.Empty(Suggestions());
-            }
-            finally { phone.Server.Start(phone.Url); }
+            });
             Type("txtcity", "Boston");
             Assert.Empty(Suggestions());
 
@@ -253,9 +250,7 @@ namespace VelroMex.Tests
             Type("startDatePicker", today.AddDays(-15).ToString("yyyy-MM-dd"));
             Type("endDatePicker", today.AddDays(-3).ToString("yyyy-MM-dd"));
             // A phone on the Persian calendar still sends Gregorian dates.
-            var culture = CultureInfo.CurrentCulture;
-            CultureInfo.CurrentCulture = new CultureInfo("fa-IR");
-            try
+            phone.OnPersianCalendar(() =>
             {
                 Tap("Update");
                 Assert.Equal(new[] { typeof(Localservices.Views.Home), typeof(Mailresponses) }, Stack());
@@ -268,8 +263,7 @@ namespace VelroMex.Tests
                 Tap("filterIcon.png");
                 Tap("All");
                 Assert.Equal(new[] { "Maria Lopez", "James Carter", "Priya Shah" }, Names());
-            }
-            finally { CultureInfo.CurrentCulture = culture; }
+            });
         }
     }
 }

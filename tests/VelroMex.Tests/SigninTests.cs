@@ -107,8 +107,7 @@ namespace VelroMex.Tests
         public void A_saved_login_with_the_server_down_shows_Nointernet_until_it_answers()
         {
             Commonsettings.UserEmail = Commonsettings.UserPid = "dana@example.com";
-            phone.Server.Stop();
-            try
+            phone.ServerDown(() =>
             {
                 phone.StartApp();
                 Assert.IsType<Nointernet>(phone.Page);
@@ -116,8 +115,7 @@ namespace VelroMex.Tests
                 Do(Tap("Retry"));
                 Assert.IsType<Nointernet>(phone.Page);
                 Assert.False(UserDialogs.Instance.IsLoading);
-            }
-            finally { phone.Server.Start(phone.Url); }
+            });
             Do(Tap("Retry"));
             AssertOnHome();
         }

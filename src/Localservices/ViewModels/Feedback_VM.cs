@@ -88,7 +88,6 @@ namespace VelroMex.Localservices.ViewModels
             catch (Exception ex)
             {
                 _Dialog.HideLoading();
-                string msg = ex.Message + ex.StackTrace;
             }
         }
 
@@ -114,7 +113,6 @@ namespace VelroMex.Localservices.ViewModels
             catch (Exception ex)
             {
                 _Dialog.HideLoading();
-                string msg = ex.Message + ex.StackTrace;
             }
         }
         public async void secondfeedbackcategory(FEED_BACK_DATA feedbackdata)
@@ -129,7 +127,6 @@ namespace VelroMex.Localservices.ViewModels
             catch (Exception ex)
             {
                 _Dialog.HideLoading();
-                string msg = ex.Message + ex.StackTrace;
             }
         }
         public async void thirdfeedbackcategory(string questionid)
@@ -144,7 +141,6 @@ namespace VelroMex.Localservices.ViewModels
             catch (Exception ex)
             {
                 _Dialog.HideLoading();
-                string msg = ex.Message + ex.StackTrace;
             }
         }
         /// <summary>
@@ -192,7 +188,6 @@ namespace VelroMex.Localservices.ViewModels
             catch (Exception ex)
             {
                 _Dialog.HideLoading();
-                string msg = ex.Message + ex.StackTrace;
             }
         }
         public Command<FEED_BACK_DATA> FirstfeedbackTap

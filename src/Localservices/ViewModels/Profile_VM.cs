@@ -124,7 +124,6 @@ namespace VelroMex.Localservices.ViewModels
             catch (Exception ex)
             {
                 dialog.HideLoading();
-                string msg = ex.Message + ex.StackTrace;
             }
         }
 
