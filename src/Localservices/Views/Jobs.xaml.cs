@@ -23,8 +23,8 @@ namespace VelroMex.Localservices.Views
         {
             InitializeComponent();
             Title = "New Jobs";
-            listdata.ItemTemplate = new DataTemplate(new bi { parentValues = new object[] { this } }.LoadDataTemplate);
-            listrespdata.ItemTemplate = new DataTemplate(new bj { parentValues = new object[] { this } }.LoadDataTemplate);
+            listdata.ItemTemplate = new DataTemplate(new NewJobTemplate { parentValues = new object[] { this } }.LoadDataTemplate);
+            listrespdata.ItemTemplate = new DataTemplate(new JobResponseTemplate { parentValues = new object[] { this } }.LoadDataTemplate);
             notintrtype.ItemTemplate = new DataTemplate(CreateNotInterestedCell);
         }
 
@@ -86,7 +86,7 @@ namespace VelroMex.Localservices.Views
             listdata.SelectedItem = null;
         }
 
-        private sealed partial class bi
+        private sealed partial class NewJobTemplate
         {
             internal object[] parentValues;
 
@@ -376,7 +376,7 @@ namespace VelroMex.Localservices.Views
             }
         }
 
-        private sealed partial class bj
+        private sealed partial class JobResponseTemplate
         {
             internal object[] parentValues;
 
