@@ -578,13 +578,13 @@ namespace VelroMex.Localservices.ViewModels
             bool conn = CrossConnectivity.Current.IsConnected;
             if (conn == true)
             {
-                Page ans = GetCurrentpage();
-                StackLayout nosub = (StackLayout)ans.FindByName("nointernet");
-                StackLayout sub = (StackLayout)ans.FindByName("layout1");
-                StackLayout subc = (StackLayout)ans.FindByName("layout2");
-                nosub.IsVisible = false;
-                sub.IsVisible = true;
-                subc.IsVisible = true;
+                Page curpage = GetCurrentpage();
+                StackLayout nointernet = (StackLayout)curpage.FindByName("nointernet");
+                StackLayout layout1 = (StackLayout)curpage.FindByName("layout1");
+                StackLayout layout2 = (StackLayout)curpage.FindByName("layout2");
+                nointernet.IsVisible = false;
+                layout1.IsVisible = true;
+                layout2.IsVisible = true;
                 GetHomePageDetails();
             }
         }
@@ -597,7 +597,7 @@ namespace VelroMex.Localservices.ViewModels
         }
         public void popupresponse()
         {
-            Page Shareandearn = GetCurrentpage();
+            Page curpage = GetCurrentpage();
             PopupNavigation.Instance.PushAsync(new Res_Popup(), true);
         }
         //Navigate to home page
@@ -672,15 +672,15 @@ namespace VelroMex.Localservices.ViewModels
         //Navigate to Favourite list page
         public void Gotofavourites()
         {
-            Page Shareandearn = GetCurrentpage();
-            Shareandearn.Navigation.PushAsync(new Saved());
+            Page curpage = GetCurrentpage();
+            curpage.Navigation.PushAsync(new Saved());
         }
 
         //Navigate to Profile page
         public void Gotoprofile()
         {
-            Page Shareandearn = GetCurrentpage();
-            Shareandearn.Navigation.PushAsync(new LS_Profile());
+            Page curpage = GetCurrentpage();
+            curpage.Navigation.PushAsync(new LS_Profile());
         }
         void OnPropertyChanged([CallerMemberName] string propertyName = null)
         {
@@ -778,13 +778,13 @@ namespace VelroMex.Localservices.ViewModels
                 // content layouts are hidden. This relies on the same three named StackLayouts
                 // that retrydetail uses.
                 var conni = CrossConnectivity.Current.IsConnected;
-                Page ans = GetCurrentpage();
-                StackLayout nosub = (StackLayout)ans.FindByName("nointernet");
-                StackLayout sub = (StackLayout)ans.FindByName("layout1");
-                StackLayout subc = (StackLayout)ans.FindByName("layout2");
-                nosub.IsVisible = true;
-                sub.IsVisible = false;
-                subc.IsVisible = false;
+                Page curpage = GetCurrentpage();
+                StackLayout nointernet = (StackLayout)curpage.FindByName("nointernet");
+                StackLayout layout1 = (StackLayout)curpage.FindByName("layout1");
+                StackLayout layout2 = (StackLayout)curpage.FindByName("layout2");
+                nointernet.IsVisible = true;
+                layout1.IsVisible = false;
+                layout2.IsVisible = false;
             }
         }
     }
