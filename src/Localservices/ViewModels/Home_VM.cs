@@ -774,10 +774,9 @@ namespace VelroMex.Localservices.ViewModels
             }
             else
             {
-                // conni is read but never used. Offline, the no-internet panel is shown and the
+                // Offline, the no-internet panel is shown and the
                 // content layouts are hidden. This relies on the same three named StackLayouts
                 // that retrydetail uses.
-                var conni = CrossConnectivity.Current.IsConnected;
                 Page curpage = GetCurrentpage();
                 StackLayout nointernet = (StackLayout)curpage.FindByName("nointernet");
                 StackLayout layout1 = (StackLayout)curpage.FindByName("layout1");
