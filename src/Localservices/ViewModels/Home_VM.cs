@@ -699,7 +699,7 @@ namespace VelroMex.Localservices.ViewModels
         public async void GetHomePageDetails()
         {
             var conn = CrossConnectivity.Current.IsConnected;
-            List<Bannerlist> datelist = new List<Bannerlist>();
+            List<Bannerlist> banners = new List<Bannerlist>();
             if (conn == true)
             {
                 try
@@ -721,25 +721,25 @@ namespace VelroMex.Localservices.ViewModels
                         if (gethomedata.ROW_DATA[0].newjobcount > 0 && gethomedata.ROW_DATA[0].yettorespondcount > 0)
                         {
                             adcnt = 2;
-                            datelist.Add(new Bannerlist { image = "ServicesBanner02.png", adcnttext = jobtext, text = "Get back to business and connect with your customers.", resptyep = "0" });
-                            datelist.Add(new Bannerlist { image = "ServicesBanner03.png", adcnttext = inprogresstext, text = "Act before others & react before regret!Businesses ahead.", resptyep = "1" });
+                            banners.Add(new Bannerlist { image = "ServicesBanner02.png", adcnttext = jobtext, text = "Get back to business and connect with your customers.", resptyep = "0" });
+                            banners.Add(new Bannerlist { image = "ServicesBanner03.png", adcnttext = inprogresstext, text = "Act before others & react before regret!Businesses ahead.", resptyep = "1" });
                         }
                         else if(gethomedata.ROW_DATA[0].newjobcount > 0 && gethomedata.ROW_DATA[0].yettorespondcount < 1)
                         {
                             adcnt = 1;
-                            datelist.Add(new Bannerlist { image = "ServicesBanner02.png", adcnttext = jobtext, text = "Get back to business and connect with your customers.", resptyep = "0" });
+                            banners.Add(new Bannerlist { image = "ServicesBanner02.png", adcnttext = jobtext, text = "Get back to business and connect with your customers.", resptyep = "0" });
                         }
                         else if (gethomedata.ROW_DATA[0].newjobcount < 1 && gethomedata.ROW_DATA[0].yettorespondcount > 0)
                         {
-                            datelist.Add(new Bannerlist { image = "ServicesBanner03.png", adcnttext = inprogresstext, text = "Act before others & react before regret!Businesses ahead.", resptyep = "1" });
+                            banners.Add(new Bannerlist { image = "ServicesBanner03.png", adcnttext = inprogresstext, text = "Act before others & react before regret!Businesses ahead.", resptyep = "1" });
                             adcnt = 1;
                         }
                         else
                         {
                             adcnt = 1;
-                            datelist.Add(new Bannerlist { image = "ServicesBanner01.png",adcnttext = "Grow your business by contacting the customers", text = "", resptyep = "1" });
+                            banners.Add(new Bannerlist { image = "ServicesBanner01.png",adcnttext = "Grow your business by contacting the customers", text = "", resptyep = "1" });
                         }
-                        daysdata = datelist;
+                        daysdata = banners;
                         totalleads = gethomedata.ROW_DATA[0].leadsentcount;
                         assuredleads = gethomedata.ROW_DATA[0].assured;
                         deliveredleads = gethomedata.ROW_DATA[0].delivered;
@@ -762,8 +762,8 @@ namespace VelroMex.Localservices.ViewModels
                     else
                     {
                         adcnt = 1;
-                        datelist.Add(new Bannerlist { image = "ServicesBanner01.png",adcnttext = "Grow your business by contacting the customers", text = "", resptyep = "1" });
-                        daysdata = datelist;
+                        banners.Add(new Bannerlist { image = "ServicesBanner01.png",adcnttext = "Grow your business by contacting the customers", text = "", resptyep = "1" });
+                        daysdata = banners;
                     }
                     _Dialog.HideLoading();
                 }
