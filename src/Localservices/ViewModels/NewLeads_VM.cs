@@ -75,10 +75,10 @@ namespace VelroMex.Localservices.ViewModels
                     {
                         try
                         {
-                            int jj = Responsedata.Last().pageno;
-                            jj = jj + 1;
+                            int nextpage = Responsedata.Last().pageno;
+                            nextpage = nextpage + 1;
                             IsBusy = true;
-                            var feedback = await RestService.For<ILead>(Commonsettings.ServicesAPI).Getnewjobs(Commonsettings.Adid, jj.ToString(), "0");
+                            var feedback = await RestService.For<ILead>(Commonsettings.ServicesAPI).Getnewjobs(Commonsettings.Adid, nextpage.ToString(), "0");
                             foreach (Newleads item in feedback.ROW_DATA)
                             {
                                 Bindrowdata(item);
@@ -218,9 +218,9 @@ namespace VelroMex.Localservices.ViewModels
             {
                 if (item.tag2.Contains("budget"))
                 {
-                    string[] abc = item.tag2.Split(':');
-                    item.budgettext = abc[0];
-                    item.budgetprice = abc[1];
+                    string[] budgetparts = item.tag2.Split(':');
+                    item.budgettext = budgetparts[0];
+                    item.budgetprice = budgetparts[1];
                     item.istag2budget = true;
                     item.istag2 = false;
                 }
@@ -253,16 +253,16 @@ namespace VelroMex.Localservices.ViewModels
             }
             if (item.primeadddetails != "" && item.primeadddetails != null)
             {
-                string[] adddetai = System.Text.RegularExpressions.Regex.Split(item.primeadddetails, "::");
-                foreach (string words in adddetai)
+                string[] details = System.Text.RegularExpressions.Regex.Split(item.primeadddetails, "::");
+                foreach (string detail in details)
                 {
-                    if (words.Contains("Mode of contact"))
+                    if (detail.Contains("Mode of contact"))
                     {
-                        item.modeofcontact = words;
+                        item.modeofcontact = detail;
                     }
-                    if ((item.tag3 == null || item.tag3 == "") && words.Contains("Best time to reach this user"))
+                    if ((item.tag3 == null || item.tag3 == "") && detail.Contains("Best time to reach this user"))
                     {
-                        item.tag3one = words;
+                        item.tag3one = detail;
                         item.tag3onevisible = true;
                         item.tag3twovisible = false;
                         item.tag3threevisible = false;
