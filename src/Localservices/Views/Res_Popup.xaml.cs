@@ -80,13 +80,12 @@ namespace VelroMex.Localservices.Views
         private void AdList_ItemTapped(object sender, ItemTappedEventArgs e)
         {
             ListView lv = sender as ListView;
-            Res_Popup_Details items = new Res_Popup_Details();
-            items = (Res_Popup_Details)lv.SelectedItem;
+            Res_Popup_Details selected = (Res_Popup_Details)lv.SelectedItem;
             foreach (var i in Adlists)
             {
                 // Matching is by adid, so if two rows share an adid both show as checked and the
                 // last one visited sets the current title.
-                if (i.adid == items.adid)
+                if (i.adid == selected.adid)
                 {
                     i.image = "RadioButtonChecked.png";
                     adid = i.adid;
