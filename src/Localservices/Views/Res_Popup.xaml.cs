@@ -42,15 +42,15 @@ namespace VelroMex.Localservices.Views
                 {
                     // Only rows whose primestatus is exactly "1" are offered; the row matching the
                     // stored Commonsettings.Adid starts checked.
-                    foreach (var list in addsdata.ROW_DATA.Where(i => i.primestatus == "1").ToList())
+                    foreach (var ad in addsdata.ROW_DATA.Where(i => i.primestatus == "1").ToList())
                     {
-                        if (list.adid == Commonsettings.Adid)
+                        if (ad.adid == Commonsettings.Adid)
                         {
                             Adlists.Add(new Res_Popup_Details
                             {
-                                adid = list.adid,
-                                adtitle = list.title,
-                                adidandtitle = list.adid + "(" + list.title + ")",
+                                adid = ad.adid,
+                                adtitle = ad.title,
+                                adidandtitle = ad.adid + "(" + ad.title + ")",
                                 image = "RadioButtonChecked.png"
                             });
                         }
@@ -58,9 +58,9 @@ namespace VelroMex.Localservices.Views
                         {
                             Adlists.Add(new Res_Popup_Details
                             {
-                                adid = list.adid,
-                                adtitle = list.title,
-                                adidandtitle = list.adid + "(" + list.title + ")",
+                                adid = ad.adid,
+                                adtitle = ad.title,
+                                adidandtitle = ad.adid + "(" + ad.title + ")",
                                 image = "RadioButtonUnChecked.png"
                             });
                         }
