@@ -41,15 +41,15 @@ namespace VelroMex.Localservices.Views
                 }
                 App.isstartpage = "0";
             }
-            // Home_VM is read back as dt so the carousel timer can use its ad count.
+            // Home_VM is read back as viewModel so the carousel timer can use its ad count.
             BindingContext = new Home_VM();
-            Home_VM dt = BindingContext as Home_VM;
+            Home_VM viewModel = BindingContext as Home_VM;
             Device.StartTimer(TimeSpan.FromSeconds(5), () =>
             {
                 // Advances one ad every 5 seconds and wraps to the first after the last: with
                 // adcnt 3, positions go 0,1,2,0. If adcnt is 0 the modulo throws
                 // DivideByZeroException on the timer tick.
-                MainCarouselView.Position = (MainCarouselView.Position + 1) % dt.adcnt;
+                MainCarouselView.Position = (MainCarouselView.Position + 1) % viewModel.adcnt;
 
                 // Returning true keeps the timer repeating for the life of the app; it is not
                 // stopped when the page goes away.
