@@ -578,13 +578,13 @@ namespace VelroMex.Localservices.ViewModels
             bool conn = CrossConnectivity.Current.IsConnected;
             if (conn == true)
             {
-                Page ans = GetCurrentpage();
-                StackLayout nosub = (StackLayout)ans.FindByName("nointernet");
-                StackLayout sub = (StackLayout)ans.FindByName("layout1");
-                StackLayout subc = (StackLayout)ans.FindByName("layout2");
-                nosub.IsVisible = false;
-                sub.IsVisible = true;
-                subc.IsVisible = true;
+                Page curpage = GetCurrentpage();
+                StackLayout nointernet = (StackLayout)curpage.FindByName("nointernet");
+                StackLayout layout1 = (StackLayout)curpage.FindByName("layout1");
+                StackLayout layout2 = (StackLayout)curpage.FindByName("layout2");
+                nointernet.IsVisible = false;
+                layout1.IsVisible = true;
+                layout2.IsVisible = true;
                 GetHomePageDetails();
             }
         }
@@ -597,7 +597,7 @@ namespace VelroMex.Localservices.ViewModels
         }
         public void popupresponse()
         {
-            Page Shareandearn = GetCurrentpage();
+            Page curpage = GetCurrentpage();
             PopupNavigation.Instance.PushAsync(new Res_Popup(), true);
         }
         //Navigate to home page
@@ -672,15 +672,15 @@ namespace VelroMex.Localservices.ViewModels
         //Navigate to Favourite list page
         public void Gotofavourites()
         {
-            Page Shareandearn = GetCurrentpage();
-            Shareandearn.Navigation.PushAsync(new Saved());
+            Page curpage = GetCurrentpage();
+            curpage.Navigation.PushAsync(new Saved());
         }
 
         //Navigate to Profile page
         public void Gotoprofile()
         {
-            Page Shareandearn = GetCurrentpage();
-            Shareandearn.Navigation.PushAsync(new LS_Profile());
+            Page curpage = GetCurrentpage();
+            curpage.Navigation.PushAsync(new LS_Profile());
         }
         void OnPropertyChanged([CallerMemberName] string propertyName = null)
         {
@@ -699,7 +699,7 @@ namespace VelroMex.Localservices.ViewModels
         public async void GetHomePageDetails()
         {
             var conn = CrossConnectivity.Current.IsConnected;
-            List<Bannerlist> datelist = new List<Bannerlist>();
+            List<Bannerlist> banners = new List<Bannerlist>();
             if (conn == true)
             {
                 try
@@ -721,25 +721,25 @@ namespace VelroMex.Localservices.ViewModels
                         if (gethomedata.ROW_DATA[0].newjobcount > 0 && gethomedata.ROW_DATA[0].yettorespondcount > 0)
                         {
                             adcnt = 2;
-                            datelist.Add(new Bannerlist { image = "ServicesBanner02.png", adcnttext = jobtext, text = "Get back to business and connect with your customers.", resptyep = "0" });
-                            datelist.Add(new Bannerlist { image = "ServicesBanner03.png", adcnttext = inprogresstext, text = "Act before others & react before regret!Businesses ahead.", resptyep = "1" });
+                            banners.Add(new Bannerlist { image = "ServicesBanner02.png", adcnttext = jobtext, text = "Get back to business and connect with your customers.", resptyep = "0" });
+                            banners.Add(new Bannerlist { image = "ServicesBanner03.png", adcnttext = inprogresstext, text = "Act before others & react before regret!Businesses ahead.", resptyep = "1" });
                         }
                         else if(gethomedata.ROW_DATA[0].newjobcount > 0 && gethomedata.ROW_DATA[0].yettorespondcount < 1)
                         {
                             adcnt = 1;
-                            datelist.Add(new Bannerlist { image = "ServicesBanner02.png", adcnttext = jobtext, text = "Get back to business and connect with your customers.", resptyep = "0" });
+                            banners.Add(new Bannerlist { image = "ServicesBanner02.png", adcnttext = jobtext, text = "Get back to business and connect with your customers.", resptyep = "0" });
                         }
                         else if (gethomedata.ROW_DATA[0].newjobcount < 1 && gethomedata.ROW_DATA[0].yettorespondcount > 0)
                         {
-                            datelist.Add(new Bannerlist { image = "ServicesBanner03.png", adcnttext = inprogresstext, text = "Act before others & react before regret!Businesses ahead.", resptyep = "1" });
+                            banners.Add(new Bannerlist { image = "ServicesBanner03.png", adcnttext = inprogresstext, text = "Act before others & react before regret!Businesses ahead.", resptyep = "1" });
                             adcnt = 1;
                         }
                         else
                         {
                             adcnt = 1;
-                            datelist.Add(new Bannerlist { image = "ServicesBanner01.png",adcnttext = "Grow your business by contacting the customers", text = "", resptyep = "1" });
+                            banners.Add(new Bannerlist { image = "ServicesBanner01.png",adcnttext = "Grow your business by contacting the customers", text = "", resptyep = "1" });
                         }
-                        daysdata = datelist;
+                        daysdata = banners;
                         totalleads = gethomedata.ROW_DATA[0].leadsentcount;
                         assuredleads = gethomedata.ROW_DATA[0].assured;
                         deliveredleads = gethomedata.ROW_DATA[0].delivered;
@@ -762,8 +762,8 @@ namespace VelroMex.Localservices.ViewModels
                     else
                     {
                         adcnt = 1;
-                        datelist.Add(new Bannerlist { image = "ServicesBanner01.png",adcnttext = "Grow your business by contacting the customers", text = "", resptyep = "1" });
-                        daysdata = datelist;
+                        banners.Add(new Bannerlist { image = "ServicesBanner01.png",adcnttext = "Grow your business by contacting the customers", text = "", resptyep = "1" });
+                        daysdata = banners;
                     }
                     _Dialog.HideLoading();
                 }
@@ -774,17 +774,16 @@ namespace VelroMex.Localservices.ViewModels
             }
             else
             {
-                // conni is read but never used. Offline, the no-internet panel is shown and the
+                // Offline, the no-internet panel is shown and the
                 // content layouts are hidden. This relies on the same three named StackLayouts
                 // that retrydetail uses.
-                var conni = CrossConnectivity.Current.IsConnected;
-                Page ans = GetCurrentpage();
-                StackLayout nosub = (StackLayout)ans.FindByName("nointernet");
-                StackLayout sub = (StackLayout)ans.FindByName("layout1");
-                StackLayout subc = (StackLayout)ans.FindByName("layout2");
-                nosub.IsVisible = true;
-                sub.IsVisible = false;
-                subc.IsVisible = false;
+                Page curpage = GetCurrentpage();
+                StackLayout nointernet = (StackLayout)curpage.FindByName("nointernet");
+                StackLayout layout1 = (StackLayout)curpage.FindByName("layout1");
+                StackLayout layout2 = (StackLayout)curpage.FindByName("layout2");
+                nointernet.IsVisible = true;
+                layout1.IsVisible = false;
+                layout2.IsVisible = false;
             }
         }
     }

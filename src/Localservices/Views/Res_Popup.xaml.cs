@@ -42,15 +42,15 @@ namespace VelroMex.Localservices.Views
                 {
                     // Only rows whose primestatus is exactly "1" are offered; the row matching the
                     // stored Commonsettings.Adid starts checked.
-                    foreach (var list in addsdata.ROW_DATA.Where(i => i.primestatus == "1").ToList())
+                    foreach (var ad in addsdata.ROW_DATA.Where(i => i.primestatus == "1").ToList())
                     {
-                        if (list.adid == Commonsettings.Adid)
+                        if (ad.adid == Commonsettings.Adid)
                         {
                             Adlists.Add(new Res_Popup_Details
                             {
-                                adid = list.adid,
-                                adtitle = list.title,
-                                adidandtitle = list.adid + "(" + list.title + ")",
+                                adid = ad.adid,
+                                adtitle = ad.title,
+                                adidandtitle = ad.adid + "(" + ad.title + ")",
                                 image = "RadioButtonChecked.png"
                             });
                         }
@@ -58,9 +58,9 @@ namespace VelroMex.Localservices.Views
                         {
                             Adlists.Add(new Res_Popup_Details
                             {
-                                adid = list.adid,
-                                adtitle = list.title,
-                                adidandtitle = list.adid + "(" + list.title + ")",
+                                adid = ad.adid,
+                                adtitle = ad.title,
+                                adidandtitle = ad.adid + "(" + ad.title + ")",
                                 image = "RadioButtonUnChecked.png"
                             });
                         }
@@ -80,13 +80,12 @@ namespace VelroMex.Localservices.Views
         private void AdList_ItemTapped(object sender, ItemTappedEventArgs e)
         {
             ListView lv = sender as ListView;
-            Res_Popup_Details items = new Res_Popup_Details();
-            items = (Res_Popup_Details)lv.SelectedItem;
+            Res_Popup_Details selected = (Res_Popup_Details)lv.SelectedItem;
             foreach (var i in Adlists)
             {
                 // Matching is by adid, so if two rows share an adid both show as checked and the
                 // last one visited sets the current title.
-                if (i.adid == items.adid)
+                if (i.adid == selected.adid)
                 {
                     i.image = "RadioButtonChecked.png";
                     adid = i.adid;
