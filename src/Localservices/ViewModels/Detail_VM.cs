@@ -815,7 +815,7 @@ namespace VelroMex.Localservices.ViewModels
                     }
 
                     // The action-button strip is shown only once a call was attempted or a reply
-                    // was sent. The check at 821 can hide it again afterwards.
+                    // was sent. The delivered check below can hide it again afterwards.
                     if (response.ROW_DATA[0].callattempted == 0 && response.ROW_DATA[0].replytorespflag == 0)
                     {
                         var Detailbtnsvisible = currentPage.FindByName<StackLayout>("Detailbtnsvisible");
@@ -846,7 +846,7 @@ namespace VelroMex.Localservices.ViewModels
                     // restype.
                     resptype = response.ROW_DATA[0].resptype;
 
-                    // A delivered service or delivered feedback wins over the check at 795. The
+                    // A delivered service or delivered feedback wins over the check above. The
                     // strip is hidden and the layout loses the padding that was reserved for it.
                     if (response.ROW_DATA[0].servicedelivered == "1" || response.ROW_DATA[0].feedbackdelivered == "1")
                     {
@@ -1495,7 +1495,7 @@ namespace VelroMex.Localservices.ViewModels
                         }
 
                         // The relay path logs the call with the server's resptype, while the
-                        // direct path at 1406 uses restype.
+                        // direct path below uses restype.
                         var savehistory = await RestService.For<ILead>(Commonsettings.ServicesAPI).SaveCallhistory(Commonsettings.Adid, sRespid,resptype);
 
                     }
