@@ -1470,14 +1470,14 @@ namespace VelroMex.Localservices.ViewModels
 
                     string deviceId = Commonsettings.UserDeviceId;
 
-                    var makecalltouser = RestService.For<ILead>(Commonsettings.CallAPI);
+                    var callApi = RestService.For<ILead>(Commonsettings.CallAPI);
 
 
                     var mobileos = Commonsettings.UserMobileOS;
 
-                    var twilionumdata = await makecalltouser.gettwilionumber(Commonsettings.Adid, sRespid, mobileos, deviceId);
+                    var twilionumdata = await callApi.gettwilionumber(Commonsettings.Adid, sRespid, mobileos, deviceId);
 
-                    string twilionum = twilionumdata.pin;
+                    string pin = twilionumdata.pin;
 
                     var countrycode = twilionumdata.countrycode;
 
@@ -1485,7 +1485,7 @@ namespace VelroMex.Localservices.ViewModels
 
                     // The PIN appears as the dialog title, and the user must tap OK before
                     // anything is dialed or logged.
-                    var userconfirmation = await _Dialog.ConfirmAsync("To connect, please enter this pin in dial pad after dialing user phone number.", twilionum, "OK", "");
+                    var userconfirmation = await _Dialog.ConfirmAsync("To connect, please enter this pin in dial pad after dialing user phone number.", pin, "OK", "");
                     if (userconfirmation)
                     {
                         var phoneDialer = CrossMessaging.Current.PhoneDialer;
