@@ -214,7 +214,7 @@ namespace VelroMex.Localservices.ViewModels
             }
             currpage.Navigation.RemovePage(currpage.Navigation.NavigationStack[currpage.Navigation.NavigationStack.Count - 2]);
         }
-        public async void Selectdate(string da)
+        public async void Selectdate(string noofdays)
         {
             var currpage = GetCurrentPage();
             Filtersinfo info = new Filtersinfo();
@@ -223,7 +223,7 @@ namespace VelroMex.Localservices.ViewModels
             info.adid = Helpers.Commonsettings.Adid;
             info.guserid = Helpers.Commonsettings.Userguserid;
             info.isfilter = "1";
-            if (da == "0")
+            if (noofdays == "0")
             {
                 // "All" is sent as a fixed start date through today, not as a day count.
                 info.fromdate = "01/01/2014";
@@ -231,7 +231,7 @@ namespace VelroMex.Localservices.ViewModels
             }
             else
             {
-                info.days = da;
+                info.days = noofdays;
             }
             await currpage.Navigation.PopModalAsync(true);
             if (isbookmark == "1")
@@ -411,13 +411,13 @@ namespace VelroMex.Localservices.ViewModels
             Selcity = "";
             try
             {
-                Cityajaxlist c = await RestService.For<ILead>(Helpers.Commonsettings.LoginAPI).Getcityajax(city, "all");
-                if (c.ROW_DS != null)
+                Cityajaxlist cities = await RestService.For<ILead>(Helpers.Commonsettings.LoginAPI).Getcityajax(city, "all");
+                if (cities.ROW_DS != null)
                 {
-                    foreach (Cityajax i in c.ROW_DS)
+                    foreach (Cityajax suggestion in cities.ROW_DS)
                     {
                         // Builds the display text, for example "Austin" and "TX" become "Austin, TX".
-                        i.fullcity = i.city + ", " + i.statecode;
+                        suggestion.fullcity = suggestion.city + ", " + suggestion.statecode;
                     }
                     CityVisible = true;
                 }
@@ -426,7 +426,7 @@ namespace VelroMex.Localservices.ViewModels
                     CityVisible = false;
                 }
                 // Handed to the list only now: its rows read fullcity once, when they are built.
-                CityAjax = c.ROW_DS;
+                CityAjax = cities.ROW_DS;
             }
             catch (Exception)
             {
@@ -493,12 +493,12 @@ namespace VelroMex.Localservices.ViewModels
         {
             try
             {
-                leaftagslist c = await RestService.For<ILead>(Helpers.Commonsettings.ServicesAPI).Gettags(Helpers.Commonsettings.Adid);
+                leaftagslist tags = await RestService.For<ILead>(Helpers.Commonsettings.ServicesAPI).Gettags(Helpers.Commonsettings.Adid);
                 // When no tags come back, the earlier list is kept. A null ROW_DATA throws, and
                 // the catch only hides the loading.
-                if (c.ROW_DATA.Count > 0)
+                if (tags.ROW_DATA.Count > 0)
                 {
-                    tagslist = c.ROW_DATA;
+                    tagslist = tags.ROW_DATA;
                 }
                 _Dialog.HideLoading();
             }
