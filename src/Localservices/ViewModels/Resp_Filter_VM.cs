@@ -135,9 +135,9 @@ namespace VelroMex.Localservices.ViewModels
                 this.Filterblkimgnum = 1;
                 this.Filtercontentblk = true;
 
-                this.FilterClickedcommand = new Command<RESP_FILTER>(async (ds) =>
+                this.FilterClickedcommand = new Command<RESP_FILTER>(async (tapped) =>
                 {
-                    await FilterChange(ds);
+                    await FilterChange(tapped);
                 });
                 this.FilterApplyClick = new Command(FilterApply);
                 this.Dateclick = new Command(Dateblkclick);
@@ -232,7 +232,7 @@ namespace VelroMex.Localservices.ViewModels
                     }
                     reply.shortdesc = Mailercontent;
                     reply.subject = Mailsubject;
-                    var builder = RestService.For<ILead>(Commonsettings.ServicesAPI);
+                    var leadApi = RestService.For<ILead>(Commonsettings.ServicesAPI);
 
 
 
@@ -246,7 +246,7 @@ namespace VelroMex.Localservices.ViewModels
                     pyload.subject = reply.subject;
                     // The request is sent from the reply fields, including the adid given to the
                     // constructor. The pyload object is not used in this call.
-                    var resultdata = await builder.Replymailertouser(reply.contentid, reply.shortdesc, reply.adid, reply.useremail, reply.contactname, reply.subject, reply.resptype);
+                    var resultdata = await leadApi.Replymailertouser(reply.contentid, reply.shortdesc, reply.adid, reply.useremail, reply.contactname, reply.subject, reply.resptype);
                     // Only the exact result text "inserted successfully" counts as success. Any
                     // other reply leaves the form open without a message.
                     if (resultdata.ROW_DATA[0].resultinformation == "inserted successfully")
@@ -353,16 +353,16 @@ namespace VelroMex.Localservices.ViewModels
         }
         #endregion
         #region FilterScroll
-        public async Task FilterChange(RESP_FILTER ls)
+        public async Task FilterChange(RESP_FILTER tapped)
         {
             foreach (RESP_FILTER item in sort)
             {
-                if (item.id == ls.id)
+                if (item.id == tapped.id)
                 {
                     item.image = "RadioButtonChecked.png";
                     // Stores the chosen id in shared static state that FilterApply and
                     // Bindsortingdata read. Only the item whose id matches gets the checked image.
-                    Lead_VM._sortdata = ls.id;
+                    Lead_VM._sortdata = tapped.id;
                 }
                 else
                 {
