@@ -23,10 +23,10 @@ namespace VelroMex.Localservices.Views
         private void clickeddatefilter(object sender, EventArgs e)
         {
             Frame clickeddate = (sender as Frame);
-            string datevalue = (sender as Frame).ClassId;
+            string datevalue = clickeddate.ClassId;
             // The ClassId is stored statically on Resp_Filter_VM so the view model can read which
             // date option was picked.
-            Resp_Filter_VM.selecteddatevalue = (sender as Frame).ClassId;
+            Resp_Filter_VM.selecteddatevalue = clickeddate.ClassId;
             // The tapped frame is highlighted first; each branch then greys out the other frame,
             // so only one frame stays teal.
             clickeddate.BackgroundColor = Color.FromHex("#00b1a8");
