@@ -107,19 +107,19 @@ namespace VelroMex.Localservices.Views
             RESP_FILTER item = new RESP_FILTER();
             item = (RESP_FILTER)cliced.SelectedItem;
             // Exactly one row ends up checked: the one whose id equals the tapped item's id.
-            foreach (var list in sort)
+            foreach (var option in sort)
             {
-                if (list.id == item.id)
+                if (option.id == item.id)
                 {
-                    list.image = "RadioButtonChecked.png";
+                    option.image = "RadioButtonChecked.png";
                     // The chosen id is stored statically on Lead_VM, where Bindsortingdata reads
                     // it back.
-                    Lead_VM._sortdata = list.id;
+                    Lead_VM._sortdata = option.id;
 
                 }
                 else
                 {
-                    list.image = "RadioButtonUnChecked.png";
+                    option.image = "RadioButtonUnChecked.png";
                 }
             }
             // Clearing ItemsSource before assigning the same list makes the ListView rebind, so
