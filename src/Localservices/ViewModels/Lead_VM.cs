@@ -696,17 +696,17 @@ namespace VelroMex.Localservices.ViewModels
                     objResp_Data?.AddRange(objResplist);
                     OnPropertyChanged("Responsedata");
                     Responsefavoritedata.Clear();
-                    var val = 0;
+                    var newtotal = 0;
                     if (objResp_Data.Count > 0)
                     {
                         // The remaining rows get a total one lower. For example, 10 saved, 1
                         // removed: 9 rows with totalrecs "9", which keeps the paging check from
                         // asking for a missing row.
-                        val = Convert.ToInt32(objResp_Data.First().totalrecs) - 1;
+                        newtotal = Convert.ToInt32(objResp_Data.First().totalrecs) - 1;
                     }
                         foreach (RESP_FAVORITE_DATA Ob in objResp_Data)
                         {
-                            Ob.totalrecs = Convert.ToString(val);
+                            Ob.totalrecs = Convert.ToString(newtotal);
                         }
                         Responsefavoritedata?.AddRange(objResp_Data);
                         OnPropertyChanged("Responsefavoritedata");
