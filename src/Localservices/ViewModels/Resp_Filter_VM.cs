@@ -171,12 +171,12 @@ namespace VelroMex.Localservices.ViewModels
         public void Resetvalues()
         {
             var currentmodal = GetCurrentModalPage();
-            Frame frmymd = currentmodal.FindByName<Frame>("day1");
-            Frame frmterm = currentmodal.FindByName<Frame>("day3");
+            Frame todayframe = currentmodal.FindByName<Frame>("day1");
+            Frame rangeframe = currentmodal.FindByName<Frame>("day3");
             selecteddatevalue = "";
             // Both date option frames go back to the unselected grey. This needs frames named
             // "day1" and "day3" on the current modal page.
-            frmymd.BackgroundColor = frmterm.BackgroundColor = Color.FromHex("#e6e5e5");
+            todayframe.BackgroundColor = rangeframe.BackgroundColor = Color.FromHex("#e6e5e5");
             ListView sortdata = currentmodal.FindByName<ListView>("sortdata");
             foreach (RESP_FILTER item in sort)
             {
