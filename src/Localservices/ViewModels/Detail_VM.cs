@@ -815,7 +815,7 @@ namespace VelroMex.Localservices.ViewModels
                     }
 
                     // The action-button strip is shown only once a call was attempted or a reply
-                    // was sent. The check at 821 can hide it again afterwards.
+                    // was sent. The delivered check below can hide it again afterwards.
                     if (response.ROW_DATA[0].callattempted == 0 && response.ROW_DATA[0].replytorespflag == 0)
                     {
                         var Detailbtnsvisible = currentPage.FindByName<StackLayout>("Detailbtnsvisible");
@@ -846,7 +846,7 @@ namespace VelroMex.Localservices.ViewModels
                     // restype.
                     resptype = response.ROW_DATA[0].resptype;
 
-                    // A delivered service or delivered feedback wins over the check at 795. The
+                    // A delivered service or delivered feedback wins over the check above. The
                     // strip is hidden and the layout loses the padding that was reserved for it.
                     if (response.ROW_DATA[0].servicedelivered == "1" || response.ROW_DATA[0].feedbackdelivered == "1")
                     {
@@ -1470,14 +1470,14 @@ namespace VelroMex.Localservices.ViewModels
 
                     string deviceId = Commonsettings.UserDeviceId;
 
-                    var makecalltouser = RestService.For<ILead>(Commonsettings.CallAPI);
+                    var callApi = RestService.For<ILead>(Commonsettings.CallAPI);
 
 
                     var mobileos = Commonsettings.UserMobileOS;
 
-                    var twilionumdata = await makecalltouser.gettwilionumber(Commonsettings.Adid, sRespid, mobileos, deviceId);
+                    var twilionumdata = await callApi.gettwilionumber(Commonsettings.Adid, sRespid, mobileos, deviceId);
 
-                    string twilionum = twilionumdata.pin;
+                    string pin = twilionumdata.pin;
 
                     var countrycode = twilionumdata.countrycode;
 
@@ -1485,7 +1485,7 @@ namespace VelroMex.Localservices.ViewModels
 
                     // The PIN appears as the dialog title, and the user must tap OK before
                     // anything is dialed or logged.
-                    var userconfirmation = await _Dialog.ConfirmAsync("To connect, please enter this pin in dial pad after dialing user phone number.", twilionum, "OK", "");
+                    var userconfirmation = await _Dialog.ConfirmAsync("To connect, please enter this pin in dial pad after dialing user phone number.", pin, "OK", "");
                     if (userconfirmation)
                     {
                         var phoneDialer = CrossMessaging.Current.PhoneDialer;
@@ -1495,7 +1495,7 @@ namespace VelroMex.Localservices.ViewModels
                         }
 
                         // The relay path logs the call with the server's resptype, while the
-                        // direct path at 1406 uses restype.
+                        // direct path below uses restype.
                         var savehistory = await RestService.For<ILead>(Commonsettings.ServicesAPI).SaveCallhistory(Commonsettings.Adid, sRespid,resptype);
 
                     }

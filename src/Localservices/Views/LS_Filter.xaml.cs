@@ -23,10 +23,10 @@ namespace VelroMex.Localservices.Views
         private void clickeddatefilter(object sender, EventArgs e)
         {
             Frame clickeddate = (sender as Frame);
-            string datevalue = (sender as Frame).ClassId;
+            string datevalue = clickeddate.ClassId;
             // The ClassId is stored statically on Resp_Filter_VM so the view model can read which
             // date option was picked.
-            Resp_Filter_VM.selecteddatevalue = (sender as Frame).ClassId;
+            Resp_Filter_VM.selecteddatevalue = clickeddate.ClassId;
             // The tapped frame is highlighted first; each branch then greys out the other frame,
             // so only one frame stays teal.
             clickeddate.BackgroundColor = Color.FromHex("#00b1a8");
@@ -107,19 +107,19 @@ namespace VelroMex.Localservices.Views
             RESP_FILTER item = new RESP_FILTER();
             item = (RESP_FILTER)cliced.SelectedItem;
             // Exactly one row ends up checked: the one whose id equals the tapped item's id.
-            foreach (var list in sort)
+            foreach (var option in sort)
             {
-                if (list.id == item.id)
+                if (option.id == item.id)
                 {
-                    list.image = "RadioButtonChecked.png";
+                    option.image = "RadioButtonChecked.png";
                     // The chosen id is stored statically on Lead_VM, where Bindsortingdata reads
                     // it back.
-                    Lead_VM._sortdata = list.id;
+                    Lead_VM._sortdata = option.id;
 
                 }
                 else
                 {
-                    list.image = "RadioButtonUnChecked.png";
+                    option.image = "RadioButtonUnChecked.png";
                 }
             }
             // Clearing ItemsSource before assigning the same list makes the ListView rebind, so
