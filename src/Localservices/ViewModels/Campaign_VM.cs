@@ -26,7 +26,7 @@ namespace VelroMex.Localservices.ViewModels
         public Command TaptoSelectdays { get; set; }
 
         IUserDialogs dialog = UserDialogs.Instance;
-        List<Campaigndays> srch = new List<Campaigndays>();
+        List<Campaigndays> daylist = new List<Campaigndays>();
         /// <summary>
         /// These are static, so every instance shares them. camprest or camprestbtn set them, and a
         /// later Setdays call reads them to choose which ad to pause and how.
@@ -52,62 +52,62 @@ namespace VelroMex.Localservices.ViewModels
 
             // Choices of 1 to 10 days, all starting unchecked. Setdays later checks exactly one of
             // them.
-            srch.Add(new Campaigndays
+            daylist.Add(new Campaigndays
             {
                 day = "1",
                 daytext = "1 day",
                 chkimg = "RadioButtonUnChecked.png"
             });
-            srch.Add(new Campaigndays
+            daylist.Add(new Campaigndays
             {
                 day = "2",
                 daytext = "2 days",
                 chkimg = "RadioButtonUnChecked.png"
             });
-            srch.Add(new Campaigndays
+            daylist.Add(new Campaigndays
             {
                 day = "3",
                 daytext = "3 days",
                 chkimg = "RadioButtonUnChecked.png"
 
             });
-            srch.Add(new Campaigndays
+            daylist.Add(new Campaigndays
             {
                 day = "4",
                 daytext = "4 days",
                 chkimg = "RadioButtonUnChecked.png"
             });
-            srch.Add(new Campaigndays
+            daylist.Add(new Campaigndays
             {
                 day = "5",
                 daytext = "5 days",
                 chkimg = "RadioButtonUnChecked.png"
             });
-            srch.Add(new Campaigndays
+            daylist.Add(new Campaigndays
             {
                 day = "6",
                 daytext = "6 days",
                 chkimg = "RadioButtonUnChecked.png"
             });
-            srch.Add(new Campaigndays
+            daylist.Add(new Campaigndays
             {
                 day = "7",
                 daytext = "7 days",
                 chkimg = "RadioButtonUnChecked.png"
             });
-            srch.Add(new Campaigndays
+            daylist.Add(new Campaigndays
             {
                 day = "8",
                 daytext = "8 days",
                 chkimg = "RadioButtonUnChecked.png"
             });
-            srch.Add(new Campaigndays
+            daylist.Add(new Campaigndays
             {
                 day = "9",
                 daytext = "9 days",
                 chkimg = "RadioButtonUnChecked.png"
             });
-            srch.Add(new Campaigndays
+            daylist.Add(new Campaigndays
             {
                 day = "10",
                 daytext = "10 days",
@@ -332,21 +332,21 @@ namespace VelroMex.Localservices.ViewModels
             try
             {
                 var currentpg = GetCurrentPage();
-                foreach (var u in srch)
+                foreach (var choice in daylist)
                 {
-                    if (u.day == cpdays.day)
+                    if (choice.day == cpdays.day)
                     {
-                        u.chkimg = "RadioButtonChecked.png";
+                        choice.chkimg = "RadioButtonChecked.png";
                     }
                     else
                     {
-                        u.chkimg = "RadioButtonUnChecked.png";
+                        choice.chkimg = "RadioButtonUnChecked.png";
                     }
                 }
                 var lst = currentpg.FindByName<ListView>("listdays");
                 // The list is assigned again so that the radio images update, because changing
                 // chkimg on an item alone does not refresh the row.
-                lst.ItemsSource = srch;
+                lst.ItemsSource = daylist;
                 dialog.ShowLoading("");
                 // The day is sent as its string form, "1" to "10".
                 var restresult = await RestService.For<ICampaign>(Helpers.Commonsettings.ServicesAPI).Getcampaignreset(adid, cpdays.day,typeid);
