@@ -96,31 +96,31 @@ namespace VelroMex.Localservices.ViewModels
             // ArgumentNullException if name is null.
             if (!Regex.IsMatch(name, Namepattern))
             {
-                Entry entertopic = ((Entry)page.FindByName("contactname"));
-                entertopic.Focus();
-                entertopic.Text = "";
-                entertopic.Placeholder = "Please enter a valid name";
-                entertopic.PlaceholderColor = Color.Red;
+                Entry nameentry = ((Entry)page.FindByName("contactname"));
+                nameentry.Focus();
+                nameentry.Text = "";
+                nameentry.Placeholder = "Please enter a valid name";
+                nameentry.PlaceholderColor = Color.Red;
                 return false;
             }
 
             if (string.IsNullOrEmpty(emailid))
             {
-                Entry entertopic = ((Entry)page.FindByName("contactemail")); 
-                entertopic.Focus();
-                entertopic.Text = "";
-                entertopic.Placeholder = "Please enter your email";
-                entertopic.PlaceholderColor = Color.Red;
+                Entry emailentry = ((Entry)page.FindByName("contactemail")); 
+                emailentry.Focus();
+                emailentry.Text = "";
+                emailentry.Placeholder = "Please enter your email";
+                emailentry.PlaceholderColor = Color.Red;
                 return false;
             }
 
             if (!Regex.IsMatch(emailid, Emailpattern))
             {
-                Entry entertopic = ((Entry)page.FindByName("contactemail"));
-                entertopic.Focus();
-                entertopic.Text = "";
-                entertopic.Placeholder = "Please enter a valid email id";
-                entertopic.PlaceholderColor = Color.Red;
+                Entry emailentry = ((Entry)page.FindByName("contactemail"));
+                emailentry.Focus();
+                emailentry.Text = "";
+                emailentry.Placeholder = "Please enter a valid email id";
+                emailentry.PlaceholderColor = Color.Red;
                 return false;
             }
 
