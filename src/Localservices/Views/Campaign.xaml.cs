@@ -44,12 +44,12 @@ namespace VelroMex.Localservices.Views
             // Uses a fresh view model rather than the page's BindingContext, so state held by the
             // bound instance is not updated here.
             var vm = new Campaign_VM("");
-            Switch lstview = (Switch)sender;
+            Switch campswitch = (Switch)sender;
             // Skips switches with no ClassId, because it identifies the campaign being paused or
             // restarted.
-            if (lstview.ClassId != null && lstview.ClassId != "")
+            if (campswitch.ClassId != null && campswitch.ClassId != "")
             {
-                vm.camprestbtn(lstview.ClassId, lstview.IsToggled);
+                vm.camprestbtn(campswitch.ClassId, campswitch.IsToggled);
             }
          
         }
