@@ -150,10 +150,10 @@ namespace VelroMex.Localservices.Views
 
                 // Because of the trailing comma, "A,B," splits to ["A","B",""]. Removing "A" gives
                 // "B,", so the trailing comma survives.
-                string[] datag = Executive_VM.Checkedtext.Split(',');
-                var index1 = Array.IndexOf(datag, Title);
-                datag = datag.Where((val, idx) => idx != index1).ToArray();
-                Executive_VM.Checkedtext= string.Join(",", datag);
+                string[] titles = Executive_VM.Checkedtext.Split(',');
+                var titleindex = Array.IndexOf(titles, Title);
+                titles = titles.Where((val, idx) => idx != titleindex).ToArray();
+                Executive_VM.Checkedtext= string.Join(",", titles);
 
 
             }
