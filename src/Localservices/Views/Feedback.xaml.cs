@@ -32,16 +32,16 @@ namespace VelroMex.Localservices.Views
 			try
 			{
 				_Dialog.ShowLoading("", null);
-                FEED_BACK c = await RestService.For<IHome>(Commonsettings.ServicesAPI).Getfeedbackdata();
+                FEED_BACK feedback = await RestService.For<IHome>(Commonsettings.ServicesAPI).Getfeedbackdata();
 
                 // Every option starts unchecked; the tap handler sets the checked image on exactly
                 // one.
-                foreach (FEED_BACK_DATA dt in c.ROW_DATA)
+                foreach (FEED_BACK_DATA dt in feedback.ROW_DATA)
                 {
                     dt.image = "RadioButtonUnChecked.png";
                 }
 
-                feedbackdata.ItemsSource = listfeedback = c.ROW_DATA;
+                feedbackdata.ItemsSource = listfeedback = feedback.ROW_DATA;
 				_Dialog.HideLoading();
 
 			}
