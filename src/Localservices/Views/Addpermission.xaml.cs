@@ -564,7 +564,7 @@ namespace VelroMex.Localservices.Views
             ((INameScope)nameScope).RegisterName("listdata", listdata);
             ((INameScope)nameScope).RegisterName("txtemail", txtemail);
             ((INameScope)nameScope).RegisterName("lblph", lblph);
-            // The name entry has no x:Name of its own; registered so the text host can type in it.
+            // The name entry has no field of its own; registered as txtname to be found by name.
             ((INameScope)nameScope).RegisterName("txtname", nameEntry);
             Content = root;
         }
