@@ -178,7 +178,7 @@ namespace VelroMex.Localservices.Views
                 // The outcome is sent as quesid, not the screen's questionID: service details go
                 // as "15", shared text as "17" and call later as "5". The code only uses the
                 // result to decide to navigate away.
-                var user = await RestService.For<IHome>(Commonsettings.ServicesAPI).insertdelivereddetails(Commonsettings.Adid, ResponseDetail_VM.responseid, quesid, service_delivered_date, service_amt, ShareText,respotype,cltime);
+                var result = await RestService.For<IHome>(Commonsettings.ServicesAPI).insertdelivereddetails(Commonsettings.Adid, ResponseDetail_VM.responseid, quesid, service_delivered_date, service_amt, ShareText,respotype,cltime);
                 Commonsettings.isfeedabck = "1";
                 dialog.HideLoading();
                 // Three pages are popped from the top of the stack: this page and the two beneath
