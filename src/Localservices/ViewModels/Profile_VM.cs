@@ -107,12 +107,12 @@ namespace VelroMex.Localservices.ViewModels
                 dialog.ShowLoading();
                 // Looks up the profile by the email stored at sign-in; only the first row returned is
                 // read.
-                var lstItems = await RestService.For<IHome>(Commonsettings.ServicesAPI).Getprofileinfo(Commonsettings.UserEmail);
-                name = lstItems.ROW_DATA[0].contactname;
-                mobilenumber = lstItems.ROW_DATA[0].mobileno;
-                emailid = lstItems.ROW_DATA[0].email;
-                streetname = lstItems.ROW_DATA[0].streetname;
-                profileimgurl = lstItems.ROW_DATA[0].profileimgurl;
+                var profileinfo = await RestService.For<IHome>(Commonsettings.ServicesAPI).Getprofileinfo(Commonsettings.UserEmail);
+                name = profileinfo.ROW_DATA[0].contactname;
+                mobilenumber = profileinfo.ROW_DATA[0].mobileno;
+                emailid = profileinfo.ROW_DATA[0].email;
+                streetname = profileinfo.ROW_DATA[0].streetname;
+                profileimgurl = profileinfo.ROW_DATA[0].profileimgurl;
                 // Hides the location line when the street name is missing or empty; islocation starts
                 // true and is never set back to true here.
                 if(streetname=="" || streetname == null)
