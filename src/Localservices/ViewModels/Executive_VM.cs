@@ -258,15 +258,15 @@ namespace VelroMex.Localservices.ViewModels
             ListView listdata = page.FindByName<ListView>("bizlistdata");
             // Only the item whose title equals the current business gets the checked image; all
             // others are marked unchecked.
-            foreach (Business_Details l in bizlist)
+            foreach (Business_Details biz in bizlist)
             {
-                if (business == l.title)
+                if (business == biz.title)
                 {
-                    l.image = "RadioButtonChecked.png";
+                    biz.image = "RadioButtonChecked.png";
                 }
                 else
                 {
-                    l.image = "RadioButtonUnChecked.png";
+                    biz.image = "RadioButtonUnChecked.png";
                 }
             }
             // Clearing ItemsSource first makes the ListView re-read the same list instance, so the
@@ -283,15 +283,15 @@ namespace VelroMex.Localservices.ViewModels
             ContentView contentlayout = page.FindByName<ContentView>("contentlayout");
             ListView listdata = page.FindByName<ListView>("listdata");
             // Marks only the role matching the current role name as checked.
-            foreach (Roles l in roleslst)
+            foreach (Roles roleitem in roleslst)
             {
-                if(role == l.rolename)
+                if(role == roleitem.rolename)
                 {
-                    l.checkimg = "RadioButtonChecked.png";
+                    roleitem.checkimg = "RadioButtonChecked.png";
                 }
                 else
                 {
-                    l.checkimg = "RadioButtonUnChecked.png";
+                    roleitem.checkimg = "RadioButtonUnChecked.png";
                 }
             }
             // Resets ItemsSource for the same reason as the business popup: the list instance does
