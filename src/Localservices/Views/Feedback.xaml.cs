@@ -61,8 +61,7 @@ namespace VelroMex.Localservices.Views
 				string feedbackid = "0";
 				ListView li = sender as ListView;
 
-				FEED_BACK_DATA dt = new FEED_BACK_DATA();
-                dt = (FEED_BACK_DATA)li.SelectedItem;
+                FEED_BACK_DATA dt = (FEED_BACK_DATA)li.SelectedItem;
 
 				foreach (FEED_BACK_DATA item in listfeedback)
 				{
