@@ -5,7 +5,7 @@ namespace VelroMex.Localservices.Views
 {
 	public partial class ResponseDetail : ContentPage
 	{
-		private sealed partial class cj
+		private sealed partial class HistoryRowTemplate
 		{
 			internal object[] parentValues;
 

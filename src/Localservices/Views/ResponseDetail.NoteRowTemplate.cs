@@ -5,7 +5,7 @@ namespace VelroMex.Localservices.Views
 {
     public partial class ResponseDetail : ContentPage
     {
-        private sealed partial class ci
+        private sealed partial class NoteRowTemplate
         {
             /// <summary>
             /// Builds one row of the notes list; each call returns a fresh view tree, so every row

@@ -23,8 +23,8 @@ namespace VelroMex.Localservices.Views
         /// </summary>
         public ResponseDetail(string adid, string respid, string bookmarked, string resptype) : this()
         {
-            newnoteslist.ItemTemplate = new DataTemplate(new ci().LoadDataTemplate);
-            listdatahistory.ItemTemplate = new DataTemplate(new cj { parentValues = new object[] { this } }.LoadDataTemplate);
+            newnoteslist.ItemTemplate = new DataTemplate(new NoteRowTemplate().LoadDataTemplate);
+            listdatahistory.ItemTemplate = new DataTemplate(new HistoryRowTemplate { parentValues = new object[] { this } }.LoadDataTemplate);
             listcallhistory.ItemTemplate = CreateResponseItemTemplate();
             BindingContext = new ViewModels.ResponseDetail_VM(adid, respid, resptype);
         }
