@@ -16,7 +16,7 @@ namespace VelroMex.Localservices.Views
 			/// </summary>
 			internal object LoadDataTemplate ()
 			{
-				var st_ = new StackLayout ();
+				var rowStack = new StackLayout ();
 
 				var stack3paid = new StackLayout {
 					Orientation = StackOrientation.Horizontal,
@@ -130,7 +130,7 @@ namespace VelroMex.Localservices.Views
 				btn_chatframe.Content = stack2d;
 				stack1ById.Children.Add (btn_chatframe);
 				stack3paid.Children.Add (stack1ById);
-				st_.Children.Add (stack3paid);
+				rowStack.Children.Add (stack3paid);
 
 				var boxview1 = new BoxView {
 					BackgroundColor = Color.FromRgb (231, 234, 236),
@@ -142,7 +142,7 @@ namespace VelroMex.Localservices.Views
 				// This divider uses the same flag as the left layout, so it shows and hides with
 				// that layout.
 				boxview1.SetBinding (VisualElement.IsVisibleProperty, "stack1visible");
-				st_.Children.Add (boxview1);
+				rowStack.Children.Add (boxview1);
 
 				var stack2paid = new StackLayout {
 					Orientation = StackOrientation.Horizontal,
@@ -287,7 +287,7 @@ namespace VelroMex.Localservices.Views
 				btn_resendimage.Content = stack4;
 				stack1v.Children.Add (btn_resendimage);
 				stack2paid.Children.Add (stack1v);
-				st_.Children.Add (stack2paid);
+				rowStack.Children.Add (stack2paid);
 
 				var boxview2 = new BoxView {
 					BackgroundColor = Color.FromRgb (231, 234, 236),
@@ -299,14 +299,13 @@ namespace VelroMex.Localservices.Views
 				// This divider uses the same flag as the right layout, so it shows and hides with
 				// that layout.
 				boxview2.SetBinding (VisualElement.IsVisibleProperty, "stack2visible");
-				st_.Children.Add (boxview2);
+				rowStack.Children.Add (boxview2);
 
 				// The whole tree is wrapped in a ContentView, so the template returns a single
 				// view.
-				var rootView = new ContentView {
-					Content = st_
+				return new ContentView {
+					Content = rowStack
 				};
-				return rootView;
 			}
 		}
 	}
