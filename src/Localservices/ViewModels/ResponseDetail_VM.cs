@@ -485,11 +485,11 @@ namespace VelroMex.Localservices.ViewModels
             var currentpage = GetCurrentPage();
            
 
-            var sl = currentpage.FindByName<StackLayout>("msgblkclr"); var sl2 = currentpage.FindByName<StackLayout>("callblkclr");
+            var msgblock = currentpage.FindByName<StackLayout>("msgblkclr"); var callblock = currentpage.FindByName<StackLayout>("callblkclr");
             var msglabel = currentpage.FindByName<Label>("msgtxt"); var calllabel = currentpage.FindByName<Label>("calltxt");
-            sl.BackgroundColor = Color.White;
+            msgblock.BackgroundColor = Color.White;
             msglabel.TextColor = Color.FromHex("#2e74f0");
-            sl2.BackgroundColor = Color.FromHex("#eeecec");
+            callblock.BackgroundColor = Color.FromHex("#eeecec");
             calllabel.TextColor = Color.FromHex("#333333");
             messageblockvisible = true;
             callblockvisible = false;
@@ -501,11 +501,11 @@ namespace VelroMex.Localservices.ViewModels
         public void callcommounicationvisible()
         {
             var currentpage = GetCurrentPage();
-            var sl = currentpage.FindByName<StackLayout>("msgblkclr"); var sl2 = currentpage.FindByName<StackLayout>("callblkclr");
+            var msgblock = currentpage.FindByName<StackLayout>("msgblkclr"); var callblock = currentpage.FindByName<StackLayout>("callblkclr");
             var msglabel = currentpage.FindByName<Label>("msgtxt"); var calllabel = currentpage.FindByName<Label>("calltxt");
-            sl.BackgroundColor = Color.FromHex("#eeecec");
+            msgblock.BackgroundColor = Color.FromHex("#eeecec");
             msglabel.TextColor = Color.FromHex("#333333");
-            sl2.BackgroundColor = Color.White;
+            callblock.BackgroundColor = Color.White;
             calllabel.TextColor = Color.FromHex("#2e74f0");
             // Not awaited; the block becomes visible at once and the list fills when the request
             // finishes.
@@ -515,15 +515,15 @@ namespace VelroMex.Localservices.ViewModels
         }
         public async void Gotonewnote()
         {
-            var uri = GetCurrentPage();
-            await uri.Navigation.PushAsync(new Addnewnotes(adidID, respID,resptype));
+            var currentpage = GetCurrentPage();
+            await currentpage.Navigation.PushAsync(new Addnewnotes(adidID, respID,resptype));
         }
         public async void sendquote()
         {
-            var uri = GetCurrentPage();
+            var currentpage = GetCurrentPage();
             // The last argument "0" opens the send-quote page in its normal mode; defaultsendquote
             // passes "1".
-            await uri.Navigation.PushAsync(new HistorySendquote(adidID, respID,resptype,email,"0"));
+            await currentpage.Navigation.PushAsync(new HistorySendquote(adidID, respID,resptype,email,"0"));
         }
         public async void defaultsendquote()
         {
@@ -669,14 +669,14 @@ namespace VelroMex.Localservices.ViewModels
                     
 
                     var currentpage = GetCurrentPage();
-                        var sd = currentpage.FindByName<Button>("sevicedeliverbtn");
+                        var deliverbtn = currentpage.FindByName<Button>("sevicedeliverbtn");
                         if (pushresult.ROW_DATA[0].servicedelivered == 1)
                         {
-                            sd.IsVisible = false;
+                            deliverbtn.IsVisible = false;
                         }
                         else
                         {
-                            sd.IsVisible = true;
+                            deliverbtn.IsVisible = true;
                         }
                         // With no call attempt and no reply yet, only the send-quote buttons are
                         // shown; after either, the detail action buttons are shown.
@@ -694,14 +694,14 @@ namespace VelroMex.Localservices.ViewModels
                             detailsbtns.IsVisible = true;
                             sendbtns.IsVisible = false;
                         }
-                        var fb = currentpage.FindByName<Button>("leadfbBtn");
+                        var feedbackbtn = currentpage.FindByName<Button>("leadfbBtn");
                         if (pushresult.ROW_DATA[0].feedbackdelivered == 1)
                         {
-                            fb.IsVisible = false;
+                            feedbackbtn.IsVisible = false;
                         }
                         else
                         {
-                            fb.IsVisible = true;
+                            feedbackbtn.IsVisible = true;
                         }
 
                         // Must run after the block above: a delivered service or given feedback
@@ -793,13 +793,13 @@ namespace VelroMex.Localservices.ViewModels
                             }
                         // Same tab reset as Gotobasicinfo, so the page always opens on the
                         // basic-info tab.
-                        var am = GetCurrentPage();
-                        BoxView basicinfobx = am.FindByName<BoxView>("basicinfobxvw");
-                        BoxView notesbx = am.FindByName<BoxView>("notesbxvw");
-                        BoxView historybx = am.FindByName<BoxView>("historybxvw");
-                            Label basictxt = am.FindByName<Label>("basicinfotxt");
-                            Label notestxt = am.FindByName<Label>("notestxt");
-                            Label historytxt = am.FindByName<Label>("historytxt");
+                        var page = GetCurrentPage();
+                        BoxView basicinfobx = page.FindByName<BoxView>("basicinfobxvw");
+                        BoxView notesbx = page.FindByName<BoxView>("notesbxvw");
+                        BoxView historybx = page.FindByName<BoxView>("historybxvw");
+                            Label basictxt = page.FindByName<Label>("basicinfotxt");
+                            Label notestxt = page.FindByName<Label>("notestxt");
+                            Label historytxt = page.FindByName<Label>("historytxt");
                             basicinfobx.BackgroundColor = Color.FromHex("#2e74f0");
                             notesbx.BackgroundColor = historybx.BackgroundColor = Color.FromHex("#ffffff");
                             basictxt.TextColor = Color.FromHex("#2e74f0"); 
@@ -932,8 +932,8 @@ namespace VelroMex.Localservices.ViewModels
         }
         public async void gotocallhistory(CallRecording_DATA data)
         {
-            var uri = GetCurrentPage();
-            await uri.Navigation.PushAsync(new Views.CallHistory(data, adidID, data.contentid.ToString(),resptype));
+            var currentpage = GetCurrentPage();
+            await currentpage.Navigation.PushAsync(new Views.CallHistory(data, adidID, data.contentid.ToString(),resptype));
         }
         public async void getnewnotes()
         {
@@ -1043,13 +1043,13 @@ namespace VelroMex.Localservices.ViewModels
             try
             {
                 Dialog.ShowLoading();
-                var cs = GetCurrentPage();
-                BoxView basicinfobx = cs.FindByName<BoxView>("basicinfobxvw");
-                BoxView notesbx = cs.FindByName<BoxView>("notesbxvw");
-                BoxView historybx = cs.FindByName<BoxView>("historybxvw");
-                Label basictxt = cs.FindByName<Label>("basicinfotxt");
-                Label notestxt = cs.FindByName<Label>("notestxt");
-                Label historytxt = cs.FindByName<Label>("historytxt");
+                var currentpage = GetCurrentPage();
+                BoxView basicinfobx = currentpage.FindByName<BoxView>("basicinfobxvw");
+                BoxView notesbx = currentpage.FindByName<BoxView>("notesbxvw");
+                BoxView historybx = currentpage.FindByName<BoxView>("historybxvw");
+                Label basictxt = currentpage.FindByName<Label>("basicinfotxt");
+                Label notestxt = currentpage.FindByName<Label>("notestxt");
+                Label historytxt = currentpage.FindByName<Label>("historytxt");
                 basicinfobx.BackgroundColor = Color.FromHex("#2e74f0");
                 notesbx.BackgroundColor = historybx.BackgroundColor = Color.FromHex("#ffffff");
                 basictxt.TextColor = Color.FromHex("#2e74f0");
@@ -1075,13 +1075,13 @@ namespace VelroMex.Localservices.ViewModels
             try
             {
                 Dialog.ShowLoading();
-                var cs = GetCurrentPage();
-                BoxView basicinfobx = cs.FindByName<BoxView>("basicinfobxvw");
-                BoxView notesbx = cs.FindByName<BoxView>("notesbxvw");
-                BoxView historybx = cs.FindByName<BoxView>("historybxvw");
-                Label basictxt = cs.FindByName<Label>("basicinfotxt");
-                Label notestxt = cs.FindByName<Label>("notestxt");
-                Label historytxt = cs.FindByName<Label>("historytxt");
+                var currentpage = GetCurrentPage();
+                BoxView basicinfobx = currentpage.FindByName<BoxView>("basicinfobxvw");
+                BoxView notesbx = currentpage.FindByName<BoxView>("notesbxvw");
+                BoxView historybx = currentpage.FindByName<BoxView>("historybxvw");
+                Label basictxt = currentpage.FindByName<Label>("basicinfotxt");
+                Label notestxt = currentpage.FindByName<Label>("notestxt");
+                Label historytxt = currentpage.FindByName<Label>("historytxt");
                 notesbx.BackgroundColor = Color.FromHex("#2e74f0");
                 basicinfobx.BackgroundColor = historybx.BackgroundColor = Color.FromHex("#ffffff");
                 notestxt.TextColor = Color.FromHex("#2e74f0");
@@ -1107,14 +1107,14 @@ namespace VelroMex.Localservices.ViewModels
             try
             {
                 Dialog.ShowLoading();
-                var cs = GetCurrentPage();
-                BoxView basicinfobx = cs.FindByName<BoxView>("basicinfobxvw");
+                var currentpage = GetCurrentPage();
+                BoxView basicinfobx = currentpage.FindByName<BoxView>("basicinfobxvw");
               
-                BoxView notesbx = cs.FindByName<BoxView>("notesbxvw");
-                BoxView historybx = cs.FindByName<BoxView>("historybxvw");
-                Label basictxt = cs.FindByName<Label>("basicinfotxt");
-                Label notestxt = cs.FindByName<Label>("notestxt");
-                Label historytxt = cs.FindByName<Label>("historytxt");
+                BoxView notesbx = currentpage.FindByName<BoxView>("notesbxvw");
+                BoxView historybx = currentpage.FindByName<BoxView>("historybxvw");
+                Label basictxt = currentpage.FindByName<Label>("basicinfotxt");
+                Label notestxt = currentpage.FindByName<Label>("notestxt");
+                Label historytxt = currentpage.FindByName<Label>("historytxt");
                 historybx.BackgroundColor = Color.FromHex("#2e74f0");
                 basicinfobx.BackgroundColor = notesbx.BackgroundColor = Color.FromHex("#ffffff");
                 historytxt.TextColor = Color.FromHex("#2e74f0");
