@@ -428,7 +428,6 @@ namespace VelroMex.Localservices.ViewModels
                 Servicetype = data.reason;
                 Mailercontent = data.shortdesc;
                 Dialog.ShowLoading();
-                var currentpage = GetCurrentPage();
                 // The sixth argument is always passed empty here and in submitsendquote.
                 var pushresult = await RestService.For<ILead>(Commonsettings.ServicesAPI).Sendquote(responseid, Mailercontent, Commonsettings.Adid, Servicetype, price, "", Commonsettings.Userguserid);
                 // Success is recognised only by this exact server text; any other reply gives no alert
@@ -532,7 +531,6 @@ namespace VelroMex.Localservices.ViewModels
         }
         public async void gotosevicedeliver()
         {
-            var currentpage = GetCurrentPage();
             // Opened as a popup over the page rather than pushed onto the navigation stack.
             await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new Service_Deliver(respID,1));
         }
