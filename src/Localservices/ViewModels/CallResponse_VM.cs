@@ -141,53 +141,53 @@ namespace VelroMex.Localservices.ViewModels
                            if (callinfo != null && callinfo.ROW_DATA.Count > 0)
                            {
                                 zerocallsvisible = false;
-                               foreach (var x in callinfo.ROW_DATA)
+                               foreach (var call in callinfo.ROW_DATA)
                                {
-                                   if (string.IsNullOrEmpty(x.callername))
+                                   if (string.IsNullOrEmpty(call.callername))
                                    {
-                                       x.callername = "Anonymous";
+                                       call.callername = "Anonymous";
                                    }
                                     // Later pages only get the "+1 " prefix. The first page in
                                     // getcallrecs also splits the number as 3-3-4 digits, so rows
                                     // from the two paths are formatted differently.
-                                    x.callernumber = "+1 " + x.callernumber;
-                                    x.postedago = "Received : " + x.postedago;
+                                    call.callernumber = "+1 " + call.callernumber;
+                                    call.postedago = "Received : " + call.postedago;
                                    // The recording URL is placed directly into inline HTML, and
                                    // the row's web view plays it from that markup.
-                                   x.audioview = "<audio controls='controls' preload='none'><source src='" + x.recording + "'type='audio/mp3'></audio>";
-                                   x.audiosource = new HtmlWebViewSource
+                                   call.audioview = "<audio controls='controls' preload='none'><source src='" + call.recording + "'type='audio/mp3'></audio>";
+                                   call.audiosource = new HtmlWebViewSource
                                    {
-                                       Html = x.audioview
+                                       Html = call.audioview
                                    };
                                    // A callflowtype of 4 marks an outgoing call. Every other value
                                    // shows as incoming.
-                                   if (x.callflowtype == 4)
+                                   if (call.callflowtype == 4)
                                    {
-                                       x.callflowtypetxt = "Outgoing";
+                                       call.callflowtypetxt = "Outgoing";
                                    }
                                    else
                                    {
-                                       x.callflowtypetxt = "Incoming";
+                                       call.callflowtypetxt = "Incoming";
                                    }
                                    // Feedback actions are offered only while neither service
                                    // delivery nor feedback has been recorded for the call.
-                                   if (x.servicedelivered==1 || x.feedbackdelivered==1)
+                                   if (call.servicedelivered==1 || call.feedbackdelivered==1)
                                    {
-                                       x.isfeedback = false;
+                                       call.isfeedback = false;
                                    }
                                    else
                                    {
-                                       x.isfeedback = true;
+                                       call.isfeedback = true;
                                    }
                                    // Call history is offered only when more than one recording
                                    // exists for the same caller.
-                                   if (x.recordingcount>1)
+                                   if (call.recordingcount>1)
                                    {
-                                       x.isviewhistory = true;
+                                       call.isviewhistory = true;
                                    }
                                    else
                                    {
-                                       x.isviewhistory = false;
+                                       call.isviewhistory = false;
                                    }
                                  
                                }
@@ -272,49 +272,49 @@ namespace VelroMex.Localservices.ViewModels
                     if (callinfo != null && callinfo.ROW_DATA.Count > 0)
                     {
                         zerocallsvisible = false;
-                        foreach (var x in callinfo.ROW_DATA)
+                        foreach (var call in callinfo.ROW_DATA)
                         {
-                            if (string.IsNullOrEmpty(x.callername))
+                            if (string.IsNullOrEmpty(call.callername))
                             {
-                                x.callername = "Anonymous";
+                                call.callername = "Anonymous";
                             }
                             // A number of at least 10 digits is split 3-3-4. For example, 5551234567
                             // becomes "+1 555-123-4567". A shorter number, or none, is left as it is.
-                            if (x.callernumber != null && x.callernumber.Length >= 10)
+                            if (call.callernumber != null && call.callernumber.Length >= 10)
                             {
-                                x.callernumber = "+1 "+ x.callernumber.Substring(0, 3) + "-" + x.callernumber.Substring(3, 3) + "-" + x.callernumber.Substring(6, 4);
+                                call.callernumber = "+1 "+ call.callernumber.Substring(0, 3) + "-" + call.callernumber.Substring(3, 3) + "-" + call.callernumber.Substring(6, 4);
                             }
-                            x.postedago = "Received : " + x.postedago;
-                            x.audioview = "<audio controls='controls' preload='none'><source src='" + x.recording + "'type='audio/mp3'></audio>";
-                            x.audiosource = new HtmlWebViewSource
+                            call.postedago = "Received : " + call.postedago;
+                            call.audioview = "<audio controls='controls' preload='none'><source src='" + call.recording + "'type='audio/mp3'></audio>";
+                            call.audiosource = new HtmlWebViewSource
                             {
-                                Html = x.audioview
+                                Html = call.audioview
                             };
-                            if (x.callflowtype == 4)
+                            if (call.callflowtype == 4)
                             {
-                                x.callflowtypetxt = "Outgoing";
-                                x.callimg = "CallOut.png";
+                                call.callflowtypetxt = "Outgoing";
+                                call.callimg = "CallOut.png";
                             }
                             else
                             {
-                                x.callflowtypetxt = "Incoming";
-                                x.callimg = "CallIn.png";
+                                call.callflowtypetxt = "Incoming";
+                                call.callimg = "CallIn.png";
                             }
-                            if (x.recordingcount > 1)
+                            if (call.recordingcount > 1)
                             {
-                                x.isviewhistory = true;
-                            }
-                            else
-                            {
-                                x.isviewhistory = false;
-                            }
-                            if (x.servicedelivered == 1 || x.feedbackdelivered==1)
-                            {
-                                x.isfeedback = false;
+                                call.isviewhistory = true;
                             }
                             else
                             {
-                                x.isfeedback = true;
+                                call.isviewhistory = false;
+                            }
+                            if (call.servicedelivered == 1 || call.feedbackdelivered==1)
+                            {
+                                call.isfeedback = false;
+                            }
+                            else
+                            {
+                                call.isfeedback = true;
                             }
 
                         }
