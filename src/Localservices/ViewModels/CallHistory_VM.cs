@@ -408,7 +408,6 @@ namespace VelroMex.Localservices.ViewModels
 
         public async void gotosevicedeliver()
         {
-            var currentPage = GetCurrentPage();
             // Service delivery is opened as a popup rather than a navigation page.
             await PopupNavigation.Instance.PushAsync(new Views.Service_Deliver(RESPID,RESPTYPE), true);
         }

@@ -367,7 +367,6 @@ namespace VelroMex.Localservices.ViewModels
 
         public async void gotosevicedeliver(CallRecording_DATA data)
         {
-            var currentpg = GetCurrentPage();
             await PopupNavigation.Instance.PushAsync(new Service_Deliver( data.contentid.ToString(),RESPTYPE), true);
         }
 
