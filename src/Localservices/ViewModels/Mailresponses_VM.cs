@@ -64,9 +64,9 @@ namespace VelroMex.Localservices.ViewModels
                             // The next page number is one more than the pageno of the last loaded
                             // row, so a page holding 3 asks for 4. The shared filter object is
                             // changed in place.
-                            int jj = Responsedata.Last().pageno;
-                            jj = jj + 1;
-                            filinfo.pageno = jj.ToString();
+                            int nextpage = Responsedata.Last().pageno;
+                            nextpage = nextpage + 1;
+                            filinfo.pageno = nextpage.ToString();
                             IsBusy = true;
                             // Any exception from the request or from the row processing is caught,
                             // and the empty list is returned, so nothing is appended; IsBusy goes
@@ -106,12 +106,12 @@ namespace VelroMex.Localservices.ViewModels
                                 if (item.tag2 != null && item.tag2 != "")
                                 {
                                     // A budget tag is split on the first colon into a label and a
-                                    // price; a budget tag with no colon fails on abc[1].
+                                    // price; a budget tag with no colon fails on budgetparts[1].
                                     if (item.tag2.Contains("budget"))
                                     {
-                                        string[] abc = item.tag2.Split(':');
-                                        item.budgettext = abc[0];
-                                        item.budgetprice = abc[1];
+                                        string[] budgetparts = item.tag2.Split(':');
+                                        item.budgettext = budgetparts[0];
+                                        item.budgetprice = budgetparts[1];
                                         item.istag2budget = true;
                                         item.istag2 = false;
                                     }
@@ -295,9 +295,9 @@ namespace VelroMex.Localservices.ViewModels
         /// Opens the detail page for the tapped lead, using the bookmarked flag from the current
         /// filter.
         /// </summary>
-        public async void Gotodetailpage(Newleads da)
+        public async void Gotodetailpage(Newleads lead)
         {
-            await GetCurrentPage().Navigation.PushAsync(new ResponseDetail(Commonsettings.Adid, da.contentid, postinfo.bookmarked, da.resptype));
+            await GetCurrentPage().Navigation.PushAsync(new ResponseDetail(Commonsettings.Adid, lead.contentid, postinfo.bookmarked, lead.resptype));
         }
         /// <summary>
         /// The filter and search pages receive the same filter object that this view model keeps.
@@ -391,9 +391,9 @@ namespace VelroMex.Localservices.ViewModels
                             {
                                 if (item.tag2.Contains("budget"))
                                 {
-                                    string[] abc = item.tag2.Split(':');
-                                    item.budgettext = abc[0];
-                                    item.budgetprice = abc[1];
+                                    string[] budgetparts = item.tag2.Split(':');
+                                    item.budgettext = budgetparts[0];
+                                    item.budgetprice = budgetparts[1];
                                     item.istag2budget = true;
                                     item.istag2 = false;
                                 }
