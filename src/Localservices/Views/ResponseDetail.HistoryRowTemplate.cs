@@ -18,7 +18,7 @@ namespace VelroMex.Localservices.Views
 			{
 				var rowStack = new StackLayout ();
 
-				var stack3paid = new StackLayout {
+				var leftRow = new StackLayout {
 					Orientation = StackOrientation.Horizontal,
 					VerticalOptions = LayoutOptions.Start,
 					HorizontalOptions = LayoutOptions.FillAndExpand,
@@ -26,14 +26,14 @@ namespace VelroMex.Localservices.Views
 				};
 				// Left-aligned layout: avatar first, then name, time and quote. It is shown only
 				// when "stack1visible" is true.
-				stack3paid.SetBinding (VisualElement.IsVisibleProperty, "stack1visible");
-				var stack2cancel = new StackLayout {
+				leftRow.SetBinding (VisualElement.IsVisibleProperty, "stack1visible");
+				var leftAvatarStack = new StackLayout {
 					VerticalOptions = LayoutOptions.Start,
 					HorizontalOptions = LayoutOptions.Start
 				};
 				// A 42x42 frame with CornerRadius 21 (half of 42) draws as a circle. Changing the
 				// size without halving it again gives rounded squares.
-				var btn_cancelimage = new Frame {
+				var leftAvatar = new Frame {
 					WidthRequest = 42,
 					HeightRequest = 42,
 					CornerRadius = 21f,
@@ -60,9 +60,9 @@ namespace VelroMex.Localservices.Views
 				// explicit properties, so later changes to that resource apply to existing rows.
 				txt_alternateletter.SetDynamicResource (VisualElement.StyleProperty, "FontRegular");
 				stack4a.Children.Add (txt_alternateletter);
-				btn_cancelimage.Content = stack4a;
-				stack2cancel.Children.Add (btn_cancelimage);
-				stack3paid.Children.Add (stack2cancel);
+				leftAvatar.Content = stack4a;
+				leftAvatarStack.Children.Add (leftAvatar);
+				leftRow.Children.Add (leftAvatarStack);
 
 				var stack1ById = new StackLayout {
 					VerticalOptions = LayoutOptions.Start,
@@ -93,7 +93,7 @@ namespace VelroMex.Localservices.Views
 				stack1.Children.Add (lbl_datechat);
 				stack1ById.Children.Add (stack1);
 
-				var btn_chatframe = new Frame {
+				var leftBubble = new Frame {
 					CornerRadius = 4f,
 					HasShadow = false,
 					BackgroundColor = Color.FromRgb (248, 246, 246),
@@ -107,7 +107,7 @@ namespace VelroMex.Localservices.Views
 					HorizontalOptions = LayoutOptions.Start,
 					Padding = new Thickness (10)
 				};
-				var lbl_fromuida = new Label {
+				var leftQuote = new Label {
 					FontSize = 13,
 					VerticalOptions = LayoutOptions.Start,
 					HorizontalOptions = LayoutOptions.FillAndExpand,
@@ -115,22 +115,22 @@ namespace VelroMex.Localservices.Views
 				};
 				// The quote amount and the short note bind to the same paths in both layouts, so
 				// only colours and alignment differ between sides.
-				lbl_fromuida.SetBinding (Label.TextProperty, "quoteamounttxt");
-				lbl_fromuida.SetDynamicResource (VisualElement.StyleProperty, "FontRegular");
-				stack2d.Children.Add (lbl_fromuida);
-				var lbl_datechataa = new Label {
+				leftQuote.SetBinding (Label.TextProperty, "quoteamounttxt");
+				leftQuote.SetDynamicResource (VisualElement.StyleProperty, "FontRegular");
+				stack2d.Children.Add (leftQuote);
+				var leftDesc = new Label {
 					FontSize = 13,
 					VerticalOptions = LayoutOptions.Start,
 					HorizontalOptions = LayoutOptions.FillAndExpand,
 					TextColor = Color.FromRgb (51, 51, 51)
 				};
-				lbl_datechataa.SetBinding (Label.TextProperty, "shortdesc");
-				lbl_datechataa.SetDynamicResource (VisualElement.StyleProperty, "FontRegular");
-				stack2d.Children.Add (lbl_datechataa);
-				btn_chatframe.Content = stack2d;
-				stack1ById.Children.Add (btn_chatframe);
-				stack3paid.Children.Add (stack1ById);
-				rowStack.Children.Add (stack3paid);
+				leftDesc.SetBinding (Label.TextProperty, "shortdesc");
+				leftDesc.SetDynamicResource (VisualElement.StyleProperty, "FontRegular");
+				stack2d.Children.Add (leftDesc);
+				leftBubble.Content = stack2d;
+				stack1ById.Children.Add (leftBubble);
+				leftRow.Children.Add (stack1ById);
+				rowStack.Children.Add (leftRow);
 
 				var boxview1 = new BoxView {
 					BackgroundColor = Color.FromRgb (231, 234, 236),
@@ -144,7 +144,7 @@ namespace VelroMex.Localservices.Views
 				boxview1.SetBinding (VisualElement.IsVisibleProperty, "stack1visible");
 				rowStack.Children.Add (boxview1);
 
-				var stack2paid = new StackLayout {
+				var rightRow = new StackLayout {
 					Orientation = StackOrientation.Horizontal,
 					VerticalOptions = LayoutOptions.Start,
 					HorizontalOptions = LayoutOptions.FillAndExpand,
@@ -152,7 +152,7 @@ namespace VelroMex.Localservices.Views
 				};
 				// Right-aligned layout: details first, then the avatar, the reverse of the left
 				// layout. It is shown only when "stack2visible" is true.
-				stack2paid.SetBinding (VisualElement.IsVisibleProperty, "stack2visible");
+				rightRow.SetBinding (VisualElement.IsVisibleProperty, "stack2visible");
 				var stack3 = new StackLayout {
 					VerticalOptions = LayoutOptions.Start,
 					HorizontalOptions = LayoutOptions.FillAndExpand
@@ -184,7 +184,7 @@ namespace VelroMex.Localservices.Views
 
 				// EndAndExpand on this frame and its inner layout pushes the bubble to the right
 				// edge, in line with the right-hand avatar.
-				var btn_tocreated = new Frame {
+				var rightBubble = new Frame {
 					CornerRadius = 4f,
 					HasShadow = false,
 					BackgroundColor = Color.FromRgb (254, 246, 219),
@@ -198,27 +198,27 @@ namespace VelroMex.Localservices.Views
 					HorizontalOptions = LayoutOptions.EndAndExpand,
 					Padding = new Thickness (10)
 				};
-				var lbl_fromuidrr = new Label {
+				var rightQuote = new Label {
 					FontSize = 13,
 					VerticalOptions = LayoutOptions.Start,
 					HorizontalOptions = LayoutOptions.FillAndExpand,
 					TextColor = Color.FromRgb (51, 51, 51)
 				};
-				lbl_fromuidrr.SetBinding (Label.TextProperty, "quoteamounttxt");
-				lbl_fromuidrr.SetDynamicResource (VisualElement.StyleProperty, "FontRegular");
-				stack2c.Children.Add (lbl_fromuidrr);
-				var lbl_datechatarr = new Label {
+				rightQuote.SetBinding (Label.TextProperty, "quoteamounttxt");
+				rightQuote.SetDynamicResource (VisualElement.StyleProperty, "FontRegular");
+				stack2c.Children.Add (rightQuote);
+				var rightDesc = new Label {
 					FontSize = 13,
 					VerticalOptions = LayoutOptions.Start,
 					HorizontalOptions = LayoutOptions.EndAndExpand,
 					HorizontalTextAlignment = TextAlignment.End,
 					TextColor = Color.FromRgb (51, 51, 51)
 				};
-				lbl_datechatarr.SetBinding (Label.TextProperty, "shortdesc");
-				lbl_datechatarr.SetDynamicResource (VisualElement.StyleProperty, "FontRegular");
-				stack2c.Children.Add (lbl_datechatarr);
-				btn_tocreated.Content = stack2c;
-				stack3.Children.Add (btn_tocreated);
+				rightDesc.SetBinding (Label.TextProperty, "shortdesc");
+				rightDesc.SetDynamicResource (VisualElement.StyleProperty, "FontRegular");
+				stack2c.Children.Add (rightDesc);
+				rightBubble.Content = stack2c;
+				stack3.Children.Add (rightBubble);
 
 				var lbl_resendcrm = new Label {
 					Text = "Resend Quote",
@@ -253,7 +253,7 @@ namespace VelroMex.Localservices.Views
 				tap_resendquote.SetBinding (TapGestureRecognizer.CommandParameterProperty, new Binding ("."));
 				lbl_resendcrm.GestureRecognizers.Add (tap_resendquote);
 				stack3.Children.Add (lbl_resendcrm);
-				stack2paid.Children.Add (stack3);
+				rightRow.Children.Add (stack3);
 
 				var stack1v = new StackLayout {
 					VerticalOptions = LayoutOptions.Start,
@@ -261,7 +261,7 @@ namespace VelroMex.Localservices.Views
 				};
 				// Same circle rule as the left avatar: the radius 21 must stay half of the 42
 				// width and height.
-				var btn_resendimage = new Frame {
+				var rightAvatar = new Frame {
 					WidthRequest = 42,
 					HeightRequest = 42,
 					CornerRadius = 21f,
@@ -284,10 +284,10 @@ namespace VelroMex.Localservices.Views
 				txt_alternatelettere.SetBinding (Label.TextProperty, "chatpic");
 				txt_alternatelettere.SetDynamicResource (VisualElement.StyleProperty, "FontRegular");
 				stack4.Children.Add (txt_alternatelettere);
-				btn_resendimage.Content = stack4;
-				stack1v.Children.Add (btn_resendimage);
-				stack2paid.Children.Add (stack1v);
-				rowStack.Children.Add (stack2paid);
+				rightAvatar.Content = stack4;
+				stack1v.Children.Add (rightAvatar);
+				rightRow.Children.Add (stack1v);
+				rowStack.Children.Add (rightRow);
 
 				var boxview2 = new BoxView {
 					BackgroundColor = Color.FromRgb (231, 234, 236),
