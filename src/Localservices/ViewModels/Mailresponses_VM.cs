@@ -71,8 +71,8 @@ namespace VelroMex.Localservices.ViewModels
                             // Any exception from the request or from the row processing is caught,
                             // and the empty list is returned, so nothing is appended; IsBusy goes
                             // back to false and the next scroll asks for the same page again.
-                            var feedback = await RestService.For<ILead>(Commonsettings.ServicesAPI).Getinprogressleads(filinfo);
-                            foreach (Newleads item in feedback.ROW_DATA)
+                            var leads = await RestService.For<ILead>(Commonsettings.ServicesAPI).Getinprogressleads(filinfo);
+                            foreach (Newleads item in leads.ROW_DATA)
                             {
 
                                 item.address = item.city;
@@ -183,31 +183,31 @@ namespace VelroMex.Localservices.ViewModels
                                 }
                                 if (item.primeadddetails != "" && item.primeadddetails != null)
                                 {
-                                    string[] adddetai = System.Text.RegularExpressions.Regex.Split(item.primeadddetails, "::");
+                                    string[] details = System.Text.RegularExpressions.Regex.Split(item.primeadddetails, "::");
                                     // When tag3 already fills the slots, only the mode of contact
                                     // is taken from the extra details; otherwise a "Best time to
                                     // reach this user" part goes into the first tag3 slot.
                                     if (item.tag3 != null && item.tag3 != "")
                                     {
-                                        foreach (string words in adddetai)
+                                        foreach (string detail in details)
                                         {
-                                            if (words.Contains("Mode of contact"))
+                                            if (detail.Contains("Mode of contact"))
                                             {
-                                                item.modeofcontact = words;
+                                                item.modeofcontact = detail;
                                             }
                                         }
                                     }
                                     else
                                     {
-                                        foreach (string words in adddetai)
+                                        foreach (string detail in details)
                                         {
-                                            if (words.Contains("Mode of contact"))
+                                            if (detail.Contains("Mode of contact"))
                                             {
-                                                item.modeofcontact = words;
+                                                item.modeofcontact = detail;
                                             }
-                                            if (words.Contains("Best time to reach this user"))
+                                            if (detail.Contains("Best time to reach this user"))
                                             {
-                                                item.tag3one = words;
+                                                item.tag3one = detail;
                                                 item.tag3onevisible = true;
                                                 item.tag3twovisible = false;
                                                 item.tag3threevisible = false;
@@ -276,7 +276,7 @@ namespace VelroMex.Localservices.ViewModels
                                     item.leadstatuscolour = "#f8ac59";
                                 }
                             }
-                            items = feedback.ROW_DATA; IsBusy = false;
+                            items = leads.ROW_DATA; IsBusy = false;
                         }
                         catch (Exception ex)
                         {
@@ -335,10 +335,10 @@ namespace VelroMex.Localservices.ViewModels
         {
             _Dialog.ShowLoading();
 
-            Newleadslist feedback;
+            Newleadslist leads;
             try
             {
-                feedback = await RestService.For<ILead>(Commonsettings.ServicesAPI).Getinprogressleads(filinfo);
+                leads = await RestService.For<ILead>(Commonsettings.ServicesAPI).Getinprogressleads(filinfo);
             }
             catch (Exception ex)
             {
@@ -352,13 +352,13 @@ namespace VelroMex.Localservices.ViewModels
             var list = page.FindByName<StackLayout>("stacklist");
             // The empty state is shown when there are no rows or when the first row reports a
             // total of "0". Only the branch with data clears and refills the collection.
-            if (feedback.ROW_DATA.Count > 0)
+            if (leads.ROW_DATA.Count > 0)
             {
-                if (feedback.ROW_DATA.First().totalrecs.ToString() != "0")
+                if (leads.ROW_DATA.First().totalrecs.ToString() != "0")
                 {
-                    if (!string.IsNullOrEmpty(feedback.ROW_DATA.First().totalrecs.ToString()))
+                    if (!string.IsNullOrEmpty(leads.ROW_DATA.First().totalrecs.ToString()))
                     {
-                        foreach (Newleads item in feedback.ROW_DATA)
+                        foreach (Newleads item in leads.ROW_DATA)
                         {
 
                             item.address = item.city;
@@ -461,28 +461,28 @@ namespace VelroMex.Localservices.ViewModels
                             }
                             if (item.primeadddetails != "" && item.primeadddetails != null)
                             {
-                                string[] adddetai = System.Text.RegularExpressions.Regex.Split(item.primeadddetails, "::");
+                                string[] details = System.Text.RegularExpressions.Regex.Split(item.primeadddetails, "::");
                                 if (item.tag3 != null && item.tag3 != "")
                                 {
-                                    foreach (string words in adddetai)
+                                    foreach (string detail in details)
                                     {
-                                        if (words.Contains("Mode of contact"))
+                                        if (detail.Contains("Mode of contact"))
                                         {
-                                            item.modeofcontact = words;
+                                            item.modeofcontact = detail;
                                         }
                                     }
                                 }
                                 else
                                 {
-                                    foreach (string words in adddetai)
+                                    foreach (string detail in details)
                                     {
-                                        if (words.Contains("Mode of contact"))
+                                        if (detail.Contains("Mode of contact"))
                                         {
-                                            item.modeofcontact = words;
+                                            item.modeofcontact = detail;
                                         }
-                                        if (words.Contains("Best time to reach this user"))
+                                        if (detail.Contains("Best time to reach this user"))
                                         {
-                                            item.tag3one = words;
+                                            item.tag3one = detail;
                                             item.tag3onevisible = true;
                                             item.tag3twovisible = false;
                                             item.tag3threevisible = false;
@@ -562,7 +562,7 @@ namespace VelroMex.Localservices.ViewModels
                             Responsedata.Clear();
                         }
 
-                        Responsedata?.AddRange(feedback.ROW_DATA);
+                        Responsedata?.AddRange(leads.ROW_DATA);
 
                         lstview.ItemsSource = Responsedata;
                         _Dialog.HideLoading();
