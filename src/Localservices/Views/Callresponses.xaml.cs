@@ -340,8 +340,7 @@ namespace VelroMex.Localservices.Views
             listcallhistory.Behaviors.Add(new InfiniteScrollBehavior());
 
             var itemTemplateLoader = new CallHistoryCellTemplate(listcallhistory);
-            var itemTemplate = new DataTemplate(itemTemplateLoader.LoadDataTemplate);
-            listcallhistory.ItemTemplate = itemTemplate;
+            listcallhistory.ItemTemplate = new DataTemplate(itemTemplateLoader.LoadDataTemplate);
             contentStack.Children.Add(listcallhistory);
 
             listingloader = new ActivityIndicator
