@@ -35,9 +35,9 @@ namespace VelroMex.Home.Views
                     // Both null and empty count as signed out.
                     if (Commonsettings.UserPid != "" && Commonsettings.UserPid != null)
                     {
-                        var responsedetailsAPI = RestService.For<ISignin>(Commonsettings.LoginAPI);
+                        var signinAPI = RestService.For<ISignin>(Commonsettings.LoginAPI);
                         // The returned value is not read; the lock call is made before home is shown.
-                        var searchlist = await responsedetailsAPI.Loginlocking(Commonsettings.UserEmail, Commonsettings.UserDeviceId,Commonsettings.UserMobileOS);
+                        await signinAPI.Loginlocking(Commonsettings.UserEmail, Commonsettings.UserDeviceId,Commonsettings.UserMobileOS);
                         dialog.HideLoading();
 
                         // Replacing MainPage discards this modal page and the stack beneath it.

@@ -77,8 +77,8 @@ namespace VelroMex.Home.Views
             {
                 try
                 {
-                    var responsedetailsAPI = RestService.For<ISignin>(Commonsettings.LoginAPI);
-                    var searchlist = await responsedetailsAPI.Loginlocking(Commonsettings.UserEmail, Commonsettings.UserDeviceId, Commonsettings.UserMobileOS);
+                    var signinAPI = RestService.For<ISignin>(Commonsettings.LoginAPI);
+                    await signinAPI.Loginlocking(Commonsettings.UserEmail, Commonsettings.UserDeviceId, Commonsettings.UserMobileOS);
 
                     Application.Current.MainPage = new NavigationPage(new Localservices.Views.Home(""));
                     ((NavigationPage)Application.Current.MainPage).BarBackgroundColor = Color.FromHex("#e30045");
