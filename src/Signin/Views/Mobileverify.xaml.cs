@@ -18,9 +18,9 @@ namespace VelroMex.Signin.Views
             InitializeComponent();
             // Each page gets its own view model; the email passed from the previous step is set
             // before binding so the SMS command can use it.
-            var mobileverify = new Signinviewmodel();
-            mobileverify.Siginemail = email;
-            this.BindingContext = mobileverify;
+            var viewmodel = new Signinviewmodel();
+            viewmodel.Siginemail = email;
+            this.BindingContext = viewmodel;
         }
     }
 }

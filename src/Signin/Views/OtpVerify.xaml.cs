@@ -10,11 +10,11 @@ namespace VelroMex.Signin.Views
         {
             InitializeComponent();
             // Values are set before BindingContext so bindings read them on first attach.
-            var dt = new Signin.ViewModels.Signinviewmodel();
-            dt.OTP = otp;
-            dt.Mobileno = mobileno;
-            dt.Selectcountry = code;
-            BindingContext = dt;
+            var viewmodel = new Signin.ViewModels.Signinviewmodel();
+            viewmodel.OTP = otp;
+            viewmodel.Mobileno = mobileno;
+            viewmodel.Selectcountry = code;
+            BindingContext = viewmodel;
 
         }
         protected override bool OnBackButtonPressed()
