@@ -53,7 +53,7 @@ namespace VelroMex
                 var config = UserDialogs.Instance;
                 // Reset before parsing; set to 1 only when the payload has more than one entry.
                 notificationid = 0;
-                Page Current = GetCurrentPage();
+                Page currentPage = GetCurrentPage();
 
                 // A tap with one or zero data entries pops to the root page instead of opening a
                 // request or reply.
@@ -74,14 +74,14 @@ namespace VelroMex
                     // Only "0" and "1" open a detail page; any other type, including an empty one,
                     // opens the request list.
                     if (resptype == "0")
-                        Current.Navigation.PushAsync(new Localservices.Views.Jobdetail(adid, respid));
+                        currentPage.Navigation.PushAsync(new Localservices.Views.Jobdetail(adid, respid));
                     else if (resptype == "1")
-                        Current.Navigation.PushAsync(new ResponseDetail(adid, respid, "-1", "1"));
+                        currentPage.Navigation.PushAsync(new ResponseDetail(adid, respid, "-1", "1"));
                     else
-                        Current.Navigation.PushAsync(new Jobs());
+                        currentPage.Navigation.PushAsync(new Jobs());
                 }
                 else
-                    Current.Navigation.PopToRootAsync();
+                    currentPage.Navigation.PopToRootAsync();
 
 
 
