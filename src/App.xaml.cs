@@ -39,7 +39,6 @@ namespace VelroMex
         {
             CrossFirebasePushNotification.Current.OnTokenRefresh += (s, p) =>
             {
-                var test = p.Token;
 
             };
 
@@ -93,8 +92,7 @@ namespace VelroMex
         {
             // Returns the top of the main page's navigation stack, or null when the stack is
             // empty.
-            var Current = Application.Current.MainPage.Navigation.NavigationStack.LastOrDefault();
-            return Current;
+            return Application.Current.MainPage.Navigation.NavigationStack.LastOrDefault();
         }
         protected override void OnSleep()
         {

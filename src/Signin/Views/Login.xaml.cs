@@ -15,8 +15,7 @@ namespace VelroMex.Signin.Views {
         
         Page GetCurrentPage()
         {
-            var page = Xamarin.Forms.Application.Current.MainPage.Navigation.NavigationStack.LastOrDefault();
-            return page;
+            return Xamarin.Forms.Application.Current.MainPage.Navigation.NavigationStack.LastOrDefault();
         }
     }
 }
