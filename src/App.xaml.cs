@@ -1,5 +1,4 @@
 using System.Linq;
-using Acr.UserDialogs;
 using Plugin.FirebasePushNotification;
 using Plugin.FirebasePushNotification.Abstractions;
 using VelroMex.Helpers;
@@ -49,7 +48,6 @@ namespace VelroMex
 
             CrossFirebasePushNotification.Current.OnNotificationOpened += (s, p) =>
             {
-                var config = UserDialogs.Instance;
                 // Reset before parsing; set to 1 only when the payload has more than one entry.
                 notificationid = 0;
                 Page currentPage = GetCurrentPage();
