@@ -1,7 +1,7 @@
 namespace VelroMex.Localservices.Models
 {
     // Replies and requests of the IBusiness, ILocalservicesregister and IRespToSlr calls; no caller
-    // reads them yet, so they have no fields.
+    // reads them, so they have no fields.
     public class Locationlist { }
     public class Cityslist { }
     public class Gallerylist { }
