@@ -1,5 +1,4 @@
 using System.Linq;
-using Acr.UserDialogs;
 using Plugin.FirebasePushNotification;
 using Plugin.FirebasePushNotification.Abstractions;
 using VelroMex.Helpers;
@@ -39,7 +38,6 @@ namespace VelroMex
         {
             CrossFirebasePushNotification.Current.OnTokenRefresh += (s, p) =>
             {
-                var test = p.Token;
 
             };
 
@@ -50,10 +48,9 @@ namespace VelroMex
 
             CrossFirebasePushNotification.Current.OnNotificationOpened += (s, p) =>
             {
-                var config = UserDialogs.Instance;
                 // Reset before parsing; set to 1 only when the payload has more than one entry.
                 notificationid = 0;
-                Page Current = GetCurrentPage();
+                Page currentPage = GetCurrentPage();
 
                 // A tap with one or zero data entries pops to the root page instead of opening a
                 // request or reply.
@@ -74,14 +71,14 @@ namespace VelroMex
                     // Only "0" and "1" open a detail page; any other type, including an empty one,
                     // opens the request list.
                     if (resptype == "0")
-                        Current.Navigation.PushAsync(new Localservices.Views.Jobdetail(adid, respid));
+                        currentPage.Navigation.PushAsync(new Localservices.Views.Jobdetail(adid, respid));
                     else if (resptype == "1")
-                        Current.Navigation.PushAsync(new ResponseDetail(adid, respid, "-1", "1"));
+                        currentPage.Navigation.PushAsync(new ResponseDetail(adid, respid, "-1", "1"));
                     else
-                        Current.Navigation.PushAsync(new Jobs());
+                        currentPage.Navigation.PushAsync(new Jobs());
                 }
                 else
-                    Current.Navigation.PopToRootAsync();
+                    currentPage.Navigation.PopToRootAsync();
 
 
 
@@ -93,8 +90,7 @@ namespace VelroMex
         {
             // Returns the top of the main page's navigation stack, or null when the stack is
             // empty.
-            var Current = Application.Current.MainPage.Navigation.NavigationStack.LastOrDefault();
-            return Current;
+            return Application.Current.MainPage.Navigation.NavigationStack.LastOrDefault();
         }
         protected override void OnSleep()
         {
