@@ -242,7 +242,6 @@ namespace VelroMex.Localservices.ViewModels
             }
             catch (Exception ex)
             {
-                string msg = ex.Message + ex.StackTrace;
                 dialog.HideLoading();
             }
 

@@ -396,7 +396,6 @@ namespace VelroMex.Localservices.ViewModels
                 catch (Exception ex)
                 {
                     dialog.HideLoading();
-                    string msg = ex.Message + ex.StackTrace;
                 }
             }
     
@@ -529,7 +528,6 @@ namespace VelroMex.Localservices.ViewModels
             catch (Exception ex)
             {
                 dialog.HideLoading();
-                string msg = ex.Message + ex.StackTrace;
             }
         }
 
